@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using CALRIBEX.TELRARA.Security;
+
+namespace CALRIBEX.TELRARA.API.Request
+{
+    public static class APIMethodExtensions
+    {
+        /// <summary>
+        /// Builds a comma-separated list, e.g. Get|Insert gives "GET,POST"; returns null when no
+        /// flag is set.
+        /// </summary>
+        public static string GetHttpMethods(this APIMethod sender)
+        {
+            List<string> methods = new List<string>();
+            
+            foreach (object val in Enum.GetValues(typeof (APIMethod)))
+            {
+                APIMethod method = (APIMethod)val;
+                // Every enum value that HasFlag reports is included, so a zero-valued member would
+                // match any input and add a null entry.
+                if (sender.HasFlag(method))
+                {
+                    string mtd = method.GetHttpMethod();
+                    methods.Add(mtd);
+                }
+            }
+
+            string methodString = null;
+            foreach (string method in methods)
+            {
+                if (string.IsNullOrEmpty(methodString))
+                    methodString = method;
+                else
+                    methodString += "," + method;
+            }
+
+
+            return methodString;
+        }
+
+        /// <summary>
+        /// Insert maps to POST, Replace to PUT and Update to PATCH; combined flags or unknown
+        /// values give null.
+        /// </summary>
+        public static string GetHttpMethod(this APIMethod sender)
+        {
+            switch (sender)
+            {
+                case APIMethod.Delete:
+                    return "DELETE";
+                case APIMethod.Get:
+                    return "GET";
+                case APIMethod.Insert:
+                    return "POST";
+                case APIMethod.Options:
+                    return "OPTIONS";
+                case APIMethod.Replace:
+                    return "PUT";
+                case APIMethod.Update:
+                    return "PATCH";
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// Replace and Update both need Update permission; Options and anything unlisted need none.
+        /// </summary>
+        public static AuthorizationLevel GetAuthorizationLevel(this APIMethod sender)
+        {
+            switch (sender)
+            {
+                case APIMethod.Get:
+                    return AuthorizationLevel.Select;
+                case APIMethod.Insert:
+                    return AuthorizationLevel.Insert;
+                case APIMethod.Replace:
+                    return AuthorizationLevel.Update;
+                case APIMethod.Update:
+                    return AuthorizationLevel.Update;
+                case APIMethod.Delete:
+                    return AuthorizationLevel.Delete;
+            }
+
+            return AuthorizationLevel.None;
+        }
+    }
+}

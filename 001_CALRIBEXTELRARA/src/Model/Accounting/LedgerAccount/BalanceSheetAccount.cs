@@ -1,0 +1,12 @@
+using CALRIBEX.TELRARA.Model.Attribute;
+
+namespace CALRIBEX.TELRARA.Model.Accounting.LedgerAccount
+{
+    /// <summary>
+    /// Balance ledger account.
+    /// </summary>
+    [PersistedEntity, ModuleItem("Accounting")]
+    public class BalanceSheetAccount : Accounting.LedgerAccount.LedgerAccount
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using CALRIBEX.TELRARA.Model.MetaData;
+
+namespace CALRIBEX.TELRARA.Model.Attribute
+{
+    /// <summary>
+    /// Names the type that supplies metadata information.
+    /// </summary>
+    public class MetaDataInfoProviderAttribute:MappingAttribute
+    {
+        public MetaDataInfoProviderAttribute(Type type)
+        {
+            Type = type;
+        }
+
+        public Type Type
+        {
+            get;
+            private set;
+        }
+    }
+}

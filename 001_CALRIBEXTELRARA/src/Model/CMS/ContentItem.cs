@@ -1,0 +1,28 @@
+using CALRIBEX.TELRARA.Model.Attribute;
+using CALRIBEX.TELRARA.Model.FileSynchronizer;
+using CALRIBEX.TELRARA.Serialization;
+using CALRIBEX.TELRARA.Serialization.Attributes;
+
+namespace CALRIBEX.TELRARA.Model.CMS
+{
+    public abstract class ContentItem : DefaultStorableObject, IWebsiteContent
+    {
+        public override string ToString()
+        {
+            return this.Title;
+        }
+
+        [PersistedProperty(Length = 8000), Required, Searchable]
+        public virtual string Title { get; set; }
+
+        [PersistedProperty(Length = 8000), PropertyContext("HtmlAdvanced"), Required]
+        public virtual string Content { get; set; }
+
+        public virtual string GetUrlString()
+        {
+            return this.Title;
+        }
+
+        public virtual ItemPublishSettings PublishSettings { get; set; }
+    }
+}

@@ -1,0 +1,31 @@
+using CALRIBEX.TELRARA.Model.Attribute;
+using CALRIBEX.TELRARA.Model.CRM;
+using CALRIBEX.TELRARA.Model.Deletion;
+using CALRIBEX.TELRARA.Security;
+using CALRIBEX.TELRARA.Sorter.Artifacts.Items;
+using CALRIBEX.TELRARA.Viewer.EntityViewer;
+using CALRIBEX.TELRARA.Viewer.EntityViewer.Definition;
+using CALRIBEX.TELRARA.Viewer.EntityViewer.Definition.Action;
+using CALRIBEX.TELRARA.Module;
+
+
+namespace CALRIBEX.TELRARA.Model.CMS
+{
+    /// <summary>
+    /// Site-wide details held as static properties, so there is one set per application.
+    /// </summary>
+    [ModuleItem("CMS"), PersistedEntity]
+    public static class WebSite
+    {
+        [PersistedState]
+        public static string Name { get; set; }
+        [PersistedState]
+        public static Address Address { get; set; }
+
+        [PersistedState]
+        public static SocialMedia SocialMedia { get; set; }
+
+        [PersistedState]
+        public static Communication Communication { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+#region
+
+using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Model.CRM;
+
+#endregion
+
+namespace CALRIBEX.TELRARA.Module
+{
+	public class CRM : Model.Module
+	{
+		protected override void Initialize()
+		{
+			// Registers no entity types, only a sorter and title translations. Webshop pulls this
+			// module in.
+			RegisterModelSorter<Sorter>();
+			RegisterTitleTranslation<ModelTranslation>();
+		}
+	}
+}

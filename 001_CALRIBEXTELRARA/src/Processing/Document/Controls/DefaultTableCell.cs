@@ -1,0 +1,58 @@
+using CALRIBEX.TELRARA.Writer.iTextSharp;
+using CALRIBEX.TELRARA.Writer.iTextSharp.pdf;
+
+namespace CALRIBEX.TELRARA.Processing.Document.Controls
+{
+    public class DefaultTableCell : TableCell
+    {
+        /// <summary>
+        /// One PdfPCell per instance. All rendered children are written into its column.
+        /// </summary>
+        private PdfPCell _cell = new PdfPCell();
+
+        internal DefaultTableCell(TableRow row)
+            : base(row)
+        {
+
+        }
+
+        /// <summary>
+        /// Phrases and chunks go into the column as text, while tables, images and all other
+        /// elements are added as elements.
+        /// </summary>
+        protected override void AddElement(IElement element)
+        {
+            if (element is CALRIBEX.TELRARA.Writer.iTextSharp.pdf.PdfPTable)
+            {
+                _cell.Column.AddElement(element);
+            }
+            else if (element is CALRIBEX.TELRARA.Writer.iTextSharp.Image)
+            {
+                _cell.Column.AddElement(element);
+            }
+            else if (element is CALRIBEX.TELRARA.Writer.iTextSharp.Phrase)
+            {
+                _cell.Column.AddText(element as CALRIBEX.TELRARA.Writer.iTextSharp.Phrase);
+            }
+            else if (element is CALRIBEX.TELRARA.Writer.iTextSharp.Chunk)
+            {
+                _cell.Column.AddText(element as CALRIBEX.TELRARA.Writer.iTextSharp.Chunk);
+            }
+            else
+            {
+                _cell.Column.AddElement(element);
+            }
+        }
+
+        /// <summary>
+        /// Colspan is set before the children render into the cell, and the same PdfPCell is
+        /// returned each time.
+        /// </summary>
+        public override PdfPCell GetTableCell()
+        {
+            _cell.Colspan = ColSpan;
+            RenderChildren();
+            return _cell;
+        }
+    }
+}

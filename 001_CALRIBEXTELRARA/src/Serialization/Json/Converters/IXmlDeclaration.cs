@@ -1,0 +1,15 @@
+namespace CALRIBEX.TELRARA.Serialization.Json.Converters
+{
+    internal interface IXmlDeclaration : IXmlNode
+
+	{
+		/// <summary>
+		/// Version is read-only, while Encoding and Standalone can be set.
+		/// </summary>
+		string Version { get; }
+
+		string Encoding { get; set; }
+
+		string Standalone { get; set; }
+	}
+}

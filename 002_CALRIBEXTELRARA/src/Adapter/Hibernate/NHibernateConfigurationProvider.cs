@@ -1,0 +1,170 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml;
+using CALRIBEX.TELRARA.Mapping;
+using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Resource;
+using CALRIBEX.TELRARA.Adapter.NHibernate.Cache;
+using CALRIBEX.TELRARA.Adapter.NHibernate.Linq;
+using NHibernate;
+using NHibernate.Cfg;
+using NHibernate.Cfg.Loquacious;
+using NHibernate.Dialect;
+using NHibernate.Mapping;
+using NHibernateSetForNet4;
+
+namespace CALRIBEX.TELRARA.Adapter.Hibernate
+{
+    class NHibernateConfigurationProvider
+    {
+        /// <summary>
+        /// Builds a configuration for an explicit connection string, used before that string has
+        /// been stored.
+        /// </summary>
+        public static Configuration BuildConfiguration(string connectionString)
+        {
+            var configuration = Application.Configuration;
+            var cfg = BuildDefaultConfig( configuration, connectionString );
+
+            if ( cfg == null ) return null;
+
+            //Appends mapping files from working directory as configured
+            AppendWorkingDir( cfg, configuration );
+
+            //Appends mapping files from assemblies declared as persistent
+            AppendDeclarativeConfiguration( cfg, configuration );
+
+            return cfg;
+        }
+
+        /// <summary>
+        /// Builds the configuration for the default site.
+        /// </summary>
+        /// <returns></returns>
+        public static Configuration BuildConfiguration()
+        {
+            var configuration = Application.Configuration;
+            var cfg = BuildDefaultConfig(configuration);
+
+            if (cfg == null) return null;
+
+            //Appends mapping files from working directory as configured
+            AppendWorkingDir( cfg, configuration );
+
+            //Appends mapping files from assemblies declared as persistent
+            AppendDeclarativeConfiguration( cfg, configuration );
+
+            return cfg;
+        }
+
+
+        private static Configuration BuildDefaultConfig(Config.ApplicationConfiguration configuration)
+        {
+            if ( Config.Configuration.Exists<Config.StorageAdapterConfiguration>() )
+            {
+                var def = Config.Configuration.Load<Config.StorageAdapterConfiguration>();
+
+                if (!String.IsNullOrEmpty(def.ConnectionString))
+                {
+                    return BuildDefaultConfig(configuration, def.ConnectionString);
+                }
+            }
+            return null;
+        }
+
+        
+
+        private static Configuration BuildDefaultConfig( Config.ApplicationConfiguration configuration, string connectionString)
+        {
+            var cfg = new Configuration();
+
+            //Use Datastore interceptor in order to get support
+            //notify on pre delete and committed operations            
+            cfg.Interceptor = new NHibernateSessionInterceptor();
+
+            //Use extended linq2hql generators registry
+            cfg.LinqToHqlGeneratorsRegistry<ExtendedLinqToHqlGeneratorsRegistry>();
+
+            //use custom Set<T> for .NET 4
+            cfg.CollectionTypeFactory<Net4CollectionTypeFactory>();
+
+            // The cache provider, the query cache and the expiry are all set from the same adapter
+            // settings, so caching is either fully on or fully off.
+            if ( Config.Application.Configuration.EntityStore.Adapter.Cache )
+            {
+                cfg.Cache( i => i.Provider<SysCacheProvider>() );
+                cfg.Cache( i => i.UseQueryCache = true );
+                cfg.SessionFactory().Caching
+                    .WithDefaultExpiration( Config.Application.Configuration.EntityStore.Adapter.CacheTimeout );
+
+                cfg.SessionFactory().Caching.Through<SysCacheProvider>()
+                    .WithDefaultExpiration( Config.Application.Configuration.EntityStore.Adapter
+                                                .CacheTimeout );
+            }
+
+            // An application's own hibernate-configuration section takes precedence over the
+            // embedded default configuration.
+            var section = System.Configuration.ConfigurationManager.GetSection("hibernate-configuration");
+            if (section != null)
+            {
+                cfg.Configure();
+            }
+            else
+            {
+                using (var s = MemberInfoExtensionHelper.GetEmbeddedResource(typeof(NHibernateStorageAdapter).Assembly,
+                         "Adapter/NHibernate/configuration.xml"))
+                {
+                    using (var r = XmlReader.Create(s))
+                        cfg.Configure(r);
+                }
+            }
+
+            // Use provided connection configuration
+            cfg.SetProperty("connection.provider", "NHibernate.Connection.DriverConnectionProvider");
+            cfg.Properties["connection.connection_string"] = connectionString;
+
+            if ( Config.Application.Configuration.EntityStore.Adapter.Debug )
+            {
+                cfg.SetProperty( "show_sql", bool.TrueString );
+            } else {
+                cfg.SetProperty( "show_sql", bool.FalseString );
+            }
+
+            return cfg;
+        }
+
+        /// <summary>
+        /// Persistent classes are identified by attribute-based marking.
+        /// </summary>
+        private static IPersistentPattern GetPersistPattern()
+        {
+            return new PersistStateAttributePattern();
+        }
+
+
+        private static void AppendDeclarativeConfiguration(Configuration hibernateConfiguration,
+                                                               Config.ApplicationConfiguration configuration)
+        {
+            IPersistentPattern persistentAttribute = GetPersistPattern();
+            var cw = new HbmClassWriter( hibernateConfiguration, persistentAttribute );
+            cw.AddMappingStore();
+            cw.Write();
+        }
+
+        /// <summary>
+        /// Append mapping stores
+        /// </summary>
+        /// <param name="hibernateConfiguration"></param>
+        /// <param name="configuration"></param>
+        private static void AppendWorkingDir(Configuration hibernateConfiguration, Config.ApplicationConfiguration configuration)
+        {
+            // Adds the mappings embedded in every assembly registered with the mapping store.
+            foreach(var asm in MappingStore.GetAssemblies())
+            {
+                hibernateConfiguration.AddAssembly( asm );
+            }
+        }
+    }
+}
