@@ -9,6 +9,6 @@ namespace CALRIBEX.TELRARA.Mapping
         /// <summary>
         /// Computed on every read; a null path formats as empty text.
         /// </summary>
-        public override string Message { get { return string.Format(CALRIBEX.TELRARA.Resources.ApplicationTranslation.PathNotFound, path); } }
+        public override string Message { get { return string.Format(CALRIBEX.TELRARA.Resources.ExceptionMessage.PathNotFound, path); } }
     }
 }

@@ -167,6 +167,12 @@ namespace CALRIBEX.TELRARA.Resources {
             }
         }
         
+        public static string PathDoesNotExist {
+            get {
+                return ResourceManager.GetString("PathDoesNotExist", resourceCulture);
+            }
+        }
+        
         public static string RoleAlreadyExists {
             get {
                 return ResourceManager.GetString("RoleAlreadyExists", resourceCulture);

@@ -438,6 +438,15 @@ namespace CALRIBEX.TELRARA.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to InvokingNotifyCommitted.
+        /// </summary>
+        internal static string InvokingNotifyCommitted {
+            get {
+                return ResourceManager.GetString("InvokingNotifyCommitted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Loading entity &apos;{0}&apos; with identifier &apos;{1}&apos;..
         /// </summary>
         internal static string LoadingEntity {

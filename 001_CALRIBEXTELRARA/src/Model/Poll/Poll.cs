@@ -171,7 +171,7 @@ namespace CALRIBEX.TELRARA.Model.Poll
         {
             if (!ModelStore.HasProperty(this.EntityType, this.AnswerPath))
             {
-                context.Add("AnswerPath", Model.Poll.Resources.Message.PathDoesNotExist);
+                context.Add("AnswerPath", CALRIBEX.TELRARA.Resources.Message.PathDoesNotExist);
             }
         }
 
@@ -179,7 +179,7 @@ namespace CALRIBEX.TELRARA.Model.Poll
         {
             if (!ModelStore.HasProperty(this.EntityType, this.AnswerPath))
             {
-                context.Add("AnswerPath", Model.Poll.Resources.Message.PathDoesNotExist);
+                context.Add("AnswerPath", CALRIBEX.TELRARA.Resources.Message.PathDoesNotExist);
             }
         }
     }

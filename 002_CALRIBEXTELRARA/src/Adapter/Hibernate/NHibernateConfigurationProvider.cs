@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Xml;
 using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Model;
-using CALRIBEX.TELRARA.Resource;
 using CALRIBEX.TELRARA.Adapter.NHibernate.Cache;
 using CALRIBEX.TELRARA.Adapter.NHibernate.Linq;
 using NHibernate;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using CALRIBEX.TELRARA.Diagnostics;
-using CALRIBEX.TELRARA.Resource;
+using CALRIBEX.TELRARA.Resources;
 using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Model;
 using NHibernate.Type;

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Threading;
 using CALRIBEX.TELRARA.Mapping;
-using CALRIBEX.TELRARA.Resource;
 using CALRIBEX.TELRARA.Config;
 using CALRIBEX.TELRARA.Diagnostics;
 using CALRIBEX.TELRARA.Model;
