@@ -1,3 +1,5 @@
+using CALRIBEX.TELRARA.Security;
+
 namespace CALRIBEX.TELRARA.Model.Attribute
 {
     /// <summary>
@@ -16,5 +18,16 @@ namespace CALRIBEX.TELRARA.Model.Attribute
         public AvailableAttachmentAttribute(int index, string name, int maxCount)
             : base(index, MediaType.Attachment, name, maxCount)
         { }
+
+        /// <summary>
+        /// One group at index 0 without a maximum count (0, as on DefaultStorableObject).
+        /// </summary>
+        public AvailableAttachmentAttribute(AuthorizationLevel permissions, string name)
+            : this(0, name, 0)
+        {
+            Permissions = permissions;
+        }
+
+        public AuthorizationLevel Permissions { get; private set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using CALRIBEX.TELRARA.Security;
 namespace CALRIBEX.TELRARA.Model.Attribute {
 	/// <summary>
 	///   Attribute to tell the Framwork that this field needs to reference an attachment. Instead of creating a new Media item, the ID
@@ -16,5 +17,13 @@ namespace CALRIBEX.TELRARA.Model.Attribute {
             : base(index, MediaType.Attachment, mediaGroupName, -1)
         {
 		}
+
+        public AvailableAttachmentReferenceAttribute(AuthorizationLevel permissions, string mediaGroupName)
+            : this(0, mediaGroupName)
+        {
+            Permissions = permissions;
+        }
+
+        public AuthorizationLevel Permissions { get; private set; }
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using CALRIBEX.TELRARA.Model.MetaData;
 
 namespace CALRIBEX.TELRARA.Model.Attribute
 {

@@ -1,7 +1,6 @@
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.FileSynchronizer;
 using CALRIBEX.TELRARA.Serialization;
-using CALRIBEX.TELRARA.Serialization.Attributes;
 
 namespace CALRIBEX.TELRARA.Model.CMS
 {

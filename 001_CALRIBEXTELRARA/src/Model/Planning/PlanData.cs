@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Collections.Generic;
-using CALRIBEX.TELRARA.Attribute;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Metadata;
 using CALRIBEX.TELRARA.Model.Scheduling;

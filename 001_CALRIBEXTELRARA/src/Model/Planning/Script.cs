@@ -1,4 +1,3 @@
-using CALRIBEX.TELRARA.Attribute;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Communication.Email;
 using CALRIBEX.TELRARA.Model.CRM.Planning.Tasks;

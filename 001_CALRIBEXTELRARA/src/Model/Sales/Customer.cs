@@ -1,5 +1,4 @@
 using System;
-using CALRIBEX.TELRARA.Attribute;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Communication.Content;
 using CALRIBEX.TELRARA.Model.GIS;

@@ -1,5 +1,6 @@
 using CALRIBEX.TELRARA.API;
 using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Model.Attribute;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Controls.Attribute;
 
 namespace CALRIBEX.TELRARA.Model.Accounting.Daybook
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Controls.Attribute;
 using CALRIBEX.TELRARA.Model.Accounting.LedgerAccount;
 using CALRIBEX.TELRARA.Model.Accounting.Debtors;
 
