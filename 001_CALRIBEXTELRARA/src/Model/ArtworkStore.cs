@@ -347,8 +347,8 @@ namespace CALRIBEX.TELRARA.Model
             // Both sides are made absolute before comparing, so ".." segments in a group name or
             // type name cannot hide a path that leaves the artwork folder. The trailing separator
             // stops a sibling such as "artworks2" from passing the prefix test.
-            string root = Path.GetFullPath(Path.Combine(storeRoot, ROOT_FOLDER)).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            string full = Path.GetFullPath(Path.Combine(storeRoot, location));
+            string root = System.IO.Path.GetFullPath(System.IO.Path.Combine(storeRoot, ROOT_FOLDER)).TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+            string full = System.IO.Path.GetFullPath(System.IO.Path.Combine(storeRoot, location));
             // The comparison ignores case because paths on Windows are case-insensitive. Any
             // location outside the root is rejected before anything is read, written or deleted.
             if (!full.StartsWith(root, StringComparison.OrdinalIgnoreCase))

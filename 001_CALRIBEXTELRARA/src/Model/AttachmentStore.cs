@@ -52,7 +52,7 @@ namespace CALRIBEX.TELRARA.Model
             }
 
             string location = string.Format((ROOT_FOLDER + "/{0}"), id);
-            string combined = Path.Combine(FileStore.FileStoreRoot.FullName, location);
+            string combined = System.IO.Path.Combine(FileStore.FileStoreRoot.FullName, location);
             DirectoryInfo directory = new DirectoryInfo(combined);
             if (directory.Exists)
             {
@@ -121,7 +121,7 @@ namespace CALRIBEX.TELRARA.Model
             int i = 1;
             while (zipFile.Entries.Where(entry => entry.FileName == newFileName).Count() > 0)
             {
-                string extension = Path.GetExtension(filename);
+                string extension = System.IO.Path.GetExtension(filename);
                 // Replace swaps every occurrence of the extension text, not just the final one. A
                 // name with no extension would replace an empty string.
                 newFileName = filename.Replace(extension, string.Format(" ({0}){1}", i, extension));

@@ -34,7 +34,7 @@ namespace CALRIBEX.TELRARA.Model
             {
                 if(_fileStoreRoot == null)
                 {
-                    string rootPath = Path.Combine(Application.Configuration.Environment.WorkingDirectory.FullName, "filestore");
+                    string rootPath = System.IO.Path.Combine(Application.Configuration.Environment.WorkingDirectory.FullName, "filestore");
                     _fileStoreRoot  = new DirectoryInfo(rootPath);
                 }
                 return _fileStoreRoot;
@@ -80,7 +80,7 @@ namespace CALRIBEX.TELRARA.Model
 
         internal static string GetFileLocation(string relativePath)
         {
-            return Path.Combine(FileStoreRoot.FullName, relativePath);
+            return System.IO.Path.Combine(FileStoreRoot.FullName, relativePath);
         } 
 
 

@@ -11,7 +11,7 @@ namespace CALRIBEX.TELRARA.Model.CMS
     /// </summary>
     public class SiteMessageClaim : Claim<SiteMessage>
     {
-        protected override void Set(Provider.IContentPointer pointer, Security.EnvironmentPermissionConfigurator<SiteMessage> profile)
+        protected override void Set(IContentPointer pointer, Security.EnvironmentPermissionConfigurator<SiteMessage> profile)
         {
             if (!ModelStore.IsModuleLoaded<Messaging>())
             {

@@ -162,7 +162,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore
         /// </summary>
         public void RemoveArtwork(MediaInformation item)
         {
-            string hash = Path.GetFileNameWithoutExtension(item.FileName);
+            string hash = System.IO.Path.GetFileNameWithoutExtension(item.FileName);
 
             FileStore.DeleteFilesFromDirectory(item.BaseLocation + "crops/", hash + "*");
 
@@ -230,7 +230,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore
             else
             {
                 this.RemoveArtwork(item);
-                item.FileName = Path.GetFileName(fileName);
+                item.FileName = System.IO.Path.GetFileName(fileName);
                 EntityHelper.Save(item);
                 FileStore.Write(this.GetBaseLocation(item.Index) + item.FileName, file);
             }
@@ -247,7 +247,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore
             ValidateRes(entity, groupName, file);
             MediaInformation item = new MediaInformation();
             item.Owner = entity.ID;
-            item.FileName = Path.GetFileName(fileName);
+            item.FileName = System.IO.Path.GetFileName(fileName);
             item.MediaGroupName = groupName.ToLower();
             EntityHelper.SaveEager(item);
             FileStore.Write(this.GetBaseLocation(item.Index) + item.FileName, file);
@@ -299,7 +299,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore
             FileInfo org = FileStore.GetFile(location);
             // The cache name encodes every parameter, e.g. photo_200x100_10x20x300x150_crop.jpg.
             // Once written, it is served from disk without regenerating.
-            string cachedLocation = Path.Combine(org.Directory.FullName, "crops", String.Format("{0}_{1}x{2}_{3}x{4}x{5}x{6}_{7}{8}", Path.GetFileNameWithoutExtension(org.Name), width, height, x, y, areaWidth, areaHeight, mode.ToString().ToLower(), org.Extension));
+            string cachedLocation = System.IO.Path.Combine(org.Directory.FullName, "crops", String.Format("{0}_{1}x{2}_{3}x{4}x{5}x{6}_{7}{8}", System.IO.Path.GetFileNameWithoutExtension(org.Name), width, height, x, y, areaWidth, areaHeight, mode.ToString().ToLower(), org.Extension));
             FileInfo cache = new FileInfo(cachedLocation);
             byte[] result;
             if (!cache.Exists)
@@ -329,7 +329,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore
         {
             FileInfo org = FileStore.GetFile(location);
             // The cache name encodes size and mode, e.g. photo_200x100_fit.jpg.
-            string cachedLocation = Path.Combine(org.Directory.FullName, "crops", String.Format("{0}_{1}x{2}_{3}{4}", Path.GetFileNameWithoutExtension(org.Name), width, height, mode.ToString().ToLower(), org.Extension));
+            string cachedLocation = System.IO.Path.Combine(org.Directory.FullName, "crops", String.Format("{0}_{1}x{2}_{3}{4}", System.IO.Path.GetFileNameWithoutExtension(org.Name), width, height, mode.ToString().ToLower(), org.Extension));
             FileInfo cache = new FileInfo(cachedLocation);
             byte[] result;
             if (!cache.Exists)

@@ -24,7 +24,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore
 				// configured before any file store call.
 				if (_fileStoreRoot == null)
 				{
-					_fileStoreRoot = new DirectoryInfo(Path.Combine(Application.Configuration.Environment.WorkingDirectory.FullName, "filestore"));
+					_fileStoreRoot = new DirectoryInfo(System.IO.Path.Combine(Application.Configuration.Environment.WorkingDirectory.FullName, "filestore"));
 				}
 				return _fileStoreRoot;
 			}
@@ -115,7 +115,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore
 
 		internal static string GetFileLocation(string relativePath)
 		{
-			return Path.Combine(FileStoreRoot.FullName, relativePath);
+			return System.IO.Path.Combine(FileStoreRoot.FullName, relativePath);
 		}
 
 		public static string RootUrl
