@@ -44,4 +44,21 @@ namespace CALRIBEX.TELRARA.Model
         /// </summary>
         void NotifyDelete();
     }
+
+    /// <summary>
+    /// Notified by the persistence layer when the instance was committed or opened.
+    /// </summary>
+    public interface ICRUDOperationsNotify
+    {
+        void NotifyCommitted();
+        void NotifyOpened();
+    }
+
+    /// <summary>
+    /// Notified by the persistence layer after the instance was loaded.
+    /// </summary>
+    public interface ICRUDLoadOperationNotify
+    {
+        void NotifyLoad();
+    }
 }

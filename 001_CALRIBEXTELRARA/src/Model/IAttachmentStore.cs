@@ -1,0 +1,9 @@
+namespace CALRIBEX.TELRARA.Model
+{
+    /// <summary>
+    /// Marks an entity that can hold attachments.
+    /// </summary>
+    public interface IAttachmentStore
+    {
+    }
+}
