@@ -50,7 +50,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
                     // Touching the owner marks it as changed after an attachment goes; an owner
                     // that no longer exists is skipped rather than failing the removal.
                     EntityHelper.Touch(EntityStore.Load(id));
-                } catch (Exceptions.ObjectNotFoundException) {
+                } catch (ObjectNotFoundException) {
                     //do nothing
                 }
             }
@@ -83,7 +83,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
             if(deleted) {
                 try {
                     EntityHelper.Touch(EntityStore.Load(id));
-                } catch (Exceptions.ObjectNotFoundException) {
+                } catch (ObjectNotFoundException) {
                     //do nothing
                 }
             }
