@@ -1,6 +1,5 @@
 using log4net.Appender;
 using log4net.Core;
-using CALRIBEX.TELRARA.Application.Configuration;
 using CALRIBEX.TELRARA.Model.Communication.Email;
 
 namespace CALRIBEX.TELRARA.Diagnostics
@@ -23,9 +22,9 @@ namespace CALRIBEX.TELRARA.Diagnostics
             {
                 MailService.Send(EmailAddress, "A critical event log", loggingEvent.RenderedMessage);
             }
-            else if (!String.IsNullOrEmpty(Administrator.Email))
+            else if (!String.IsNullOrEmpty(Application.Configuration.Administrator.Email))
             {
-                MailService.Send(Administrator.Email, "A critical event log", loggingEvent.RenderedMessage);
+                MailService.Send(Application.Configuration.Administrator.Email, "A critical event log", loggingEvent.RenderedMessage);
             }
         }
     }

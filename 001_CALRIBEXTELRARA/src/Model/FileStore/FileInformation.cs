@@ -49,7 +49,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
         /// <summary>
         /// Gets the url of the file.
         /// </summary>
-        public virtual string Url { get { return Configuration.Application.GetUrl(UriPath, FileStore.GetLastModifiedDate(this.FileLocation)); } }
+        public virtual string Url { get { return Application.GetUrl(UriPath, FileStore.GetLastModifiedDate(this.FileLocation)); } }
 
         /// <summary>
         /// Gets the file size, in bytes, of the file located on disk.

@@ -183,7 +183,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
                 }
 
                 // The last modified date goes into the URL so a replaced image gets a new address.
-                return Configuration.Application.GetUrl(UriPath, FileStore.GetLastModifiedDate(this.FileLocation));
+                return Application.GetUrl(UriPath, FileStore.GetLastModifiedDate(this.FileLocation));
             }
         }
 
@@ -201,7 +201,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
         protected virtual string UriPath {
             // The application URL is applied here and again when the original URL is built from
             // this path.
-            get { return Configuration.Application.GetUrl(string.Format("mediastore/media/{0}", this.Index)); }
+            get { return Application.GetUrl(string.Format("mediastore/media/{0}", this.Index)); }
         }
 
         /// <summary>

@@ -91,15 +91,15 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
 
             // The cache provider, the query cache and the expiry are all set from the same adapter
             // settings, so caching is either fully on or fully off.
-            if ( Config.Application.Configuration.EntityStore.Adapter.Cache )
+            if ( Application.Configuration.EntityStore.Adapter.Cache )
             {
                 cfg.Cache( i => i.Provider<SysCacheProvider>() );
                 cfg.Cache( i => i.UseQueryCache = true );
                 cfg.SessionFactory().Caching
-                    .WithDefaultExpiration( Config.Application.Configuration.EntityStore.Adapter.CacheTimeout );
+                    .WithDefaultExpiration( Application.Configuration.EntityStore.Adapter.CacheTimeout );
 
                 cfg.SessionFactory().Caching.Through<SysCacheProvider>()
-                    .WithDefaultExpiration( Config.Application.Configuration.EntityStore.Adapter
+                    .WithDefaultExpiration( Application.Configuration.EntityStore.Adapter
                                                 .CacheTimeout );
             }
 
@@ -124,7 +124,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             cfg.SetProperty("connection.provider", "NHibernate.Connection.DriverConnectionProvider");
             cfg.Properties["connection.connection_string"] = connectionString;
 
-            if ( Config.Application.Configuration.EntityStore.Adapter.Debug )
+            if ( Application.Configuration.EntityStore.Adapter.Debug )
             {
                 cfg.SetProperty( "show_sql", bool.TrueString );
             } else {

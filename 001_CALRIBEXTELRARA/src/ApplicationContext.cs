@@ -1,0 +1,32 @@
+using CALRIBEX.TELRARA.Cache;
+using CALRIBEX.TELRARA.Config;
+using CALRIBEX.TELRARA.Mapping;
+
+namespace CALRIBEX.TELRARA
+{
+    /// <summary>
+    /// The instance behind Application.Current.
+    /// </summary>
+    public partial class ApplicationContext
+    {
+        private readonly ASPNETCacheProvider _cacheProvider = new ASPNETCacheProvider();
+
+        public ApplicationContext(ApplicationConfiguration configuration)
+        {
+            Configuration = configuration;
+            Mapping = new ApplicationMappingConfiguration();
+        }
+
+        public ApplicationConfiguration Configuration { get; private set; }
+
+        public ApplicationMappingConfiguration Mapping { get; private set; }
+
+        /// <summary>
+        /// The cache of the current request.
+        /// </summary>
+        public ICacheAccessor Cache
+        {
+            get { return _cacheProvider.Request; }
+        }
+    }
+}
