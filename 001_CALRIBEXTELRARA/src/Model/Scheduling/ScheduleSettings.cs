@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CALRIBEX.TELRARA.Workflow;
-using CALRIBEX.TELRARA.Scheduling;
 using System.Linq.Expressions;
 using CALRIBEX.TELRARA.Model.Attribute;
 
@@ -23,7 +22,7 @@ namespace CALRIBEX.TELRARA.Model.Scheduling
             this.Days = days;
             this.StartDate = startdate;
             this.EndDate = enddate;
-            // Interval is a step in minutes used to build the day's run times; Hours7 picks the
+            // Interval is a step in minutes used to build the day's run times; Immediately (0) picks the
             // day-only path.
             this.Interval = (ScheduleInterval)interval;
         }
@@ -60,7 +59,7 @@ namespace CALRIBEX.TELRARA.Model.Scheduling
 
             // Finds the first selected day within a week, starting today or at a future start
             // date. Today means run now; the start day keeps the start time.
-            if (Interval == ScheduleInterval.Hours7)
+            if (Interval == ScheduleInterval.Immediately)
             {
                 if (StartDate > DateTime.Now)
                     time = StartDate.Date;
