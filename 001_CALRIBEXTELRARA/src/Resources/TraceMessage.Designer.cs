@@ -690,7 +690,7 @@ namespace CALRIBEX.TELRARA.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Email &apos;{0}&apos; succesfully sent..
+        ///   Looks up a localized string similar to Email &apos;{0}&apos; => Send FAILED! EXCEPTION: {1}..
         /// </summary>
         internal static string SendingEmailToFailed {
             get {
@@ -699,7 +699,7 @@ namespace CALRIBEX.TELRARA.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Email &apos;{0}&apos; => Send FAILED! EXCEPTION: {1}..
+        ///   Looks up a localized string similar to Email &apos;{0}&apos; succesfully sent..
         /// </summary>
         internal static string SendingEmailToSuccess {
             get {
