@@ -1,10 +1,8 @@
 using System;
 using CALRIBEX.TELRARA.Model;
-using CALRIBEX.TELRARA.API.Response.Content;
 using CALRIBEX.TELRARA.API.Serializer;
 using CALRIBEX.TELRARA.API.Handler;
 using CALRIBEX.TELRARA.API.Response;
-using System.Runtime.Serialization;
 
 namespace CALRIBEX.TELRARA.API
 {

@@ -2,6 +2,7 @@ using System.Globalization;
 using CALRIBEX.TELRARA.API.Request;
 using CALRIBEX.TELRARA.API.Response;
 using CALRIBEX.TELRARA.Cache;
+using CALRIBEX.TELRARA.Module.Endpoint;
 
 namespace CALRIBEX.TELRARA.API {
     /// <summary>
@@ -15,5 +16,7 @@ namespace CALRIBEX.TELRARA.API {
         IAPIResponse Response { get; }
 
         CultureInfo Language { get; }
+
+        IEndpoint Handler { get; }
     }
 }

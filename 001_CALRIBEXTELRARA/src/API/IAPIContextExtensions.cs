@@ -1,12 +1,10 @@
 using CALRIBEX.TELRARA.Model;
-using CALRIBEX.TELRARA.API.Response.Content;
 using CALRIBEX.TELRARA.API.Response;
 using CALRIBEX.TELRARA.API.Serializer;
 using CALRIBEX.TELRARA.Cache;
 using CALRIBEX.TELRARA.API.Request;
 using CALRIBEX.TELRARA.API.Handler;
 using CALRIBEX.TELRARA.Mapping;
-using CALRIBEX.TELRARA.Security.Authentication;
 
 namespace CALRIBEX.TELRARA.API {
 	public static class IAPIContextExtensions {

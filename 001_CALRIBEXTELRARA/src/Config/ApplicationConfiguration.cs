@@ -28,6 +28,13 @@ namespace CALRIBEX.TELRARA.Config
         [XmlAttribute("name")]
         public string ApplicationName { get; set; }
 
+        /// <summary>
+        /// The path below the web application that the platform serves, without a leading slash
+        /// ("api/"); web.config sends every path to the start handler.
+        /// </summary>
+        [XmlAttribute("listenPath")]
+        public string ListenPath { get; set; }
+
         [XmlElement("api")]
         public APIConfiguration API { get; set; }
 

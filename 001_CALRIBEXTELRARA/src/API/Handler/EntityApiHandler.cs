@@ -23,8 +23,8 @@ namespace CALRIBEX.TELRARA.API.Handler
 
             switch (context.Request.Method)
             {
-                case APIMethod.Update:
-                case APIMethod.Replace:
+                case APIMethod.Patch:
+                case APIMethod.Put:
                     // Saves return 205 Reset Content so clients refresh their view.
                     return new APIStatus(StatusCode.RESET_CONTENT, Message.ItemSaved);
                 case APIMethod.Delete:

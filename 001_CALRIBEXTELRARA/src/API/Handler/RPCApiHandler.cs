@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using CALRIBEX.TELRARA.API.RPC;
 using CALRIBEX.TELRARA.Diagnostics;
-using CALRIBEX.TELRARA.Module.Service;
 using CALRIBEX.TELRARA.Security;
 
 namespace CALRIBEX.TELRARA.API.Handler

@@ -7,7 +7,7 @@ namespace CALRIBEX.TELRARA.API.Request
     public static class APIMethodExtensions
     {
         /// <summary>
-        /// Builds a comma-separated list, e.g. Get|Insert gives "GET,POST"; returns null when no
+        /// Builds a comma-separated list, e.g. Get|Post gives "GET,POST"; returns null when no
         /// flag is set.
         /// </summary>
         public static string GetHttpMethods(this APIMethod sender)
@@ -40,7 +40,7 @@ namespace CALRIBEX.TELRARA.API.Request
         }
 
         /// <summary>
-        /// Insert maps to POST, Replace to PUT and Update to PATCH; combined flags or unknown
+        /// Each method maps to its HTTP verb; combined flags or unknown
         /// values give null.
         /// </summary>
         public static string GetHttpMethod(this APIMethod sender)
@@ -51,13 +51,13 @@ namespace CALRIBEX.TELRARA.API.Request
                     return "DELETE";
                 case APIMethod.Get:
                     return "GET";
-                case APIMethod.Insert:
+                case APIMethod.Post:
                     return "POST";
                 case APIMethod.Options:
                     return "OPTIONS";
-                case APIMethod.Replace:
+                case APIMethod.Put:
                     return "PUT";
-                case APIMethod.Update:
+                case APIMethod.Patch:
                     return "PATCH";
                 default:
                     return null;
@@ -65,7 +65,7 @@ namespace CALRIBEX.TELRARA.API.Request
         }
 
         /// <summary>
-        /// Replace and Update both need Update permission; Options and anything unlisted need none.
+        /// Put and Patch both need Update permission; Options and anything unlisted need none.
         /// </summary>
         public static AuthorizationLevel GetAuthorizationLevel(this APIMethod sender)
         {
@@ -73,11 +73,11 @@ namespace CALRIBEX.TELRARA.API.Request
             {
                 case APIMethod.Get:
                     return AuthorizationLevel.Select;
-                case APIMethod.Insert:
+                case APIMethod.Post:
                     return AuthorizationLevel.Insert;
-                case APIMethod.Replace:
+                case APIMethod.Put:
                     return AuthorizationLevel.Update;
-                case APIMethod.Update:
+                case APIMethod.Patch:
                     return AuthorizationLevel.Update;
                 case APIMethod.Delete:
                     return AuthorizationLevel.Delete;

@@ -14,10 +14,11 @@ namespace CALRIBEX.TELRARA.API.Request {
         Post   = 0b0000_0010,
         Patch  = 0b0000_0100,
         Put    = 0b0000_1000,
-        Delete = 0b0001_0000
+        Delete = 0b0001_0000,
+        Options = 0b0010_0000
     }
 
-    public interface IAPIRequest : IValueContainer {
+    public partial interface IAPIRequest : IValueContainer {
         APIMethod Method { get; }
 
         string RequestPath { get; }
@@ -31,5 +32,11 @@ namespace CALRIBEX.TELRARA.API.Request {
         string UserAgent { get; }
 
         Stream InputStream { get; }
+
+        string RawRequestPath { get; }
+
+        string GetHeader(string name);
+
+        object Read(Type type);
     }
 }

@@ -2,7 +2,7 @@ using System.Collections.Specialized;
 using System.IO;
 
 namespace CALRIBEX.TELRARA.API.Response {
-    public interface IAPIResponse {
+    public partial interface IAPIResponse {
         /// <summary>
         /// There is no setter, so headers are changed by editing this collection in place.
         /// </summary>
@@ -15,5 +15,7 @@ namespace CALRIBEX.TELRARA.API.Response {
         IAPIContext Context { get; }
 
         Stream OutputStream { get; }
+
+        void WriteObject(object instance, bool applySecurity);
     }
 }

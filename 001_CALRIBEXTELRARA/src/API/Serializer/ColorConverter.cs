@@ -11,7 +11,7 @@ namespace CALRIBEX.TELRARA.API.Serializer
             var color = (System.Nullable<System.Drawing.Color>)value;
             if (color.HasValue)
             {
-                var hex = ColorManager.ToHtmlColor(color.Value);
+                var hex = color.Value.ToHtmlColor();
                 writer.WriteValue(hex);
             }
         }

@@ -19,7 +19,7 @@ namespace CALRIBEX.TELRARA.API.Serializer
         }
     }
 
-    public class JsonSerializer
+    public class JsonSerializer : Serializer
     {
         private static JsonSerializer _default = new JsonSerializer();
 
@@ -28,6 +28,21 @@ namespace CALRIBEX.TELRARA.API.Serializer
         }
 
         public static JsonSerializer Default => _default;
+
+        public override void Write(IAPIContext context, object instance, Stream stream, bool applySecurity)
+        {
+            Write(instance, stream);
+        }
+
+        public override object Read(IAPIContext context, Type type, Stream stream)
+        {
+            return Read(type, stream);
+        }
+
+        public override object ReadDynamic(IAPIContext context, Stream stream)
+        {
+            return ReadDynamic(stream);
+        }
 
         public void Write(object instance, Stream stream)
         {

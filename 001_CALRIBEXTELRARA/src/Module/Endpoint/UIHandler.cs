@@ -52,7 +52,7 @@ namespace CALRIBEX.TELRARA.Module.Endpoint
 		public APIMethod GetSupportedMethods(IAPIContext context)
 		{
 			// Get and Insert are combined as flags. The maximum set equals the supported set.
-			return APIMethod.Insert | APIMethod.Get;
+			return APIMethod.Post | APIMethod.Get;
 		}
 
         public APIMethod GetMaxSupportedMethods(IAPIContext context)

@@ -1,0 +1,226 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Web;
+using CALRIBEX.TELRARA.API;
+using CALRIBEX.TELRARA.API.Request;
+using CALRIBEX.TELRARA.Config;
+using CALRIBEX.TELRARA.Diagnostics;
+using CALRIBEX.TELRARA.Mapping;
+using CALRIBEX.TELRARA.Module.Endpoint;
+using log4net;
+using log4net.Config;
+
+namespace CALRIBEX.TELRARA.Boot
+{
+    /// <summary>
+    /// The start: the IHttpHandler that web.config registers for every path. The first request
+    /// starts the application from the site's files; every request under the listen path goes to
+    /// the first endpoint whose listen path matches.
+    /// </summary>
+    public class TELRARAHandler : IHttpHandler
+    {
+        /// <summary>
+        /// The application configuration and the log4net configuration, in the site's directory.
+        /// </summary>
+        public const string ConfigurationFileName = "telrara.config";
+        public const string LogConfigurationFileName = "log4net.config";
+
+        private static readonly object _syncLock = new object();
+        private static List<IEndpointListener> _listeners;
+
+        private static readonly Dictionary<StatusCode, int> HttpStatus = new Dictionary<StatusCode, int>
+        {
+            { StatusCode.OK, 200 },
+            { StatusCode.NO_CONTENT, 204 },
+            { StatusCode.RESET_CONTENT, 205 },
+            { StatusCode.INVALID_REQUEST, 400 },
+            { StatusCode.NOT_AUTHENTICATED, 401 },
+            { StatusCode.NOT_AUTHORIZED, 403 },
+            { StatusCode.PATH_NOT_FOUND, 404 },
+            { StatusCode.METHOD_NOT_ALLOWED, 405 },
+            { StatusCode.INVALID_STATE, 422 },
+            { StatusCode.SERVER_ERROR, 500 },
+            { StatusCode.NOT_IMPLEMENTED, 501 }
+        };
+
+        public bool IsReusable
+        {
+            get { return true; }
+        }
+
+        public void ProcessRequest(HttpContext context)
+        {
+            if (_listeners == null)
+            {
+                lock (_syncLock)
+                {
+                    if (_listeners == null)
+                        Start(HttpRuntime.AppDomainAppPath);
+                }
+            }
+
+            Process(new HttpContextWrapper(context));
+        }
+
+        /// <summary>
+        /// Starts logging (log4net through Log4NetAdapter) and the application from the files in
+        /// siteDirectory.
+        /// </summary>
+        public static void Start(string siteDirectory)
+        {
+            XmlConfigurator.Configure(LogManager.GetRepository(typeof(TELRARAHandler).Assembly),
+                new FileInfo(System.IO.Path.Combine(siteDirectory, LogConfigurationFileName)));
+            Logging.Adapter = new Log4NetAdapter();
+
+            Start(ApplicationConfiguration.Load(System.IO.Path.Combine(siteDirectory, ConfigurationFileName)));
+        }
+
+        /// <summary>
+        /// Initializes Application, builds the mapping, runs the initializers and sets up the
+        /// endpoints the configuration names.
+        /// </summary>
+        public static void Start(ApplicationConfiguration configuration)
+        {
+            Application.Initialize(configuration, configuration.ListenPath);
+
+            BuildMapping(Application.Current.Mapping);
+
+            foreach (NameTypeConfiguration initializer in configuration.Initializers)
+                ((IApplicationInitializer)Activator.CreateInstance(initializer.Type)).Initialize();
+
+            _listeners = configuration.API.Endpoints.Select(CreateListener).ToList();
+
+            typeof(TELRARAHandler).TraceInformation("Application {0} started on /{1} with {2} endpoint(s).",
+                configuration.ApplicationName, configuration.ListenPath, _listeners.Count);
+        }
+
+        /// <summary>
+        /// The application's mapping is built here, once, before the initializers run.
+        /// </summary>
+        private static void BuildMapping(ApplicationMappingConfiguration mapping)
+        {
+        }
+
+        private static IEndpointListener CreateListener(EndpointConfiguration endpoint)
+        {
+            var securerField = typeof(EndpointSecurer).GetField(endpoint.Securer ?? "Anonymous");
+            if (securerField == null)
+                throw new ConfigurationErrorException(String.Format("unknown securer {0} for endpoint {1}.", endpoint.Securer, endpoint.Path));
+
+            return new EndpointListener((IEndpoint)Activator.CreateInstance(endpoint.Type),
+                                        (IEndpointSecurer)securerField.GetValue(null), false)
+                .AddPath(endpoint.Path);
+        }
+
+        /// <summary>
+        /// Handles one request: finds the endpoint, secures it, checks the method and
+        /// If-Modified-Since, lets the endpoint answer (or its error handler on an exception), then
+        /// sends the status as the HTTP status with the body.
+        /// </summary>
+        public static void Process(HttpContextBase httpContext)
+        {
+            string relativePath = GetRelativePath(httpContext.Request);
+            var match = relativePath == null ? null : _listeners
+                .Select(i => new { Listener = i, Path = i.GetPath(relativePath) })
+                .FirstOrDefault(i => i.Path != null);
+
+            var context = new HttpAPIContext(httpContext, match != null ? match.Path.RelativePath : relativePath,
+                                             match != null ? match.Listener.Handler : null);
+            var response = context.HttpResponse;
+            try
+            {
+                if (match == null)
+                    throw new APIException(context, StatusCode.PATH_NOT_FOUND);
+
+                match.Listener.Securer.ApplyAccessPolicy(context);
+                // A securer that redirected has answered the request.
+                if (httpContext.Response.IsRequestBeingRedirected)
+                    return;
+
+                if (!Process(context, match.Listener.Handler))
+                {
+                    response.Send(304);
+                    return;
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandler.Handle(typeof(TELRARAHandler), ex);
+                response.Clear();
+                (context.Handler != null ? context.Handler.GetErrorHandler(context) : ErrorHandler.Default).ProcessError(context, ex);
+            }
+
+            response.Send(response.Status != null ? HttpStatus[response.Status.StatusCode] : 200);
+        }
+
+        /// <summary>
+        /// Returns false when the content is not modified since the client's copy.
+        /// </summary>
+        private static bool Process(HttpAPIContext context, IEndpoint handler)
+        {
+            var endpoint = handler as IHTTPEndpoint;
+            if (endpoint != null)
+            {
+                APIMethod method = context.Request.Method;
+                if (method == APIMethod.Options)
+                {
+                    endpoint.ProcessMetaRequest(context);
+                    return true;
+                }
+
+                if ((endpoint.GetSupportedMethods(context) & method) == APIMethod.None)
+                {
+                    context.Response.Headers["Allow"] = endpoint.GetMaxSupportedMethods(context).GetHttpMethods();
+                    throw new APIException(context, StatusCode.METHOD_NOT_ALLOWED);
+                }
+
+                if (method == APIMethod.Get && !IsModified(context, endpoint.GetContentLastModified(context)))
+                    return false;
+            }
+
+            handler.ProcessRequest(context);
+            return true;
+        }
+
+        /// <summary>
+        /// Sets Last-Modified; the content counts as not modified when it is not newer than
+        /// If-Modified-Since, allowing a second because the header carries whole seconds.
+        /// </summary>
+        private static bool IsModified(IAPIContext context, DateTime? lastModified)
+        {
+            if (!lastModified.HasValue)
+                return true;
+
+            DateTime modified = lastModified.Value.ToUniversalTime();
+            context.Response.Headers["Last-Modified"] = modified.ToString("R", CultureInfo.InvariantCulture);
+
+            DateTime since;
+            if (!DateTime.TryParse(context.Request.GetHeader("If-Modified-Since"), CultureInfo.InvariantCulture,
+                                   DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out since))
+                return true;
+
+            return (modified - since).TotalMilliseconds >= 1000;
+        }
+
+        /// <summary>
+        /// The request path below the application's listen path; null for a request outside it.
+        /// </summary>
+        private static string GetRelativePath(HttpRequestBase request)
+        {
+            string applicationPath = request.ApplicationPath ?? "/";
+            if (!applicationPath.EndsWith("/")) applicationPath += "/";
+
+            string path = request.Path;
+            if (!path.StartsWith(applicationPath, StringComparison.OrdinalIgnoreCase))
+                return null;
+            path = path.Substring(applicationPath.Length);
+
+            if (!path.StartsWith(Application.ListenPath, StringComparison.OrdinalIgnoreCase))
+                return null;
+            return path.Substring(Application.ListenPath.Length);
+        }
+    }
+}
