@@ -1,6 +1,5 @@
 using CALRIBEX.TELRARA.Cache;
 using CALRIBEX.TELRARA.Config;
-using CALRIBEX.TELRARA.Mapping;
 
 namespace CALRIBEX.TELRARA
 {
@@ -14,12 +13,9 @@ namespace CALRIBEX.TELRARA
         public ApplicationContext(ApplicationConfiguration configuration)
         {
             Configuration = configuration;
-            Mapping = new ApplicationMappingConfiguration();
         }
 
         public ApplicationConfiguration Configuration { get; private set; }
-
-        public ApplicationMappingConfiguration Mapping { get; private set; }
 
         /// <summary>
         /// The cache of the current request.

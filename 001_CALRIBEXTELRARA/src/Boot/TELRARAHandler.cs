@@ -8,7 +8,6 @@ using CALRIBEX.TELRARA.API;
 using CALRIBEX.TELRARA.API.Request;
 using CALRIBEX.TELRARA.Config;
 using CALRIBEX.TELRARA.Diagnostics;
-using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Module.Endpoint;
 using log4net;
 using log4net.Config;
@@ -20,7 +19,7 @@ namespace CALRIBEX.TELRARA.Boot
     /// starts the application from the site's files; every request under the listen path goes to
     /// the first endpoint whose listen path matches.
     /// </summary>
-    public class TELRARAHandler : IHttpHandler
+    public partial class TELRARAHandler : IHttpHandler
     {
         /// <summary>
         /// The application configuration and the log4net configuration, in the site's directory.
@@ -86,7 +85,7 @@ namespace CALRIBEX.TELRARA.Boot
         {
             Application.Initialize(configuration, configuration.ListenPath);
 
-            BuildMapping(Application.Current.Mapping);
+            BuildMapping();
 
             foreach (NameTypeConfiguration initializer in configuration.Initializers)
                 ((IApplicationInitializer)Activator.CreateInstance(initializer.Type)).Initialize();
@@ -98,11 +97,10 @@ namespace CALRIBEX.TELRARA.Boot
         }
 
         /// <summary>
-        /// The application's mapping is built here, once, before the initializers run.
+        /// Builds the application's mapping (Application.Current.Mapping) once, before the
+        /// initializers run; written in TELRARAHandler.Mapping.cs.
         /// </summary>
-        private static void BuildMapping(ApplicationMappingConfiguration mapping)
-        {
-        }
+        static partial void BuildMapping();
 
         private static IEndpointListener CreateListener(EndpointConfiguration endpoint)
         {
