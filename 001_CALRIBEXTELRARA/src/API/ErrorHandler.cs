@@ -1,7 +1,6 @@
 using System;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.API.Serializer;
-using CALRIBEX.TELRARA.API.Handler;
 using CALRIBEX.TELRARA.API.Response;
 
 namespace CALRIBEX.TELRARA.API

@@ -102,16 +102,27 @@ namespace CALRIBEX.TELRARA.Boot
         /// </summary>
         static partial void BuildMapping();
 
+        /// <summary>
+        /// An endpoint without a securer is served without access checks.
+        /// </summary>
         private static IEndpointListener CreateListener(EndpointConfiguration endpoint)
         {
-            var securerField = typeof(EndpointSecurer).GetField(endpoint.Securer ?? "Anonymous");
-            if (securerField == null)
-                throw new ConfigurationErrorException(String.Format("unknown securer {0} for endpoint {1}.", endpoint.Securer, endpoint.Path));
+            IEndpointSecurer securer = null;
+            if (!String.IsNullOrEmpty(endpoint.Securer))
+            {
+                GetSecurer(endpoint.Securer, ref securer);
+                if (securer == null)
+                    throw new ConfigurationErrorException(String.Format("unknown securer {0} for endpoint {1}.", endpoint.Securer, endpoint.Path));
+            }
 
-            return new EndpointListener((IEndpoint)Activator.CreateInstance(endpoint.Type),
-                                        (IEndpointSecurer)securerField.GetValue(null), false)
+            return new EndpointListener((IEndpoint)Activator.CreateInstance(endpoint.Type), securer, false)
                 .AddPath(endpoint.Path);
         }
+
+        /// <summary>
+        /// The shared securer of that name on EndpointSecurer; written in TELRARAHandler.Securer.cs.
+        /// </summary>
+        static partial void GetSecurer(string name, ref IEndpointSecurer securer);
 
         /// <summary>
         /// Handles one request: finds the endpoint, secures it, checks the method and
@@ -133,10 +144,13 @@ namespace CALRIBEX.TELRARA.Boot
                 if (match == null)
                     throw new APIException(context, StatusCode.PATH_NOT_FOUND);
 
-                match.Listener.Securer.ApplyAccessPolicy(context);
-                // A securer that redirected has answered the request.
-                if (httpContext.Response.IsRequestBeingRedirected)
-                    return;
+                if (match.Listener.Securer != null)
+                {
+                    match.Listener.Securer.ApplyAccessPolicy(context);
+                    // A securer that redirected has answered the request.
+                    if (httpContext.Response.IsRequestBeingRedirected)
+                        return;
+                }
 
                 if (!Process(context, match.Listener.Handler))
                 {
