@@ -28,8 +28,8 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Utillity.ClieOp
 
         public static long ClieOpDatum(DateTime date)
         {
-            // The date is formatted with the resource pattern and parsed back, so with yyMMdd a
-            // leading zero year is lost in the long.
+            // The date is formatted with the resource pattern and parsed back, so with ddMMyy a
+            // leading zero day is lost in the long (ClieOpNum pads it back).
             return long.Parse(String.Format(Ci, Resource.ClieOp.ClieOpDateFormat, date), Ci);
         }
 

@@ -48,12 +48,12 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Banking.Export.ClieOp
         public void AddPost(Post post)
         {
             if (Posts.Count >= 9999) throw new ArgumentException(Resource.CanNotAddPostMaximumIs9999);
-            if (post.PostPaymentType != PostPaymentType.DirectDebit && TransactionFileType == TransactionFileType.DirectDebit) throw new ArgumentException(Resource.CanNotAddBusinessPaymentTransactionToDirectDebitBatch);
-            if (post.PostPaymentType == PostPaymentType.DirectDebit && TransactionFileType != TransactionFileType.DirectDebit) throw new ArgumentException(Resource.CanNotAddBusinessPaymentTransactionToDirectDebitBatch);
+            if (post.PostPaymentType != Post.PaymentType.DirectDebit && TransactionFileType == TransactionFileType.DirectDebit) throw new ArgumentException(Resource.CanNotAddBusinessPaymentTransactionToDirectDebitBatch);
+            if (post.PostPaymentType == Post.PaymentType.DirectDebit && TransactionFileType != TransactionFileType.DirectDebit) throw new ArgumentException(Resource.CanNotAddBusinessPaymentTransactionToDirectDebitBatch);
             // An account left at 0 is filled with the batch's own account: the receiving account
             // for direct debits, the client account otherwise.
-            if (post.BankAccountTo == 0 && post.PostPaymentType == PostPaymentType.DirectDebit) post.BankAccountTo = _bankaccountfrom;
-            if (post.BankAccountOfClient == 0 && post.PostPaymentType != PostPaymentType.DirectDebit) post.BankAccountOfClient = _bankaccountfrom;
+            if (post.BankAccountTo == 0 && post.PostPaymentType == Post.PaymentType.DirectDebit) post.BankAccountTo = _bankaccountfrom;
+            if (post.BankAccountOfClient == 0 && post.PostPaymentType != Post.PaymentType.DirectDebit) post.BankAccountOfClient = _bankaccountfrom;
 
             // Totals are summed as posts arrive, so posts must enter only through AddPost or the
             // closing record will not match Posts.

@@ -151,8 +151,8 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Banking.Export.ClieOp
                 //Only transaction 0000, 0003 and 1002 can have the From or ClientName record
                 strbld.Append(
                     PostPaymentType == PaymentType.DirectDebit
-                    ? new From().ToString()
-                    : new ClientName().ToString());
+                    ? new From { Name = _nameofclient }.ToString()
+                    : new ClientName { Name = _beneficiary }.ToString());
 
             }
             PaymentIdentifier paymentIdentifier = new PaymentIdentifier

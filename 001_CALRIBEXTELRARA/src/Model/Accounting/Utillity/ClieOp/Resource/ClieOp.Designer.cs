@@ -102,7 +102,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Utillity.ClieOp.Resource {
         }
         
         /// <summary>
-        ///   Zoekt naar een gelokaliseerde tekenreeks met een soortgelijke waarde als yyMMdd .
+        ///   Zoekt naar een gelokaliseerde tekenreeks met een soortgelijke waarde als {0:ddMMyy}.
         /// </summary>
         internal static string ClieOpDateFormat {
             get {
@@ -138,7 +138,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Utillity.ClieOp.Resource {
         }
         
         /// <summary>
-        ///   Zoekt naar een gelokaliseerde tekenreeks met een soortgelijke waarde als 09.
+        ///   Zoekt naar een gelokaliseerde tekenreeks met een soortgelijke waarde als 10.
         /// </summary>
         internal static string DirectDebitCodeForTransactionGroup {
             get {
@@ -165,7 +165,8 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Utillity.ClieOp.Resource {
         }
         
         /// <summary>
-        ///   Zoekt naar een gelokaliseerde tekenreeks met een soortgelijke waarde als zie header.
+        ///   Zoekt naar een gelokaliseerde tekenreeks met een soortgelijke waarde als {0}
+        ///.
         /// </summary>
         internal static string LineFormatIncludingNewLine {
             get {
@@ -174,7 +175,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Utillity.ClieOp.Resource {
         }
         
         /// <summary>
-        ///   Zoekt naar een gelokaliseerde tekenreeks met een soortgelijke waarde als 99.
+        ///   Zoekt naar een gelokaliseerde tekenreeks met een soortgelijke waarde als 1001.
         /// </summary>
         internal static string TransactionCodeWhenNameIsEmpty {
             get {
@@ -183,7 +184,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Utillity.ClieOp.Resource {
         }
         
         /// <summary>
-        ///   Zoekt naar een gelokaliseerde tekenreeks met een soortgelijke waarde als 51..
+        ///   Zoekt naar een gelokaliseerde tekenreeks met een soortgelijke waarde als 1002.
         /// </summary>
         internal static string TransactionCodeWhenNameIsNotEmpty {
             get {
