@@ -3,7 +3,6 @@ using CALRIBEX.TELRARA.Model.Accounting;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Document;
 using CALRIBEX.TELRARA.Model.Statistics;
-using CALRIBEX.TELRARA.Model.Tagging;
 
 namespace CALRIBEX.TELRARA.Model.Accounting
 {

@@ -1,6 +1,5 @@
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Accounting.Creditors;
 using CALRIBEX.TELRARA.Model.Accounting.Daybook;
 using CALRIBEX.TELRARA.Model.Accounting.LedgerAccount;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Accounting.Debtors;
 using CALRIBEX.TELRARA.Model.Accounting.Billing.BookingLine;
 using CALRIBEX.TELRARA.Model.Accounting.Billing.Document;
 using System.IO;

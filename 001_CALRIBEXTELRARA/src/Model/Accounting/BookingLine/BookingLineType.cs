@@ -1,5 +1,3 @@
-using CALRIBEX.TELRARA.Model.Tagging;
-
 namespace CALRIBEX.TELRARA.Model.Accounting.BookingLine
 {
     public enum BookingLineType

@@ -4,7 +4,6 @@ using CALRIBEX.TELRARA.Model.Accounting.Banking;
 using CALRIBEX.TELRARA.Model.Accounting.Billing;
 using CALRIBEX.TELRARA.Model.Accounting.BookingLine;
 using CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine;
-using CALRIBEX.TELRARA.Model.Accounting.SalesTax;
 using CALRIBEX.TELRARA.Model.Accounting.LedgerAccount;
 using CALRIBEX.TELRARA.Model.Attribute;
 

@@ -57,6 +57,19 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Daybook
             line.Flush();
         }
 
+        /// <summary>
+        /// A cash daybook takes no direct ledger entries (see the class summary).
+        /// </summary>
+        public virtual void WriteCredit(LedgerAccount.LedgerAccount ledgerAccount, string description, decimal amount)
+        {
+            throw new System.NotSupportedException();
+        }
+
+        public virtual void WriteDebit(LedgerAccount.LedgerAccount ledgerAccount, string description, decimal amount)
+        {
+            throw new System.NotSupportedException();
+        }
+
         [RelatedProperty("Daybook")]
         [PersistedState]
         public virtual IList<CashBookingLine> Bookings

@@ -7,7 +7,6 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Daybook
     using CALRIBEX.TELRARA.Model.Document;
     using CALRIBEX.TELRARA.Model.Planning;
     using CALRIBEX.TELRARA.Model.Statistics;
-    using CALRIBEX.TELRARA.Model.Tagging;
 
     /// <summary>
     /// WriteInvoice is overloaded by invoice type, so the compile-time type of the argument picks

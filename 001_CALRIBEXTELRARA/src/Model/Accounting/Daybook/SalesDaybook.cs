@@ -4,7 +4,6 @@ using System.Linq;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Accounting.LedgerAccount;
-using CALRIBEX.TELRARA.Model.Accounting.Debtors;
 
 namespace CALRIBEX.TELRARA.Model.Accounting.Daybook
 {

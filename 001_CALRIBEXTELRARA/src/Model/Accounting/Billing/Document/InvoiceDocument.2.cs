@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CALRIBEX.TELRARA.Model.Location;
 using CALRIBEX.TELRARA.Model.Accounting;
-using CALRIBEX.TELRARA.Model.Accounting.Context;
 using CALRIBEX.TELRARA.Model.Document;
 using CALRIBEX.TELRARA.Processing.Document;
-using CALRIBEX.TELRARA.Processing.Writer;
-using MigraDoc.DocumentObjectModel;
-using CALRIBEX.TELRARA.Localization;
 
 namespace CALRIBEX.TELRARA.Model.Accounting.Billing.Document
 {

@@ -1,6 +1,3 @@
-using Client.AutoForms.PdfGenerator;
-using CALRIBEX.TELRARA.Model.Accounting.Debtors;
-
 namespace CALRIBEX.TELRARA.Model.Accounting.Billing.Document
 {
     public class InvoiceLine

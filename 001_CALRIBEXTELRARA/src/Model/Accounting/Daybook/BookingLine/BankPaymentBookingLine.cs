@@ -3,8 +3,6 @@ using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Accounting.LedgerAccount;
 using CALRIBEX.TELRARA.Model.Accounting.Billing;
-using CALRIBEX.TELRARA.Model.Accounting.Debtors;
-using CALRIBEX.TELRARA.Model.Accounting.Creditors;
 
 namespace CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine
 {

@@ -1,7 +1,6 @@
 using System;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Accounting.Debtors;
 
 namespace CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine
 {

@@ -2,7 +2,6 @@ using System;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Accounting.Billing;
-using CALRIBEX.TELRARA.Model.Accounting.Debtors;
 
 namespace CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine
 {
