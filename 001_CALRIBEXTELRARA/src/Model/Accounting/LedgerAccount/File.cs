@@ -97,8 +97,8 @@ namespace CALRIBEX.TELRARA.Model.Accounting.LedgerAccount
         }
 
         /// <summary>
-        /// The line is only added to Bookings; this method neither saves it nor sets its
-        /// LedgerAccount, so persistence and the back reference depend on the caller.
+        /// The line is added to Bookings with its LedgerAccount set (that side owns the foreign
+        /// key); it is not saved here.
         /// </summary>
         public virtual void WriteDebit(string source, string bookingNumber, IDebitor debitor, DateTime inputDate, DateTime bookingDate, string description, decimal amount)
         {
@@ -110,6 +110,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.LedgerAccount
             debitLedgerBookingLine.InputDate = inputDate;
             debitLedgerBookingLine.Description = description;
             debitLedgerBookingLine.Amount = amount;
+            debitLedgerBookingLine.LedgerAccount = this;
             Bookings.Add(debitLedgerBookingLine);
         }
 
@@ -128,8 +129,8 @@ namespace CALRIBEX.TELRARA.Model.Accounting.LedgerAccount
         }
 
         /// <summary>
-        /// Mirrors the full WriteDebit overload: the line is added to Bookings without saving it or
-        /// setting its LedgerAccount.
+        /// Mirrors the full WriteDebit overload: the line is added to Bookings with its LedgerAccount
+        /// set, without saving it.
         /// </summary>
         public virtual void WriteCredit(string source, string bookingNumber, ICreditor creditor, DateTime inputDate, DateTime bookingDate, string description, decimal amount)
         {
@@ -141,6 +142,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.LedgerAccount
             creditLedgerBookingLine.InputDate = inputDate;
             creditLedgerBookingLine.Description = description;
             creditLedgerBookingLine.Amount = amount;
+            creditLedgerBookingLine.LedgerAccount = this;
             Bookings.Add(creditLedgerBookingLine);
         }
 

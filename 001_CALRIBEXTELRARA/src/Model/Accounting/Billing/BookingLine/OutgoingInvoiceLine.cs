@@ -49,12 +49,9 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Billing.BookingLine
         {
         }
 
-        /// <summary>
-        /// The daybook argument is accepted but not stored, so SalesDaybook stays unset after this
-        /// constructor.
-        /// </summary>
         public OutgoingInvoiceLine(SalesDaybook daybook, decimal price, string description, decimal amount)
         {
+            SalesDaybook = daybook;
             Price = price;
             Description = description;
             Amount = amount;

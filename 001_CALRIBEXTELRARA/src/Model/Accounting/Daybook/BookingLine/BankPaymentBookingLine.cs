@@ -1,6 +1,7 @@
 using System;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
+using CALRIBEX.TELRARA.Model.Accounting.BookingLine;
 using CALRIBEX.TELRARA.Model.Accounting.LedgerAccount;
 using CALRIBEX.TELRARA.Model.Accounting.Billing;
 
@@ -24,13 +25,22 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine
         }
 
         /// <summary>
-        /// Moves the amount out of the bank account, credited, into the chosen ledger account,
-        /// debited. Both writes use the same figure, so they balance.
+        /// A credit line moves the amount out of the bank account, credited, into the chosen ledger
+        /// account, debited; a debit line the other way round. Both writes use the same figure, so
+        /// they balance.
         /// </summary>
         public override void Flush()
         {
-            this.Daybook.LedgerAccount.WriteCredit("", DateTime.Now, this.BookingDate, this.Description, Amount);
-            this.LedgerAccount.WriteDebit("", DateTime.Now, this.BookingDate, this.Description, Amount);
+            if (this.Type == BookingLineType.Debit)
+            {
+                this.Daybook.LedgerAccount.WriteDebit("", DateTime.Now, this.BookingDate, this.Description, Amount);
+                this.LedgerAccount.WriteCredit("", DateTime.Now, this.BookingDate, this.Description, Amount);
+            }
+            else
+            {
+                this.Daybook.LedgerAccount.WriteCredit("", DateTime.Now, this.BookingDate, this.Description, Amount);
+                this.LedgerAccount.WriteDebit("", DateTime.Now, this.BookingDate, this.Description, Amount);
+            }
 
             this.IsProcessed = true;
             EntityHelper.Save(this);
