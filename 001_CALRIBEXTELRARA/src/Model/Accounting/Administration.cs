@@ -114,6 +114,8 @@ namespace CALRIBEX.TELRARA.Model.Accounting {
             administration.Organisation.AddressLine2 = "1000 AA  Voorbeeldstad";
             // The administration is saved before the sample debitors because both reference it.
             EntityHelper.Save(administration);
+            cl.Administration = administration;
+            EntityHelper.Save(cl);
 
             // Sample debitors are given a fixed placeholder address.
             var debitor1 = new Client();

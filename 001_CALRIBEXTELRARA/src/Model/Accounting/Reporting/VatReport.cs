@@ -25,10 +25,10 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Reporting
         [GlobalModelMethod]
         public static void BookVat([DynamicEnumerator]Administration administration)
         {
-            // Reads the credit balance of VAT in and the debit balance of VAT out, then clears
-            // both into VATRC with opposite postings.
-            decimal vatin = administration.LedgerAccounts.VATIn.Credit;
-            decimal vatout = administration.LedgerAccounts.VATOut.Debit;
+            // Reads the credit balance of VAT in and the debit balance of VAT out (net of earlier
+            // clearings), then clears both into VATRC with opposite postings.
+            decimal vatin = administration.LedgerAccounts.VATIn.Credit - administration.LedgerAccounts.VATIn.Debit;
+            decimal vatout = administration.LedgerAccounts.VATOut.Debit - administration.LedgerAccounts.VATOut.Credit;
 
             // Each clearing is posted as a pair of equal amounts, so VATRC receives exactly what
             // leaves VATOut and VATIn.
@@ -38,8 +38,8 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Reporting
             administration.LedgerAccounts.VATRC.WriteCredit("", administration.VatCreditor, DateTime.Now, DateTime.Now, "Ontvangen BTW", vatin);
             administration.LedgerAccounts.VATIn.WriteDebit("", DateTime.Now, DateTime.Now, "BTW Betaling", vatin);
 
-            // The report records only the amounts booked by this run; running it again books the
-            // balances again.
+            // The report records only the amounts booked by this run; running it again books only
+            // what came in since.
             EntityHelper.Save(new VatReport() { VATIn = vatin, VATOut = vatout, Administration = administration });
         }
 
