@@ -4,6 +4,7 @@ using System.Linq;
 using CALRIBEX.TELRARA.Model.Accounting;
 using CALRIBEX.TELRARA.Model.Document;
 using CALRIBEX.TELRARA.Processing.Document;
+using CALRIBEX.TELRARA.Processing.Document.Controls;
 
 namespace CALRIBEX.TELRARA.Model.Accounting.Billing.Document
 {
@@ -40,8 +41,52 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Billing.Document
 
         #region Implemented or overridded methods
 
+            /// <summary>
+            /// One page: the sender (right), the receiver, the invoice number and dates, a table
+            /// of the lines, then subtotal, one row per VAT rate and the total.
+            /// </summary>
             protected override void Render(CALRIBEX.TELRARA.Processing.Document.Document document)
-            {  
+            {
+                DocumentPage page = document.AddPage();
+
+                foreach (string text in new[] { _sourceName, _sourceAddressLine1, _sourceAddressLine2, "KvK: " + _sourceCocNumber, "BTW: " + _sourceTaxNumber, "Rekening: " + _sourceBankNumber })
+                {
+                    TextBlock source = new TextBlock(text);
+                    source.Style.SetHorizontalAlign(HorizontalAlign.Right);
+                    page.Controls.Add(source);
+                }
+                foreach (string text in new[] { _name, _addressLine1, _addressLine2 })
+                {
+                    page.Controls.Add(new TextBlock(text));
+                }
+
+                TextBlock title = new TextBlock(string.Format("Factuur {0}", _invoiceNumber));
+                title.Style.Font.SetSize(16);
+                page.Controls.Add(title);
+                page.Controls.Add(new TextBlock(string.Format("Factuurdatum: {0:d}", _invoiceDate)));
+                page.Controls.Add(new TextBlock(string.Format("Vervaldatum: {0:d}", _invoiceDate.AddDays(_expiration))));
+
+                Table table = new Table();
+                table.Header.AddHeader("Omschrijving");
+                table.Header.AddHeader("Bedrag");
+                foreach (InvoiceLine line in _lines)
+                {
+                    AddAmountRow(table, line.Description, line.Amount);
+                }
+                AddAmountRow(table, "Subtotaal", TotalAmount);
+                foreach (VatLine vatLine in _vatLines)
+                {
+                    AddAmountRow(table, string.Format("BTW {0}%", vatLine.Percentage), vatLine.Amount);
+                }
+                AddAmountRow(table, "Totaal", TotalAmount + VAT);
+                page.Controls.Add(table);
+            }
+
+            private static void AddAmountRow(Table table, string description, decimal amount)
+            {
+                TableRow row = table.AddRow();
+                row.AddCell(description);
+                row.AddCell(string.Format("{0:C}", amount));
             }
 
         #endregion
