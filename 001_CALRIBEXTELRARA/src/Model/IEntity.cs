@@ -8,6 +8,7 @@ namespace CALRIBEX.TELRARA.Model
     /// </summary>
     public interface IEntity
     {
+        [Attribute.Identifier]
         Guid ID { get; set; }
 
         DateTime CreatedDate { get; set; }

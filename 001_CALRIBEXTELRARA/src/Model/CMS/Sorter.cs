@@ -1,12 +1,6 @@
 using System.Linq;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Container;
-using CALRIBEX.TELRARA.Model.Collections;
-using CALRIBEX.TELRARA.Model.Helpers;
-using CALRIBEX.TELRARA.Sorter;
-using CALRIBEX.TELRARA.Validator;
 using CALRIBEX.TELRARA.Module;
-using CALRIBEX.TELRARA.Model.Definition.Property;
 
 namespace CALRIBEX.TELRARA.Model.CMS
 {

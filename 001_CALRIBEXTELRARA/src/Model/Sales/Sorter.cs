@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using CALRIBEX.TELRARA.Sorter;
 using CALRIBEX.TELRARA.Model.Sales.Shop;
 
 namespace CALRIBEX.TELRARA.Model.Sales
