@@ -1,7 +1,6 @@
 using System;
 using System.Security.Permissions;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Sorter;
 using System.Linq.Expressions;
 using CALRIBEX.TELRARA.Model.Accessor;
 using CALRIBEX.TELRARA.Module;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Security.Permissions;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Sorter;
 using System.Linq.Expressions;
 using CALRIBEX.TELRARA.Model.Accessor;
 

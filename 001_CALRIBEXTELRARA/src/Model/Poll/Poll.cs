@@ -68,7 +68,7 @@ namespace CALRIBEX.TELRARA.Model.Poll
             foreach (var v in value)
             {
                 var targetInstance = EntityStore.Load(v);
-                if (!ValueRetriever.ContainsValue(instance, this.AnswerPath, value))
+                if (!ValueRetriever.ContainsValue(instance, this.AnswerPath, targetInstance))
                     ValueRetriever.AddValue(instance, this.AnswerPath, targetInstance);
             }
             this.VotedEntities.Add(instance);
