@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using System.Xml;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Linq.Dynamic.Core;
 using System.Resources;
 using CALRIBEX.TELRARA.Model;
