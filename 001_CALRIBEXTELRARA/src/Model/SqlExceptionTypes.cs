@@ -1,7 +1,7 @@
 namespace CALRIBEX.TELRARA.Model
 {
     /// <summary>
-    /// SQL Server error numbers the storage adapter turns into framework exceptions.
+    /// SQL Server and MariaDB error numbers the storage adapter turns into framework exceptions.
     /// </summary>
     public enum SqlExceptionTypes
     {
@@ -16,6 +16,22 @@ namespace CALRIBEX.TELRARA.Model
         /// <summary>
         /// "There is already an object named ... in the database".
         /// </summary>
-        ObjectCreationViolation = 2714
+        ObjectCreationViolation = 2714,
+        /// <summary>
+        /// MariaDB: "Table ... already exists".
+        /// </summary>
+        MariaDbObjectCreationViolation = 1050,
+        /// <summary>
+        /// MariaDB: "Table ... doesn't exist".
+        /// </summary>
+        MariaDbTableNotFoundViolation = 1146,
+        /// <summary>
+        /// MariaDB: "Cannot delete or update a parent row: a foreign key constraint fails".
+        /// </summary>
+        MariaDbForeignKeyParentViolation = 1451,
+        /// <summary>
+        /// MariaDB: "Cannot add or update a child row: a foreign key constraint fails".
+        /// </summary>
+        MariaDbForeignKeyChildViolation = 1452
     }
 }

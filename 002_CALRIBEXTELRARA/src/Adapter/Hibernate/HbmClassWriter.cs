@@ -378,7 +378,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             c.index = GetIndexKeyName("", entity, entity.Identifier, null);
             // For example, refColumnName "Party" and columnName "Person" give
             // FK_JoinedSubclass_Party_Person.
-            mapping.key.foreignkey = String.Format("FK_JoinedSubclass_{0}_{1}", refColumnName, columnName);
+            mapping.key.foreignkey = GetConstraintName(String.Format("FK_JoinedSubclass_{0}_{1}", refColumnName, columnName));
             _classes.Add(entity.ContentType, mapping);
             mapping.name = GetClassString(entity.ContentType);
             SetRoot(entity, mapping);
@@ -873,17 +873,24 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                 String strDt = "INT";
                 if (item.ContentType == typeof(Int64))
                     strDt = "BIGINT";
-                sql.create.AddCommand(string.Format("ALTER TABLE [{0}] DROP COLUMN [{1}]", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName)));
-                // For example, start 1, seed 1 on an Int64 column gives ADD [Col] BIGINT IDENTITY
-                // (1, 1).
-                sql.create.AddCommand(string.Format("ALTER TABLE [{0}] ADD [{1}] {4} IDENTITY ({2}, {3})", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName), start, seed, strDt));
-                if (s.Clustered)
+                if (IsMySqlDialect)
                 {
-                    sql.create.AddCommand(string.Format("CREATE UNIQUE CLUSTERED INDEX [{2}] ON [{0}]([{1}]);", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName), EscapeSqlName(GetIndexKeyName(prefix, rootEntity, item, null))));
+                    AddMySqlIdentity(sql, GetTableName(item.Parent), columnName, strDt, start, GetIndexKeyName(prefix, rootEntity, item, null));
                 }
                 else
                 {
-                    sql.create.AddCommand(string.Format("CREATE UNIQUE INDEX [{2}] ON [{0}]([{1}]);", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName), EscapeSqlName(GetIndexKeyName(prefix, rootEntity, item, null))));
+                    sql.create.AddCommand(string.Format("ALTER TABLE [{0}] DROP COLUMN [{1}]", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName)));
+                    // For example, start 1, seed 1 on an Int64 column gives ADD [Col] BIGINT IDENTITY
+                    // (1, 1).
+                    sql.create.AddCommand(string.Format("ALTER TABLE [{0}] ADD [{1}] {4} IDENTITY ({2}, {3})", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName), start, seed, strDt));
+                    if (s.Clustered)
+                    {
+                        sql.create.AddCommand(string.Format("CREATE UNIQUE CLUSTERED INDEX [{2}] ON [{0}]([{1}]);", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName), EscapeSqlName(GetIndexKeyName(prefix, rootEntity, item, null))));
+                    }
+                    else
+                    {
+                        sql.create.AddCommand(string.Format("CREATE UNIQUE INDEX [{2}] ON [{0}]([{1}]);", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName), EscapeSqlName(GetIndexKeyName(prefix, rootEntity, item, null))));
+                    }
                 }
                 _scripts.Add(sql);
             }
@@ -1228,7 +1235,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             {
                 name2 = String.Format("{0}#{1}", name1, item.Name);
             }
-            return String.Format("{0}_{1}", postfix, name2);
+            return GetConstraintName(String.Format("{0}_{1}", postfix, name2));
         }
 
         /// <summary>
@@ -1264,7 +1271,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             {
                 name2 = String.Format("{0}#{1}", name1, item.Name);
             }
-            return String.Format("{0}_{1}", postfix, name2);
+            return GetConstraintName(String.Format("{0}_{1}", postfix, name2));
         }
 
         /// <summary>

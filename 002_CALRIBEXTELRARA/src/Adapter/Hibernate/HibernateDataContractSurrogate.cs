@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Collections;
 using System.Reflection;
-using NHibernateSetForNet4;
 using System.CodeDom;
 using System.Runtime.Serialization;
 using NHibernate.Proxy.DynamicProxy;

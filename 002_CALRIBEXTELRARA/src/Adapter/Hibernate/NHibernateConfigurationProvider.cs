@@ -5,14 +5,14 @@ using System.Reflection;
 using System.Xml;
 using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Model;
-using CALRIBEX.TELRARA.Adapter.NHibernate.Cache;
 using CALRIBEX.TELRARA.Adapter.NHibernate.Linq;
 using NHibernate;
+using NHibernate.Cache;
 using NHibernate.Cfg;
 using NHibernate.Cfg.Loquacious;
 using NHibernate.Dialect;
+using NHibernate.Dialect.Function;
 using NHibernate.Mapping;
-using NHibernateSetForNet4;
 
 namespace CALRIBEX.TELRARA.Adapter.Hibernate
 {
@@ -86,20 +86,17 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             //Use extended linq2hql generators registry
             cfg.LinqToHqlGeneratorsRegistry<ExtendedLinqToHqlGeneratorsRegistry>();
 
-            //use custom Set<T> for .NET 4
-            cfg.CollectionTypeFactory<Net4CollectionTypeFactory>();
-
             // The cache provider, the query cache and the expiry are all set from the same adapter
             // settings, so caching is either fully on or fully off.
-            if ( Config.Application.Configuration.EntityStore.Adapter.Cache )
+            if ( Application.Configuration.EntityStore.Adapter.Cache )
             {
-                cfg.Cache( i => i.Provider<SysCacheProvider>() );
+                cfg.Cache( i => i.Provider<HashtableCacheProvider>() );
                 cfg.Cache( i => i.UseQueryCache = true );
                 cfg.SessionFactory().Caching
-                    .WithDefaultExpiration( Config.Application.Configuration.EntityStore.Adapter.CacheTimeout );
+                    .WithDefaultExpiration( Application.Configuration.EntityStore.Adapter.CacheTimeout );
 
-                cfg.SessionFactory().Caching.Through<SysCacheProvider>()
-                    .WithDefaultExpiration( Config.Application.Configuration.EntityStore.Adapter
+                cfg.SessionFactory().Caching.Through<HashtableCacheProvider>()
+                    .WithDefaultExpiration( Application.Configuration.EntityStore.Adapter
                                                 .CacheTimeout );
             }
 
@@ -120,11 +117,14 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                 }
             }
 
+            // The dialects register rand without arguments, but the Random generator passes a seed.
+            cfg.AddSqlFunction("rand", new StandardSQLFunction("rand", NHibernateUtil.Double));
+
             // Use provided connection configuration
             cfg.SetProperty("connection.provider", "NHibernate.Connection.DriverConnectionProvider");
             cfg.Properties["connection.connection_string"] = connectionString;
 
-            if ( Config.Application.Configuration.EntityStore.Adapter.Debug )
+            if ( Application.Configuration.EntityStore.Adapter.Debug )
             {
                 cfg.SetProperty( "show_sql", bool.TrueString );
             } else {

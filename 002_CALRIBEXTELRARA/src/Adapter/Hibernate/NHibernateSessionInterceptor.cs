@@ -59,7 +59,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         {
             // Validation runs before the delete notification, so a validation failure stops the
             // delete before listeners hear about it.
-            EntityStore.ValidateAndThrow(entity, ValidationMode.OnAfterDeleting, EntityStoreValidationMode.DisableGlobalChildValidation);
+            EntityStore.ValidateAndThrow(entity, ValidationMode.Delete, EntityStoreValidationMode.DisableGlobalChildValidation);
 
             EntityStore.RaiseOnDelete(entity);
         }
@@ -228,7 +228,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             return NHibernateStorageAdapter.GetCorrectType( entity.GetType() ).FullName;
         }
 
-        public object Instantiate(string entityName, global::NHibernate.EntityMode entityMode, object id)
+        public object Instantiate(string entityName, object id)
         {
             return null;
         }

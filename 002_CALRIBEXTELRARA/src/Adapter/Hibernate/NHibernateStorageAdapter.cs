@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Threading;
+using MySqlConnector;
 using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Config;
 using CALRIBEX.TELRARA.Diagnostics;
@@ -20,7 +21,6 @@ using NHibernate.Linq;
 using NHibernate.Proxy;
 using NHibernate.Stat;
 using NHibernate.Tool.hbm2ddl;
-using NHibernateSetForNet4;
 using IInterceptor=NHibernate.IInterceptor;
 using Configuration=NHibernate.Cfg.Configuration;
 
@@ -162,11 +162,12 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
 
             // The configuration is built from the passed connection string rather than the stored
             // one, because the stored setting is only written afterwards.
-            CreateDatabase( NHibernateConfigurationProvider.BuildConfiguration(connectionString), true );
+            var cfg = NHibernateConfigurationProvider.BuildConfiguration(connectionString);
+            CreateDatabase( cfg, true );
 
             var storageConfig = Config.Configuration.Load<StorageAdapterConfiguration>();
             storageConfig.ConnectionString = connectionString;
-            storageConfig.Database = "SQL2008";
+            storageConfig.Database = Dialect.GetDialect( cfg.Properties ) is MySQLDialect ? "MariaDB" : "SQL2008";
             // The stored version marks which application version the schema was created for;
             // GetStoreInformation parses it back with Version.Parse.
             storageConfig.Version = Application.Version.ToString();
@@ -351,28 +352,32 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         }
 
         /// <summary>
-        /// Maps SQL Server error numbers to framework exceptions; non-SQL ADO failures are reported
-        /// by their inner exception.
+        /// Maps SQL Server and MariaDB error numbers to framework exceptions; non-SQL ADO failures
+        /// are reported by their inner exception.
         /// </summary>
         private static Exception GetFoundationDBException( ADOException ex )
         {
-            if ( ex.InnerException is SqlException )
+            if ( ex.InnerException is SqlException || ex.InnerException is MySqlException )
             {
-                var sqlEx = ex.InnerException as SqlException;
-                switch ((SqlExceptionTypes)sqlEx.Number)
+                var number = ex.InnerException is SqlException ? ((SqlException)ex.InnerException).Number : ((MySqlException)ex.InnerException).Number;
+                switch ((SqlExceptionTypes)number)
                 {
                         //contraint violation
                     case (SqlExceptionTypes.ForeignKeyContraintViolation):
+                    case (SqlExceptionTypes.MariaDbForeignKeyParentViolation):
+                    case (SqlExceptionTypes.MariaDbForeignKeyChildViolation):
                         return new ForeignKeyContraintException( ex.InnerException );
 
                         //create_or_replace violation
                         //this may happen due to table dependencies. Just retry it as this happens mostly
                         //when creating database
                     case (SqlExceptionTypes.ObjectCreationViolation):
+                    case (SqlExceptionTypes.MariaDbObjectCreationViolation):
                         return new DataStoreOutdatedException( SqlExceptionTypes.ObjectCreationViolation,
                                                                   ex.InnerException );
                         //table not found failure
                     case (SqlExceptionTypes.TableNotFoundViolation):
+                    case (SqlExceptionTypes.MariaDbTableNotFoundViolation):
                         return new DataStoreOutdatedException( SqlExceptionTypes.TableNotFoundViolation,
                                                                   ex.InnerException );
 
@@ -442,7 +447,15 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         private void Flush( ISession session )
         {
             if ( session == null ) return;
-            session.Flush();
+            try
+            {
+                session.Flush();
+            }
+            catch ( ADOException hex )
+            {
+                // The session never flushes by itself, so constraint violations surface here.
+                throw GetFoundationDBException( hex );
+            }
             session.Close();
             session.Dispose();
         }

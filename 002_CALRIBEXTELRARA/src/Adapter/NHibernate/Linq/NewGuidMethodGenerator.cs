@@ -3,6 +3,8 @@ namespace CALRIBEX.TELRARA.Adapter.NHibernate.Linq
     using System.Collections.ObjectModel;
     using System.Reflection;
     using System.Linq.Expressions;
+    using global::NHibernate.Dialect;
+    using global::NHibernate.Engine;
     using global::NHibernate.Hql.Ast;
     using global::NHibernate.Linq;
     using global::NHibernate.Linq.Functions;
@@ -25,6 +27,12 @@ namespace CALRIBEX.TELRARA.Adapter.NHibernate.Linq
         public override HqlTreeNode BuildHql(MethodInfo method, Expression targetObject, ReadOnlyCollection<Expression> arguments, HqlTreeBuilder treeBuilder, IHqlExpressionVisitor visitor)
         {
             // No arguments are visited, so whatever was passed to NewID never reaches the query.
+            // MariaDB's uuid() is time-based and would sort rows in the order they are read, so
+            // there each row gets a random number instead.
+            if (((ISessionFactoryImplementor)visitor.SessionFactory).Dialect is MySQLDialect)
+            {
+                return treeBuilder.MethodCall("rand");
+            }
             return treeBuilder.MethodCall("newid");
         }
     }
