@@ -16,7 +16,7 @@ namespace CALRIBEX.TELRARA.Mapping
     {
         #region Private Fields
 
-        private List<AccessPolicyConfigurationItem> _accessPolicies = new List<AccessPolicyConfigurationItem>();
+        private List<AccessPolicyConfiguration> _accessPolicies = new List<AccessPolicyConfiguration>();
 
         private Dictionary<string, Type> _keyIssuers = new Dictionary<string, Type>();
 
@@ -45,7 +45,7 @@ namespace CALRIBEX.TELRARA.Mapping
             RegisterKeyIssuer(name, typeof(T));
         }
 
-        public void RegisterAccessPolicy<T>(string name, string title) where T : CALRIBEX.TELRARA.Security.AccessPolicy.IUserPolicy
+        public void RegisterAccessPolicy<T>(string name, string title) where T : CALRIBEX.TELRARA.Security.AccessPolicy.IAccessPolicy
         {
             RegisterAccessPolicy(typeof(T), name, title);
         }
@@ -56,20 +56,18 @@ namespace CALRIBEX.TELRARA.Mapping
         /// </summary>
         public void RegisterAccessPolicy(System.Type type, string name, string title)
         {
-            _accessPolicies.Add(new AccessPolicyConfigurationItem()
+            _accessPolicies.Add(new AccessPolicyConfiguration(name, title, null, type)
             {
-                Policy = (CALRIBEX.TELRARA.Security.AccessPolicy.IUserPolicy)Activator.CreateInstance(type),
-                Name = name,
-                Title = title
+                Policy = (CALRIBEX.TELRARA.Security.AccessPolicy.IAccessPolicy)Activator.CreateInstance(type)
             });
         }
 
-        public AccessProfile GetAccessProfile(CALRIBEX.TELRARA.Security.Principal.ISecurityProfile user)
+        public AccessProfile GetAccessProfile(CALRIBEX.TELRARA.Security.Principal.IProfileContainer user)
         {
             // A null user gets an empty profile with no policies and no claims.
             if (user == null)
             {
-                return new AccessProfile(new List<IUserPolicy>(), new List<IClaim>());
+                return new AccessProfile(new List<IAccessPolicy>(), new List<IClaim>());
             }
             else
             {
@@ -81,7 +79,7 @@ namespace CALRIBEX.TELRARA.Mapping
             }
         }
 
-        public IEnumerable<IClaim> GetClaims(ContentPointer pointer)
+        public IEnumerable<IClaim> GetClaims(IContentPointer pointer)
         {
             return _claims.Where(i => i.CanApply(pointer));
         }

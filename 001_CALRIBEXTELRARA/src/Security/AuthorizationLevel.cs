@@ -12,6 +12,10 @@ namespace CALRIBEX.TELRARA.Security
         Update = 0x8,
         Delete = 0x10,
         Mutate = Update | Insert | Delete,
+        /// <summary>
+        /// Writing a member's value, which happens on insert and on update.
+        /// </summary>
+        Write = Insert | Update,
         Query = 0x20,
         Execute = 0x40,
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.ServiceModel;
 
 namespace CALRIBEX.TELRARA.Security.AccessPolicy
 {
@@ -55,5 +54,10 @@ namespace CALRIBEX.TELRARA.Security.AccessPolicy
         /// constructor.
         /// </summary>
         public Type Type { get; private set; }
+
+        /// <summary>
+        /// The policy instance created for this configuration.
+        /// </summary>
+        public IAccessPolicy Policy { get; set; }
     }
 }

@@ -1,6 +1,5 @@
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Data;
 using CALRIBEX.TELRARA.Utility;
 using System.Web;
 

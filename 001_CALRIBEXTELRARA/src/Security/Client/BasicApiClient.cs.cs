@@ -1,5 +1,4 @@
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Data;
 using CALRIBEX.TELRARA.Extension;
 using CALRIBEX.TELRARA.Utility;
 using CALRIBEX.TELRARA.Security.AccessPolicy;

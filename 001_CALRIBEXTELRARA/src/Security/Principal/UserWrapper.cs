@@ -1,4 +1,3 @@
-using CALRIBEX.TELRARA.Exceptions;
 using System.Security.Principal;
 
 namespace CALRIBEX.TELRARA.Security.Principal
