@@ -23,7 +23,7 @@ namespace CALRIBEX.TELRARA.Security
             {
                 if (_current == null)
                 {
-                    _current = (IPasswordValidator)Activator.CreateInstance(Application.Configuration.Security.PasswordValidatorType);
+                    _current = (IPasswordValidator)Activator.CreateInstance(Application.Configuration.Security.PasswordValidatorType ?? typeof(HashPasswordValidator));
                 }
 
                 return _current;
