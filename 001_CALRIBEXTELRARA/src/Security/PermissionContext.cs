@@ -117,7 +117,9 @@ namespace CALRIBEX.TELRARA.Security
             if (Pointer == null)
                 return true;
 
-            return !GetClaimPermission(Pointer).IsDenied(AuthorizationLevel.FullControl) && UserPolicy.IsAuthorized(GetPointerType(Pointer));
+            Type type = GetPointerType(Pointer);
+
+            return !GetClaimPermission(Pointer).IsDenied(AuthorizationLevel.FullControl) && Levels.Any(l => UserPolicy.IsAuthorized(type, l));
         }
 
         /// <summary>
