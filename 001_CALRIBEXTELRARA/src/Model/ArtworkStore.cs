@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using CALRIBEX.TELRARA.Resources;
 using CALRIBEX.TELRARA.Diagnostics;
 using System.Drawing;
-using CALRIBEX.TELRARA.IO.Compression.Zip;
+using Ionic.Zip;
 
 namespace CALRIBEX.TELRARA.Model
 {

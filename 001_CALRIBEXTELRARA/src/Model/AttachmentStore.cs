@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CALRIBEX.TELRARA.Resources;
 using CALRIBEX.TELRARA.Diagnostics;
-using CALRIBEX.TELRARA.IO.Compression.Zip;
+using Ionic.Zip;
 
 namespace CALRIBEX.TELRARA.Model
 {

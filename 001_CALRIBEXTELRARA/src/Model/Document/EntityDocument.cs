@@ -3,9 +3,7 @@ using CALRIBEX.TELRARA.Processing.Document;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using CALRIBEX.TELRARA.Model.Extensions;
-using CALRIBEX.TELRARA.Model.Settings;
-using CALRIBEX.TELRARA.IO.Compression.Zip;
+using Ionic.Zip;
 using CALRIBEX.TELRARA.Model.FileStore;
 
 namespace CALRIBEX.TELRARA.Model.Document

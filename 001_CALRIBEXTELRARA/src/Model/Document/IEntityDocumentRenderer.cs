@@ -1,4 +1,3 @@
-using CALRIBEX.TELRARA.API.Handler;
 using System.IO;
 
 namespace CALRIBEX.TELRARA.Model.Document

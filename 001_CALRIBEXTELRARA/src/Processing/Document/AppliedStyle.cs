@@ -319,16 +319,16 @@ namespace CALRIBEX.TELRARA.Processing.Document
         internal string GetFontStyleString()
         {
             var style = FontStyle;
-            if (style == Document.FontStyle.Undefined)
+            if (style == FontStyle.Undefined)
                 return null;
             string fontStyle = null;
-            if ((style & Document.FontStyle.Bold) == FontStyle.Bold)
+            if ((style & FontStyle.Bold) == FontStyle.Bold)
                 fontStyle = AddFontStyleString(fontStyle, "bold");
-            if ((style & Document.FontStyle.Italic) == FontStyle.Italic)
+            if ((style & FontStyle.Italic) == FontStyle.Italic)
                 fontStyle = AddFontStyleString(fontStyle, "italic");
-            if ((style & Document.FontStyle.Underline) == FontStyle.Underline)
+            if ((style & FontStyle.Underline) == FontStyle.Underline)
                 fontStyle = AddFontStyleString(fontStyle, "underline");
-            if ((style & Document.FontStyle.Strike) == FontStyle.Strike)
+            if ((style & FontStyle.Strike) == FontStyle.Strike)
                 fontStyle = AddFontStyleString(fontStyle, "strike");
             return fontStyle;
         }

@@ -1,15 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using CALRIBEX.TELRARA.Writer.iTextSharp;
-using CALRIBEX.TELRARA.Writer.iTextSharp.pdf;
-using pdf       = CALRIBEX.TELRARA.Writer.iTextSharp.pdf;
-using iTextSharp = CALRIBEX.TELRARA.Writer.iTextSharp;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using pdf       = iTextSharp.text.pdf;
 using System.Drawing;
 using CALRIBEX.TELRARA.Processing.Document.Controls;
 
 namespace CALRIBEX.TELRARA.Processing.Document
 {
+    using iTextSharp = iTextSharp.text;
+
     /// <summary>
     /// Page events are accepted and ignored.
     /// </summary>

@@ -1,9 +1,10 @@
 using CALRIBEX.TELRARA.Processing.Document.Controls;
-using CALRIBEX.TELRARA.Writer.iTextSharp;
-using iTextSharp = CALRIBEX.TELRARA.Writer.iTextSharp;
+using iTextSharp.text;
 
 namespace CALRIBEX.TELRARA.Processing.Document
 {
+    using iTextSharp = iTextSharp.text;
+
     public class DocumentPage : StylableControl
     {
         /// <summary>
@@ -16,7 +17,7 @@ namespace CALRIBEX.TELRARA.Processing.Document
         { 
             get 
             { 
-                return Page.Controls; 
+                return base.Controls; 
             } 
         }
 

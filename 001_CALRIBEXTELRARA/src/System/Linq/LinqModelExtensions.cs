@@ -1,4 +1,4 @@
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using CALRIBEX.TELRARA;
 using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Model;

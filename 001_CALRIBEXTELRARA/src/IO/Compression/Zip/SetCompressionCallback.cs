@@ -1,4 +1,4 @@
-using CALRIBEX.TELRARA.IO.Compression.Zip.Zlib;
+using Ionic.Zlib;
 
 namespace CALRIBEX.TELRARA.IO.Compression.Zip
 {

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using CALRIBEX.TELRARA.IO.Compression.Zip;
+using Ionic.Zip;
 using CALRIBEX.TELRARA.Model.FileStore;
 using CALRIBEX.TELRARA.Model.Planning;
 using CALRIBEX.TELRARA.Processing.Document;

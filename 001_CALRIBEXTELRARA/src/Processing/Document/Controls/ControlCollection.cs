@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CALRIBEX.TELRARA.Writer.iTextSharp;
+using iTextSharp.text;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
 {

@@ -1,5 +1,5 @@
-using CALRIBEX.TELRARA.Writer.iTextSharp;
-using CALRIBEX.TELRARA.Writer.iTextSharp.pdf;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
 {
@@ -22,21 +22,21 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
         /// </summary>
         protected override void AddElement(IElement element)
         {
-            if (element is CALRIBEX.TELRARA.Writer.iTextSharp.pdf.PdfPTable)
+            if (element is iTextSharp.text.pdf.PdfPTable)
             {
                 _cell.Column.AddElement(element);
             }
-            else if (element is CALRIBEX.TELRARA.Writer.iTextSharp.Image)
+            else if (element is iTextSharp.text.Image)
             {
                 _cell.Column.AddElement(element);
             }
-            else if (element is CALRIBEX.TELRARA.Writer.iTextSharp.Phrase)
+            else if (element is iTextSharp.text.Phrase)
             {
-                _cell.Column.AddText(element as CALRIBEX.TELRARA.Writer.iTextSharp.Phrase);
+                _cell.Column.AddText(element as iTextSharp.text.Phrase);
             }
-            else if (element is CALRIBEX.TELRARA.Writer.iTextSharp.Chunk)
+            else if (element is iTextSharp.text.Chunk)
             {
-                _cell.Column.AddText(element as CALRIBEX.TELRARA.Writer.iTextSharp.Chunk);
+                _cell.Column.AddText(element as iTextSharp.text.Chunk);
             }
             else
             {

@@ -1,8 +1,9 @@
-using CALRIBEX.TELRARA.Writer.iTextSharp;
-using iTextSharp = CALRIBEX.TELRARA.Writer.iTextSharp;
+using iTextSharp.text;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
 {
+    using iTextSharp = iTextSharp.text;
+
     public class ImageControl : StylableControl
     {
 

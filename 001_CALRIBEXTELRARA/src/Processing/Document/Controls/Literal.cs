@@ -1,7 +1,7 @@
-using iTextSharp = CALRIBEX.TELRARA.Writer.iTextSharp;
-
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
 {
+    using iTextSharp = iTextSharp.text;
+
     public class Literal : Control
     {
 

@@ -1,5 +1,5 @@
-using CALRIBEX.TELRARA.Writer.iTextSharp;
-using CALRIBEX.TELRARA.Writer.iTextSharp.pdf;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
 {

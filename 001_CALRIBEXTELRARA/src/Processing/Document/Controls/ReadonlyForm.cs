@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using CALRIBEX.TELRARA.Writer.iTextSharp;
-using CALRIBEX.TELRARA.Writer.iTextSharp.pdf;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
 using System.Web;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CALRIBEX.TELRARA.Writer.iTextSharp;
-using CALRIBEX.TELRARA.Writer.iTextSharp.pdf;
-using iTextSharp = CALRIBEX.TELRARA.Writer.iTextSharp;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
 {
+    using iTextSharp = iTextSharp.text;
+
     /// <summary>
     /// Renders itself as a table that mimics margins with empty cells around a single content cell;
     /// children add their output into that cell.
@@ -56,7 +57,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
                 if (Style.Width.HasSize)
                     return Style.Width.Points;
 
-                if (Style.Position.Type == PositionType.Absolute)
+                if (Style.Position.Type == Position.Fixed)
                     return this.Page.PageSize.Width.Points;
 
                 // 2. Breite abhängig vom übergeordneten Element
@@ -247,7 +248,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
 
             // Absolute placement writes the table straight to the page at computed coordinates and
             // skips the parent.
-            if (Style.Position.Type == PositionType.Absolute)
+            if (Style.Position.Type == Position.Fixed)
             {
                 Coordinate pos                  = Style.Position.GetPositionMeasuredFromBottomOfElement(this.Page.PageSize, table.TotalWidth, table.TotalHeight);
                 table.WriteSelectedRows(0, -1, pos.X.Points, pos.Y.Points, this.Document.DirectContent);

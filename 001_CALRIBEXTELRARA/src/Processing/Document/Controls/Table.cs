@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
-using BaseColor = CALRIBEX.TELRARA.Writer.iTextSharp.BaseColor;
-using iTextSharp = CALRIBEX.TELRARA.Writer.iTextSharp;
-using CALRIBEX.TELRARA.Processing.Document.Controls.StyleElements;
+using BaseColor = iTextSharp.text.BaseColor;
 using CALRIBEX.TELRARA.Processing.Document;
-using CALRIBEX.TELRARA.Writer.iTextSharp;
-using CALRIBEX.TELRARA.Writer.iTextSharp.pdf;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
 {
+    using iTextSharp = iTextSharp.text;
+
     /// <summary>
     /// Lays out a header row and a list of rows as one PdfPTable that spans the control's content
     /// width.

@@ -1,6 +1,5 @@
 using System;
-using CALRIBEX.TELRARA.Writer.iTextSharp.pdf;
-using CALRIBEX.TELRARA.Processing.Document.Controls.StyleElements;
+using iTextSharp.text.pdf;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
 {

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using CALRIBEX.TELRARA.Writer.iTextSharp;
-using CALRIBEX.TELRARA.Writer.iTextSharp.pdf;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
 using CALRIBEX.TELRARA.Model;
-using CALRIBEX.TELRARA.Processing.Document.Controls.StyleElements;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
 {

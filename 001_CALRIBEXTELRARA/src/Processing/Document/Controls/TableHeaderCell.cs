@@ -1,6 +1,5 @@
-using CALRIBEX.TELRARA.Writer.iTextSharp;
-using CALRIBEX.TELRARA.Writer.iTextSharp.pdf;
-using CALRIBEX.TELRARA.Processing.Document.Controls.StyleElements;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
 {

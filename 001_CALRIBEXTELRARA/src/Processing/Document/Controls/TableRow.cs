@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using CALRIBEX.TELRARA.Processing.Document.Controls.StyleElements;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
 {

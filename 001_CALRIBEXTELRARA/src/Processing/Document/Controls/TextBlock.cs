@@ -1,5 +1,4 @@
-using CALRIBEX.TELRARA.Writer.iTextSharp;
-using CALRIBEX.TELRARA.Processing.Document.Controls.StyleElements;
+using iTextSharp.text;
 using System.Collections.Generic;
 
 namespace CALRIBEX.TELRARA.Processing.Document.Controls
@@ -33,7 +32,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
             foreach (var b in _blocks)
             {
                 Font font = Document.GetFont(Style.AppliedStyle);
-                var para = new CALRIBEX.TELRARA.Writer.iTextSharp.Paragraph(b + "\n", font);
+                var para = new iTextSharp.text.Paragraph(b + "\n", font);
 
                
                 Document.ApplyParagraphStyle(para, Style.AppliedStyle);

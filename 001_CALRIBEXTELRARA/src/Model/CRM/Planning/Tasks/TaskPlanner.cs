@@ -6,7 +6,7 @@ using CALRIBEX.TELRARA.Model.Scheduling;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Web;
 
 namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
