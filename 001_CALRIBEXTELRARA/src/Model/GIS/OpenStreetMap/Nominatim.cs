@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.IO;
 using System.Linq;
-using CALRIBEX.TELRARA.Serialization.Json;
+using Newtonsoft.Json;
 using System.Globalization;
 using CALRIBEX.TELRARA.Diagnostics;
 
