@@ -24,7 +24,7 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
-        public void DocumentRendersPagesTablesAndImagesToPdf()
+        public void DocumentRendersPagesTablesFormsAndImagesToPdf()
         {
             var document = new Processing.Document.Document(PageSize.A4);
             document.Meta.Title = "Draaiboek";
@@ -38,6 +38,9 @@ namespace CALRIBEX.TELRARA.Tests
             TableRow row = table.AddRow();
             row.AddCell("Alice");
             row.AddCell("Lunch");
+            var form = new ReadonlyForm();
+            form.AddItem("Locatie", "Zaal 2");
+            page.Controls.Add(form);
             var image = new ImageControl { Image = Png };
             image.Style.SetWidthFromMillimeter(20);
             page.Controls.Add(image);
@@ -58,7 +61,7 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal(2, reader.NumberOfPages);
             Assert.Equal("Draaiboek", reader.Info["Title"]);
             string first = PageText(reader, 1);
-            foreach (var text in new[] { "(Run sheet)", "(Wie)", "(Wat)", "(Morning)", "(Alice)", "(Lunch)" })
+            foreach (var text in new[] { "(Run sheet)", "(Wie)", "(Wat)", "(Morning)", "(Alice)", "(Lunch)", "(Locatie)", "(Zaal 2)" })
                 Assert.Contains(text, first);
             // 20 mm wide: the 1 px image is scaled to 56.69 pt.
             Assert.Contains("56.69 0 0 56.69", first);
