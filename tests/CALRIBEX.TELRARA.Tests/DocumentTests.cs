@@ -28,12 +28,17 @@ namespace CALRIBEX.TELRARA.Tests
         {
             var document = new Processing.Document.Document(PageSize.A4);
             document.Meta.Title = "Draaiboek";
+            document.Style.Margin.FromMillimeter(10, 10, 10, 10);
 
             DocumentPage page = document.AddPage();
             page.Controls.Add(new TextBlock("Run sheet"));
             var table = new Table();
             page.Controls.Add(table);
             table.Header.AddHeaders("Wie", "Wat");
+            table.Style.Border.FromPoints(1, "#adadad");
+            table.RowStyle.SetBackgroundColor("#ebebeb");
+            table.HeadingStyle.Font.SetColor(System.Drawing.Color.White);
+            table.HeadingStyle.Border.None();
             table.AddHeading("Morning");
             TableRow row = table.AddRow();
             row.AddCell("Alice");
@@ -63,6 +68,11 @@ namespace CALRIBEX.TELRARA.Tests
             string first = PageText(reader, 1);
             foreach (var text in new[] { "(Run sheet)", "(Wie)", "(Wat)", "(Morning)", "(Alice)", "(Lunch)", "(Locatie)", "(Zaal 2)" })
                 Assert.Contains(text, first);
+            // The document's 10 mm margin reaches the page; the row style's background and the
+            // heading's white font reach the cells.
+            Assert.Contains("1 0 0 1 28.35 801.65 Tm", first);
+            Assert.Contains("0.92157 0.92157 0.92157 rg", first);
+            Assert.Contains("1 1 1 rg", first);
             // 20 mm wide: the 1 px image is scaled to 56.69 pt.
             Assert.Contains("56.69 0 0 56.69", first);
             Assert.Equal(842, reader.GetPageSize(2).Width);
