@@ -3,7 +3,6 @@ using CALRIBEX.TELRARA.API.Response;
 using CALRIBEX.TELRARA.API.Serializer;
 using CALRIBEX.TELRARA.Cache;
 using CALRIBEX.TELRARA.API.Request;
-using CALRIBEX.TELRARA.API.Handler;
 using CALRIBEX.TELRARA.Mapping;
 
 namespace CALRIBEX.TELRARA.API {

@@ -1,6 +1,7 @@
 using System;
 using Newtonsoft.Json;
 using System.Drawing;
+using System.Reflection;
 
 namespace CALRIBEX.TELRARA.API.Serializer
 {
