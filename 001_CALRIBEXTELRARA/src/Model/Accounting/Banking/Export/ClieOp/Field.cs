@@ -4,6 +4,9 @@ using CALRIBEX.TELRARA.Model.Accounting.Utillity.ClieOp;
 
 namespace CALRIBEX.TELRARA.Model.Accounting.Banking.Export.ClieOp
 {
+    // CALRIBEX.TELRARA.Utility (KeyGenerator) would otherwise capture the name.
+    using Utility = CALRIBEX.TELRARA.Model.Accounting.Utillity.ClieOp.Utility;
+
     /// <summary>
     /// One fixed-width field of a record. Type9 holds a long and is written as zero-padded digits;
     /// TypeX holds a string and is written in the allowed (upper case) characters, padded with spaces.

@@ -7,6 +7,9 @@ using Resource=CALRIBEX.TELRARA.Model.Accounting.Utillity.ClieOp.Resource.ClieOp
 
 namespace CALRIBEX.TELRARA.Model.Accounting.Banking.Export.ClieOp
 {
+    // CALRIBEX.TELRARA.Utility (KeyGenerator) would otherwise capture the name.
+    using Utility = CALRIBEX.TELRARA.Model.Accounting.Utillity.ClieOp.Utility;
+
     [Serializable]
     public class File
     {
