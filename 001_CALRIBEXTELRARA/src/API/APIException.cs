@@ -1,11 +1,13 @@
 using System;
+using CALRIBEX.TELRARA.Diagnostics;
 
 namespace CALRIBEX.TELRARA.API
 {
     /// <summary>
-    /// Ends a request with the given status; ErrorHandler always sends its message.
+    /// Ends a request with the given status; ErrorHandler always sends its message. It answers
+    /// the client, so it is logged as information.
     /// </summary>
-    public class APIException : Exception
+    public class APIException : TELRARAException
     {
         public APIException(IAPIContext context, StatusCode statusCode)
             : this(statusCode, statusCode.ToString())
@@ -25,5 +27,10 @@ namespace CALRIBEX.TELRARA.API
         }
 
         public StatusCode StatusCode { get; private set; }
+
+        public override LogType ExceptionLevel
+        {
+            get { return LogType.Information; }
+        }
     }
 }
