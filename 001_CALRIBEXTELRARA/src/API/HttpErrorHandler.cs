@@ -1,4 +1,3 @@
-using CALRIBEX.TELRARA.API.Response.Content;
 using CALRIBEX.TELRARA.API.Serializer;
 using CALRIBEX.TELRARA.API.Handler;
 using CALRIBEX.TELRARA.API.Response;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Model;
-using CALRIBEX.TELRARA.API.Response.Content;
 using CALRIBEX.TELRARA.Security.Client;
 using CALRIBEX.TELRARA.Security;
 using CALRIBEX.TELRARA.API.Response;
