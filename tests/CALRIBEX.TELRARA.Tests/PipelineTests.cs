@@ -22,10 +22,12 @@ namespace CALRIBEX.TELRARA.Tests
     {
     }
 
-    [Collection("Application")]
-    public class PipelineTests
+    /// <summary>
+    /// Starts the application once for the tests of the "Application" collection.
+    /// </summary>
+    public static class TestApplication
     {
-        static PipelineTests()
+        static TestApplication()
         {
             var configuration = new ApplicationConfiguration { ListenPath = "api/" };
             configuration.API.Serializers.Add(new NameTypeConfiguration { Name = "application/json", Type = typeof(API.Serializer.JsonSerializer) });
@@ -33,6 +35,19 @@ namespace CALRIBEX.TELRARA.Tests
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "rpc/", TypeName = typeof(TestRpc).AssemblyQualifiedName });
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "doc/", TypeName = typeof(TestDocument).AssemblyQualifiedName });
             TELRARAHandler.Start(configuration);
+        }
+
+        public static void EnsureStarted()
+        {
+        }
+    }
+
+    [Collection("Application")]
+    public class PipelineTests
+    {
+        public PipelineTests()
+        {
+            TestApplication.EnsureStarted();
         }
 
         [Fact]

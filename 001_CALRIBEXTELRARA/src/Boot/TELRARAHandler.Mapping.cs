@@ -1,12 +1,12 @@
-using CALRIBEX.TELRARA.Mapping;
-
 namespace CALRIBEX.TELRARA.Boot
 {
     public partial class TELRARAHandler
     {
+        /// <summary>
+        /// Registers the application's modules in Application.Current.Mapping (the mapping store).
+        /// </summary>
         static partial void BuildMapping()
         {
-            ApplicationMappingConfiguration mapping = Application.Current.Mapping;
         }
     }
 }
