@@ -115,5 +115,19 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal("", ValueRetriever.GetStringValue(order, "Number"));
             Assert.Throws<PathNotFoundException>(() => ValueRetriever.SetValue(order, "Delivery.Street", "x"));
         }
+
+        [Fact]
+        public void MappingStoreAdapterIsReadFromTheConfigurationAndTheNextSectionStillLoads()
+        {
+            string file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(file,
+                "<application name=\"x\"><mappingStore><adapter valueRetriever=\"System.Text.StringBuilder\" /></mappingStore>" +
+                "<mailServer host=\"mail.example\" port=\"2525\" /></application>");
+            var configuration = CALRIBEX.TELRARA.Config.ApplicationConfiguration.Load(file);
+            System.IO.File.Delete(file);
+
+            Assert.Equal(typeof(System.Text.StringBuilder), configuration.MappingStore.Adapter.ValueRetrieverType);
+            Assert.Equal("mail.example", configuration.MailServer.Host);
+        }
     }
 }

@@ -1,12 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Web.Compilation;
+using System.Web.Hosting;
 using CALRIBEX.TELRARA.Mapping;
 
 namespace CALRIBEX.TELRARA.Boot
 {
     public partial class TELRARAHandler
     {
+        /// <summary>
+        /// Registers the modules that the application's assemblies require
+        /// ([assembly: RequiredModule]) and runs each module's Validate; a failing module stops
+        /// the start with its message.
+        /// </summary>
         static partial void BuildMapping()
         {
             ApplicationMappingConfiguration mapping = Application.Current.Mapping;
+            mapping.RegisterModules(GetApplicationAssemblies());
+        }
+
+        /// <summary>
+        /// Under ASP.NET the site's bin assemblies (loaded by the build manager); otherwise the
+        /// assemblies loaded in the domain.
+        /// </summary>
+        private static IEnumerable<Assembly> GetApplicationAssemblies()
+        {
+            if (HostingEnvironment.IsHosted)
+            {
+                return BuildManager.GetReferencedAssemblies().Cast<Assembly>().ToList();
+            }
+            return AppDomain.CurrentDomain.GetAssemblies();
         }
     }
 }

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Model.Attribute;
+using CALRIBEX.TELRARA.Model.Communication.Email;
+using CALRIBEX.TELRARA.Model.Planning;
+
+// The modules this application uses; the start registers them and runs their Validate.
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.Accounting))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.CMS))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.CRM))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.FAQ))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.Planning))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.Tasks))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.ProductManagement))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.Webshop))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.Warehouse))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.Messaging))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.MailingList))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.Poll))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.Statistics))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.EntityHistoryModule))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.FileStoreModule))]
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Example.ExampleModule))]
+
+namespace CALRIBEX.TELRARA.Example
+{
+    /// <summary>
+    /// Registers what the modules' Validate asks of an application.
+    /// </summary>
+    public class ExampleModule : Model.Module
+    {
+        protected override void Initialize()
+        {
+            RegisterType<Newsletter>();
+            RegisterType<Appointment>();
+        }
+    }
+
+    /// <summary>
+    /// The MailingList module needs at least one mailing list class; this one has no receivers.
+    /// </summary>
+    [PersistedEntity]
+    public class Newsletter : MailingList
+    {
+        public override IEnumerable<IMailable> GetReceipients()
+        {
+            return new IMailable[0];
+        }
+    }
+
+    /// <summary>
+    /// The Planning module needs an entity that can be planned.
+    /// </summary>
+    [PersistedEntity]
+    public class Appointment : StorableObject, IPlannable
+    {
+        [PersistedState]
+        public virtual string Subject { get; set; }
+    }
+}
