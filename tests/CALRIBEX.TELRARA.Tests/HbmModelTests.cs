@@ -97,7 +97,7 @@ namespace CALRIBEX.TELRARA.Tests
         /// The adapter's embedded configuration (MariaDB dialect and driver) with the serialized
         /// document added the way HbmClassWriter.Write adds it.
         /// </summary>
-        internal static Configuration Configure(hibernatemapping mapping)
+        internal static Configuration Configure(hibernatemapping mapping, string connectionString = ConnectionString)
         {
             var cfg = new Configuration();
             using (var s = typeof(DBFormatter).Assembly.GetEmbeddedResource("Adapter/NHibernate/configuration.xml"))
@@ -105,7 +105,7 @@ namespace CALRIBEX.TELRARA.Tests
             {
                 cfg.Configure(r);
             }
-            cfg.SetProperty("connection.connection_string", ConnectionString);
+            cfg.SetProperty("connection.connection_string", connectionString);
             using (var ms = new MemoryStream())
             {
                 new XmlSerializer(typeof(hibernatemapping)).Serialize(ms, mapping);

@@ -761,7 +761,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         {
             if (t == typeof(DateTime) || t == typeof(DateTime?))
             {
-                return "UtcDateTime";
+                return typeof(UtcDateTimeType).AssemblyQualifiedName;
             }
             return t.AssemblyQualifiedName;
         }
@@ -769,7 +769,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         {
             if (contentType == typeof(DateTime))
             {
-                return "UtcDateTime";
+                return typeof(UtcDateTimeType).AssemblyQualifiedName;
             }
             return t.AssemblyQualifiedName;
         }
