@@ -133,6 +133,7 @@ namespace CALRIBEX.TELRARA.Boot
                 if (match == null)
                     throw new APIException(context, StatusCode.PATH_NOT_FOUND);
 
+                Application.SecurityContext = Security.PermissionContext.Create(Application.Current.Mapping.Security, match.Listener.Handler.GetAuthenticationToken(context));
                 match.Listener.Securer.ApplyAccessPolicy(context);
                 // A securer that redirected has answered the request.
                 if (httpContext.Response.IsRequestBeingRedirected)

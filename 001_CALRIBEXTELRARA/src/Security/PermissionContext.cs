@@ -1,4 +1,3 @@
-using CALRIBEX.TELRARA.API;
 using CALRIBEX.TELRARA.API.Handler;
 using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Security.AccessPolicy;
@@ -23,13 +22,11 @@ namespace CALRIBEX.TELRARA.Security
 
         private AuthenticationInformation _info;
         private IEnumerable<IClaim> _claims;
-        private IEnumerable<EntityStoreFormat> _formats;
 
-        public PermissionContext(AuthenticationInformation info, IEnumerable<IClaim> claims, IEnumerable<EntityStoreFormat> formats)
+        public PermissionContext(AuthenticationInformation info, IEnumerable<IClaim> claims)
         {
             _info = info ?? new AuthenticationInformation();
             _claims = claims ?? new IClaim[0];
-            _formats = formats ?? new EntityStoreFormat[0];
         }
 
         /// <summary>
@@ -37,7 +34,7 @@ namespace CALRIBEX.TELRARA.Security
         /// user the policies of their profiles. No token, or one that matches nothing, gives an
         /// anonymous context.
         /// </summary>
-        public static PermissionContext Create(SecurityMapping mapping, RawToken token, IEnumerable<EntityStoreFormat> formats)
+        public static PermissionContext Create(SecurityMapping mapping, RawToken token)
         {
             var info = KeyIssuers.Authenticate(mapping.KeyIssuers, token) ?? new AuthenticationInformation();
             AccessProfile profile = null;
@@ -54,7 +51,7 @@ namespace CALRIBEX.TELRARA.Security
                 info.UserPolicy = profile.Policy;
             }
 
-            return new PermissionContext(info, profile == null ? null : profile.Claims, formats);
+            return new PermissionContext(info, profile == null ? null : profile.Claims);
         }
 
         public Client.Client Client
@@ -237,14 +234,12 @@ namespace CALRIBEX.TELRARA.Security
         }
 
         /// <summary>
-        /// The handler of the named format, when the policy allows that format; else null.
+        /// No entity store format handler is registered (see ModelStore.GetEntityStoreFormatHandlers),
+        /// so there is none to give.
         /// </summary>
         public IEntityStoreFormatHandler GetEntityStoreFormat(string name)
         {
-            if (!IsEntityFormatAllowed(name))
-                return null;
-
-            return _formats.Where(i => i.Name == name).Select(i => i.Handler).FirstOrDefault();
+            return null;
         }
 
         #region ISecurityProfile (the current pointer)
