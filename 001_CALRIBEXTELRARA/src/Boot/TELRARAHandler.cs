@@ -144,6 +144,7 @@ namespace CALRIBEX.TELRARA.Boot
                 if (match == null)
                     throw new APIException(context, StatusCode.PATH_NOT_FOUND);
 
+                Application.SecurityContext = Security.PermissionContext.Create(Application.Current.Mapping.Security, match.Listener.Handler.GetAuthenticationToken(context));
                 if (match.Listener.Securer != null)
                 {
                     match.Listener.Securer.ApplyAccessPolicy(context);
