@@ -91,6 +91,25 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Throws<CannotAddControlsToControlException>(() => table.Controls.Add(new TextBlock("x")));
         }
 
+        public class Slot
+        {
+            public string Who { get; set; }
+            public int Minutes { get; set; }
+        }
+
+        [Fact]
+        public void DataBoundTableAddsARowPerItemWithTheHeaderPathsAsCells()
+        {
+            var table = new DataBoundTable { DataSource = new[] { new Slot { Who = "Alice", Minutes = 30 }, new Slot { Who = "Bob", Minutes = 45 } } };
+            table.Header.AddHeader("Naam", "Who");
+            table.Header.AddHeader("Duur", "Minutes");
+
+            table.DataBind();
+
+            Assert.Equal(2, table.Rows.Count);
+            Assert.Equal(new[] { "Bob", "45" }, table.Rows[1].Cells.Select(c => ((Literal)c.Controls.Single()).Text));
+        }
+
         private class TestLetter : Letter
         {
             protected override void Render(Processing.Document.Document document)
