@@ -1,0 +1,65 @@
+using System;
+
+namespace CALRIBEX.TELRARA.Model
+{
+    /// <summary>
+    /// Saves and deletes entities in the current unit of work of the entity store. Save and
+    /// Delete are written on the next EntityStore.Flush; the eager forms write at once (and end
+    /// the unit of work, with everything it held).
+    /// </summary>
+    public static partial class EntityHelper
+    {
+        /// <summary>
+        /// Inserts a new entity or updates a stored one.
+        /// </summary>
+        public static void Save(IEntity entity)
+        {
+            EntityStore.Adapter.Save(entity);
+        }
+
+        public static void SaveEager(IEntity entity)
+        {
+            var adapter = EntityStore.Adapter;
+            bool eager = adapter.IsEager;
+            adapter.IsEager = true;
+            try
+            {
+                adapter.Save(entity);
+            }
+            finally
+            {
+                adapter.IsEager = eager;
+            }
+        }
+
+        public static void Delete(IEntity entity)
+        {
+            EntityStore.Adapter.Delete(entity);
+        }
+
+        public static void DeleteEager(IEntity entity)
+        {
+            var adapter = EntityStore.Adapter;
+            bool eager = adapter.IsEager;
+            adapter.IsEager = true;
+            try
+            {
+                adapter.Delete(entity);
+            }
+            finally
+            {
+                adapter.IsEager = eager;
+            }
+        }
+
+        /// <summary>
+        /// Marks the entity as changed now (LastSavedDate) and saves it, e.g. after its files
+        /// changed.
+        /// </summary>
+        public static void Touch(IEntity entity)
+        {
+            entity.LastSavedDate = DateTime.Now;
+            Save(entity);
+        }
+    }
+}

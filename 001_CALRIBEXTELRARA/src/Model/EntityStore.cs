@@ -1,0 +1,245 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Web;
+using CALRIBEX.TELRARA.Adapter;
+using CALRIBEX.TELRARA.Config;
+using CALRIBEX.TELRARA.Resources;
+
+namespace CALRIBEX.TELRARA.Model
+{
+    /// <summary>
+    /// The entity store: queries and loads entities through the configured storage adapter
+    /// (Application.Configuration.EntityStore.Adapter.Type) and raises the CRUD notifications,
+    /// validation and entity event listeners the adapter reports.
+    /// </summary>
+    /// <remarks>
+    /// One adapter is one unit of work (its session): there is one per HTTP request, else one per
+    /// thread. Saves are held until Flush (the end of the request, Channel.Flush,
+    /// StateSynchronizer.Apply); Rollback drops them. Eager saves flush at once.
+    /// </remarks>
+    public static class EntityStore
+    {
+        [ThreadStatic]
+        static IAdapter _threadAdapter;
+
+        /// <summary>
+        /// The adapter of the current request (or thread), created on first use.
+        /// </summary>
+        internal static IAdapter Adapter
+        {
+            get
+            {
+                var context = HttpContext.Current;
+                IAdapter adapter = context != null ? (IAdapter)context.Items[typeof(IAdapter)] : _threadAdapter;
+                if (adapter == null)
+                {
+                    Type type = Application.Configuration.EntityStore.Adapter.Type;
+                    if (type == null)
+                    {
+                        throw new ConfigurationException(ExceptionMessage.StorageAdapterTypeNotConfigured);
+                    }
+                    adapter = (IAdapter)Activator.CreateInstance(type);
+                    if (context != null) context.Items[typeof(IAdapter)] = adapter;
+                    else _threadAdapter = adapter;
+                }
+                return adapter;
+            }
+        }
+
+        public static IQueryable<T> Query<T>()
+        {
+            return (IQueryable<T>)Adapter.Query(typeof(T), false);
+        }
+
+        /// <summary>
+        /// All stored entities of the type (or interface); the items are IEntity.
+        /// </summary>
+        public static IQueryable Query(Type type)
+        {
+            return Adapter.Query(type, false);
+        }
+
+        /// <summary>
+        /// Like Query, but the results go through the store's query cache when it is enabled.
+        /// </summary>
+        public static IQueryable<T> CachedQuery<T>()
+        {
+            return (IQueryable<T>)Adapter.Query(typeof(T), true);
+        }
+
+        /// <summary>
+        /// Loads the stored entity with the id, whatever its type.
+        /// </summary>
+        /// <exception cref="ObjectNotFoundException">No entity has the id.</exception>
+        public static IEntity Load(object id)
+        {
+            Guid guid = ToGuid(id);
+            IEntity result = Query<IEntity>().Where(i => i.ID == guid).FirstOrDefault();
+            if (result == null)
+            {
+                throw new ObjectNotFoundException(id);
+            }
+            return result;
+        }
+
+        /// <exception cref="ObjectNotFoundException">No entity of type T has the id.</exception>
+        public static T Load<T>(Guid id) where T : IEntity
+        {
+            IEntity result = Adapter.Load(typeof(T), id);
+            if (result == null)
+            {
+                throw new ObjectNotFoundException(id);
+            }
+            return (T)result;
+        }
+
+        public static bool Exists<T>(object id) where T : IEntity
+        {
+            Guid guid = ToGuid(id);
+            return Query<T>().Any(i => i.ID == guid);
+        }
+
+        /// <summary>
+        /// True when the store holds entities of type T.
+        /// </summary>
+        public static bool IsPersistent<T>()
+        {
+            return Adapter.IsPersistent(typeof(T));
+        }
+
+        /// <summary>
+        /// The entity type an instance is stored as (a proxy gives the type it stands for).
+        /// </summary>
+        public static Type GetStoreType(object entity)
+        {
+            return GetStoreType(entity.GetType());
+        }
+
+        public static Type GetStoreType(Type type)
+        {
+            return Adapter.GetStoreType(type);
+        }
+
+        /// <summary>
+        /// Begins a unit of work on the current adapter: saves are held until Flush or Rollback.
+        /// </summary>
+        public static void BeginTransaction()
+        {
+            Adapter.IsEager = false;
+        }
+
+        /// <summary>
+        /// Writes the held changes of the current unit of work to the store and ends it.
+        /// </summary>
+        public static void Flush()
+        {
+            Adapter.Flush();
+        }
+
+        /// <summary>
+        /// Drops the held changes of the current unit of work and ends it.
+        /// </summary>
+        public static void Rollback()
+        {
+            Adapter.Rollback();
+        }
+
+        /// <summary>
+        /// Runs the entity's IValidatable checks for the mode and, unless disabled, those of the
+        /// components it holds (values that are IValidatable but no entity of their own).
+        /// </summary>
+        /// <exception cref="ValidationErrorsException">A check added an error.</exception>
+        public static void ValidateAndThrow(object entity, ValidationMode mode, EntityStoreValidationMode validationMode)
+        {
+            var context = new ValidationContext();
+            var validatable = entity as IValidatable;
+            if (validatable != null)
+            {
+                validatable.Validate(mode, context);
+            }
+            if (validationMode != EntityStoreValidationMode.DisableGlobalChildValidation)
+            {
+                foreach (var property in entity.GetType().GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0))
+                {
+                    var child = property.GetValue(entity, null) as IValidatable;
+                    if (child != null && !(child is IEntity))
+                    {
+                        child.Validate(mode, context);
+                    }
+                }
+            }
+            if (context.HasErrors)
+            {
+                throw new ValidationErrorsException(context);
+            }
+        }
+
+        /// <summary>
+        /// Called by the adapter when a new entity is saved: before-create hook, insert
+        /// validation, create hook, then the OnInsert of the entity event listeners.
+        /// </summary>
+        public static void RaiseOnCreate(object entity)
+        {
+            var notify = entity as ICRUDCreateOperationNotify;
+            if (notify != null) notify.NotifyBeforeCreate();
+
+            ValidateAndThrow(entity, ValidationMode.Insert, EntityStoreValidationMode.Default);
+
+            if (notify != null) notify.NotifyCreate();
+
+            foreach (var listener in ModelStore.GetEventListeners(GetStoreType(entity)))
+            {
+                listener.OnInsert(entity);
+            }
+        }
+
+        /// <summary>
+        /// Called by the adapter when a changed entity is written: before-update hook, update
+        /// validation, update hook, then the OnUpdate of the entity event listeners.
+        /// </summary>
+        public static void RaiseOnUpdate(object entity, UpdateChangeContext context)
+        {
+            var notify = entity as ICRUDUpdateOperationNotify;
+            if (notify != null) notify.NotifyBeforeUpdate();
+
+            ValidateAndThrow(entity, ValidationMode.Update, EntityStoreValidationMode.Default);
+
+            if (notify != null) notify.NotifyUpdate(context);
+
+            foreach (var listener in ModelStore.GetEventListeners(GetStoreType(entity)))
+            {
+                listener.OnUpdate(entity, context);
+            }
+        }
+
+        /// <summary>
+        /// Called by the adapter when an entity is deleted (after its delete validation):
+        /// before-delete hooks of the entity and the listeners, then the delete hooks.
+        /// </summary>
+        public static void RaiseOnDelete(object entity)
+        {
+            var notify = entity as ICRUDDeleteOperationNotify;
+            var listeners = ModelStore.GetEventListeners(GetStoreType(entity)).ToList();
+
+            if (notify != null) notify.NotifyBeforeDelete();
+            foreach (var listener in listeners)
+            {
+                listener.OnBeforeDelete(entity);
+            }
+
+            if (notify != null) notify.NotifyDelete();
+            foreach (var listener in listeners)
+            {
+                listener.OnDelete(entity);
+            }
+        }
+
+        private static Guid ToGuid(object id)
+        {
+            if (id is Guid) return (Guid)id;
+            if (id == null) throw new ObjectNotFoundException(id);
+            return new Guid(id.ToString());
+        }
+    }
+}
