@@ -86,6 +86,7 @@ namespace CALRIBEX.TELRARA.Boot
             Application.Initialize(configuration, configuration.ListenPath);
 
             BuildMapping();
+            ImplementStore();
 
             foreach (NameTypeConfiguration initializer in configuration.Initializers)
                 ((IApplicationInitializer)Activator.CreateInstance(initializer.Type)).Initialize();
@@ -101,6 +102,12 @@ namespace CALRIBEX.TELRARA.Boot
         /// initializers run; written in TELRARAHandler.Mapping.cs.
         /// </summary>
         static partial void BuildMapping();
+
+        /// <summary>
+        /// Implements or upgrades the entity store (TELRARAHandler.Store.cs).
+        /// </summary>
+        static partial void ImplementStore();
+        static partial void EndUnitOfWork(bool success);
 
         private static IEndpointListener CreateListener(EndpointConfiguration endpoint)
         {
@@ -146,6 +153,7 @@ namespace CALRIBEX.TELRARA.Boot
             }
             catch (Exception ex)
             {
+                EndUnitOfWork(false);
                 ExceptionHandler.Handle(typeof(TELRARAHandler), ex);
                 response.Clear();
                 (context.Handler != null ? context.Handler.GetErrorHandler(context) : ErrorHandler.Default).ProcessError(context, ex);
@@ -180,6 +188,7 @@ namespace CALRIBEX.TELRARA.Boot
             }
 
             handler.ProcessRequest(context);
+            EndUnitOfWork(true);
             return true;
         }
 

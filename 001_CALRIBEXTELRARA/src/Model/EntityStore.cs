@@ -28,23 +28,37 @@ namespace CALRIBEX.TELRARA.Model
         /// </summary>
         internal static IAdapter Adapter
         {
-            get
+            get { return GetAdapter(true); }
+        }
+
+        private static IAdapter GetAdapter(bool create)
+        {
+            var context = HttpContext.Current;
+            IAdapter adapter = context != null ? (IAdapter)context.Items[typeof(IAdapter)] : _threadAdapter;
+            if (adapter == null && create)
             {
-                var context = HttpContext.Current;
-                IAdapter adapter = context != null ? (IAdapter)context.Items[typeof(IAdapter)] : _threadAdapter;
-                if (adapter == null)
+                Type type = Application.Configuration.EntityStore.Adapter.Type;
+                if (type == null)
                 {
-                    Type type = Application.Configuration.EntityStore.Adapter.Type;
-                    if (type == null)
-                    {
-                        throw new ConfigurationException(ExceptionMessage.StorageAdapterTypeNotConfigured);
-                    }
-                    adapter = (IAdapter)Activator.CreateInstance(type);
-                    if (context != null) context.Items[typeof(IAdapter)] = adapter;
-                    else _threadAdapter = adapter;
+                    throw new ConfigurationException(ExceptionMessage.StorageAdapterTypeNotConfigured);
                 }
-                return adapter;
+                adapter = (IAdapter)Activator.CreateInstance(type);
+                if (context != null) context.Items[typeof(IAdapter)] = adapter;
+                else _threadAdapter = adapter;
             }
+            return adapter;
+        }
+
+        /// <summary>
+        /// Ends the unit of work of the request, if it used the store: flushes it when the request
+        /// succeeded, else rolls it back.
+        /// </summary>
+        internal static void EndUnitOfWork(bool flush)
+        {
+            var adapter = GetAdapter(false);
+            if (adapter == null) return;
+            if (flush) Flush();
+            else Rollback();
         }
 
         public static IQueryable<T> Query<T>()
@@ -134,7 +148,8 @@ namespace CALRIBEX.TELRARA.Model
         /// </summary>
         public static void Flush()
         {
-            Adapter.Flush();
+            var adapter = Adapter;
+            if (adapter.IsActive) adapter.Flush();
         }
 
         /// <summary>
