@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.IO;
+using CALRIBEX.TELRARA.Template;
 
 namespace CALRIBEX.TELRARA.Model
 {

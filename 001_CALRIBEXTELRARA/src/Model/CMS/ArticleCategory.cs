@@ -1,5 +1,4 @@
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.FileSynchronizer;
 
 namespace CALRIBEX.TELRARA.Model.CMS
 {

@@ -1,5 +1,4 @@
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.FileSynchronizer;
 using CALRIBEX.TELRARA.Serialization;
 
 namespace CALRIBEX.TELRARA.Model.CMS

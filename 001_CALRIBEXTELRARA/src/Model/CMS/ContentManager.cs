@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Collections.Generic;
-using CALRIBEX.TELRARA.Model.Binary;
 
 namespace CALRIBEX.TELRARA.Model.CMS
 {

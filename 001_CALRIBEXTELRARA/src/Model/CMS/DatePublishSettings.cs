@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Binary;
 
 namespace CALRIBEX.TELRARA.Model.CMS
 {

@@ -1,5 +1,4 @@
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Binary;
 
 namespace CALRIBEX.TELRARA.Model.CMS
 {

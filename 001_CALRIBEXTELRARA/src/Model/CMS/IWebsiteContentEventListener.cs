@@ -2,7 +2,6 @@ using System;
 using System.Security.Permissions;
 using CALRIBEX.TELRARA.Model.Attribute;
 using System.Linq.Expressions;
-using CALRIBEX.TELRARA.Model.Accessor;
 using CALRIBEX.TELRARA.Module;
 
 namespace CALRIBEX.TELRARA.Model.CMS

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Security.Permissions;
 using CALRIBEX.TELRARA.Model.Attribute;
 using System.Linq.Expressions;
-using CALRIBEX.TELRARA.Model.Accessor;
 
 namespace CALRIBEX.TELRARA.Model.CMS
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Container;
-using CALRIBEX.TELRARA.Sorter.Artifacts.Items;
 using System.Drawing;
 
 namespace CALRIBEX.TELRARA.Model.CMS

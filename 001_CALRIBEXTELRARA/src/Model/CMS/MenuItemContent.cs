@@ -1,4 +1,3 @@
-using CALRIBEX.TELRARA.Model.FileSynchronizer;
 using System;
 
 namespace CALRIBEX.TELRARA.Model.CMS

@@ -1,7 +1,5 @@
 using System;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Container;
-using CALRIBEX.TELRARA.Sorter.Artifacts.Items;
 
 namespace CALRIBEX.TELRARA.Model.CMS
 {

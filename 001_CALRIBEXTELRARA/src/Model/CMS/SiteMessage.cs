@@ -1,7 +1,5 @@
-using CALRIBEX.TELRARA.Controller;
 using CALRIBEX.TELRARA.Security;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Binary;
 
 namespace CALRIBEX.TELRARA.Model.CMS
 {

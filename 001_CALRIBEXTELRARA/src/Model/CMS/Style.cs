@@ -1,4 +1,3 @@
-using CALRIBEX.TELRARA.Model.FileSynchronizer;
 using System;
 using System.Drawing;
 

@@ -1,11 +1,6 @@
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.CRM;
-using CALRIBEX.TELRARA.Model.Deletion;
 using CALRIBEX.TELRARA.Security;
-using CALRIBEX.TELRARA.Sorter.Artifacts.Items;
-using CALRIBEX.TELRARA.Viewer.EntityViewer;
-using CALRIBEX.TELRARA.Viewer.EntityViewer.Definition;
-using CALRIBEX.TELRARA.Viewer.EntityViewer.Definition.Action;
 using CALRIBEX.TELRARA.Module;
 
 

@@ -1,6 +1,5 @@
 using CALRIBEX.TELRARA.Config;
 using CALRIBEX.TELRARA.Diagnostics;
-using CALRIBEX.TELRARA.Extensions;
 using CALRIBEX.TELRARA.Resources;
 using CALRIBEX.TELRARA.Serialization.vCard;
 

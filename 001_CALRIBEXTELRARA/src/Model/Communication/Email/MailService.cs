@@ -1,4 +1,3 @@
-using CALRIBEX.TELRARA.Extensions;
 using System;
 using System.Net.Mail;
 using CALRIBEX.TELRARA.Template;
@@ -71,7 +70,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email {
 				}
 			}
 
-			Logging.TraceDebug(typeof(MailMessage),TraceMessage.ConnectingtoSMTPHost,Application.Configuration.MailServer.From);
+			Logging.TraceDebug(typeof(MailService),TraceMessage.ConnectingtoSMTPHost,Application.Configuration.MailServer.Host,Application.Configuration.MailServer.Port);
 			// The client is disposed after every message, so each send opens its own connection.
 			using (var client = Application.Configuration.MailServer.GetMailClient()) {
 				client.Send(message);

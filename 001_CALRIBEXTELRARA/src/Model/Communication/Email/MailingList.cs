@@ -3,7 +3,6 @@ using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Scheduling;
 using CALRIBEX.TELRARA.Net.Mail.IMAP;
 using CALRIBEX.TELRARA.Net.Mail.IMAP.Enums;
-using CALRIBEX.TELRARA.Net.Mail.SMTP;
 using CALRIBEX.TELRARA.Resources;
 using CALRIBEX.TELRARA.Security;
 using CALRIBEX.TELRARA.Template;
@@ -113,7 +112,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
             }
         }
 
-        private static bool QueueMessageToMailingList(Message email)
+        private static bool QueueMessageToMailingList(CALRIBEX.TELRARA.Net.Mail.IMAP.Message email)
         {
             bool messageForMailingList = false;
             foreach (var recipient in email.To)

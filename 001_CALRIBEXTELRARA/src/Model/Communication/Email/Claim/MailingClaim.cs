@@ -1,5 +1,3 @@
-using CALRIBEX.TELRARA.Configuration;
-using CALRIBEX.TELRARA.Language.Conditional;
 using CALRIBEX.TELRARA.Security;
 using CALRIBEX.TELRARA.Security.Claim;
 using System;
