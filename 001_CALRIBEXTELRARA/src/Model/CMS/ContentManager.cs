@@ -127,11 +127,11 @@ namespace CALRIBEX.TELRARA.Model.CMS
 				{
 					if (i.Parent != null)
 					{
-						menuContent.Add(new MenuItemContent(i.ID, i.Parent.ID, i.Name, i.Url));
+						menuContent.Add(new MenuItemContent(i.ID, i.Parent.ID, i.Name, i.Url, i.GetType()));
 					}
 					else
 					{
-						menuContent.Add(new MenuItemContent(i.ID, i.Name, i.Url));
+						menuContent.Add(new MenuItemContent(i.ID, i.Name, i.Url, i.GetType()));
 					}
 					menuDictionary.Add(i.ID);
 				}
@@ -148,11 +148,11 @@ namespace CALRIBEX.TELRARA.Model.CMS
 					{
 						// Content with a MenuItem is attached under that item's ID as its parent;
 						// content without one becomes a top-level entry.
-						menuContent.Add(new MenuItemContent(i.ID, i.PublishSettings.Menu.MenuItem.ID, i.ToString(), i.PublishSettings.GetUrl()));
+						menuContent.Add(new MenuItemContent(i.ID, i.PublishSettings.Menu.MenuItem.ID, i.ToString(), i.PublishSettings.GetUrl(), i.GetType()));
 					}
 					else
 					{
-						menuContent.Add(new MenuItemContent(i.ID, i.ToString(), i.PublishSettings.GetUrl()));
+						menuContent.Add(new MenuItemContent(i.ID, i.ToString(), i.PublishSettings.GetUrl(), i.GetType()));
 					}
 					menuDictionary.Add(i.ID);
 				}

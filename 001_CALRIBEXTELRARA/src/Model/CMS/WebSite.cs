@@ -21,6 +21,6 @@ namespace CALRIBEX.TELRARA.Model.CMS
         public static SocialMedia SocialMedia { get; set; }
 
         [PersistedState]
-        public static Communication Communication { get; set; }
+        public static CRM.Communication Communication { get; set; }
     }
 }
