@@ -378,7 +378,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
 
         private static void FailedToParse(string toAddress, string reason)
         {
-            MailService.SendTemplate(@"MailingList\FailedToParse.html", toAddress, new TemplateTag("Reason", reason));
+            MailService.SendTemplate(@"Mail\MailingList\FailedToParse.html", toAddress, new TemplateTag("Reason", reason));
         }
 
         private static void SendDisabled(MailingList mailingList, string toAddress)
