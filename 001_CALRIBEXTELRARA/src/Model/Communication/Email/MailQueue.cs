@@ -12,8 +12,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email {
 		/// circumstances are set.
 		/// </summary>
 		public static void QueueFileTemplate(string from, string to, string templateName, object instance) {
-			// Passes an array of three null tags rather than an empty one.
-			QueueFileTemplate(from, to, templateName, instance, DateTime.Now, null, new TemplateTag[3]);
+			QueueFileTemplate(from, to, templateName, instance, DateTime.Now, null, new TemplateTag[0]);
 		}
 
 		/// <summary>
@@ -30,7 +29,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email {
 		/// circumstances are set.
 		/// </summary>
 		public static void QueueFileTemplate(string from, string to, string templateName, object instance, DateTime sendDate) {
-			QueueFileTemplate(from, to, templateName, instance, sendDate, null, new TemplateTag[3]);
+			QueueFileTemplate(from, to, templateName, instance, sendDate, null, new TemplateTag[0]);
 		}
 
 		/// <summary>
