@@ -358,7 +358,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                                 message.Save();
                                 toList.Add(address.Address.ToUpper());
 
-                                recipient.WriteHistory(Message.LogQueuedMessageFromMailing, subject);
+                                EntityHistory.LogCustom(recipient, String.Format(Message.LogQueuedMessageFromMailing, subject));
                             }
                         }
                     }

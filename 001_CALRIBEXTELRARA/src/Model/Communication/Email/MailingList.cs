@@ -180,7 +180,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                                     attachment.Download();
                                 }
                                 typeof(MailingList).TraceDebug("Adding attachment '{0}' with a size of {1} bytes to mailing '{2}'", attachment.FileName, attachment.FileData.Length, mailing.Subject);
-                                mailing.AddAttachment("Attachments", attachment.FileName, attachment.FileData);
+                                EntityHelper.AddAttachment(mailing, attachment.FileName, "Attachments", attachment.FileData);
                             }
                             typeof(MailingList).TraceInformation("Added {0} attachments for mail '{1}'", email.Attachments.Length, email.Subject);
                             mailingList.LastCheckDate = DateTime.Now;
