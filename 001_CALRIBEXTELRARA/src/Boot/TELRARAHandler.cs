@@ -132,6 +132,12 @@ namespace CALRIBEX.TELRARA.Boot
         static partial void GetSecurer(string name, ref IEndpointSecurer securer);
 
         /// <summary>
+        /// Sets Application.SecurityContext from the endpoint's token; written in
+        /// TELRARAHandler.Security.cs.
+        /// </summary>
+        static partial void SetSecurityContext(IAPIContext context, IEndpoint handler);
+
+        /// <summary>
         /// Handles one request: finds the endpoint, secures it, checks the method and
         /// If-Modified-Since, lets the endpoint answer (or its error handler on an exception), then
         /// sends the status as the HTTP status with the body.
@@ -151,7 +157,7 @@ namespace CALRIBEX.TELRARA.Boot
                 if (match == null)
                     throw new APIException(context, StatusCode.PATH_NOT_FOUND);
 
-                Application.SecurityContext = Security.PermissionContext.Create(Application.Current.Mapping.Security, match.Listener.Handler.GetAuthenticationToken(context));
+                SetSecurityContext(context, match.Listener.Handler);
                 if (match.Listener.Securer != null)
                 {
                     match.Listener.Securer.ApplyAccessPolicy(context);
