@@ -159,8 +159,9 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         /// <param name="configuration"></param>
         private static void AppendWorkingDir(Configuration hibernateConfiguration, Config.ApplicationConfiguration configuration)
         {
-            // Adds the mappings embedded in every assembly registered with the mapping store.
-            foreach(var asm in MappingStore.GetAssemblies())
+            // Adds the mappings embedded in every assembly registered with the mapping store, and
+            // in the adapter's own, which holds the IEntity root that every entity extends.
+            foreach(var asm in MappingStore.GetAssemblies().Union(new[] { typeof(NHibernateStorageAdapter).Assembly }))
             {
                 hibernateConfiguration.AddAssembly( asm );
             }

@@ -2,6 +2,7 @@ namespace CALRIBEX.TELRARA.Adapter.NHibernate.Linq
 {
     using System;
     using System.Collections.ObjectModel;
+    using System.Linq;
     using System.Reflection;
     using System.Linq.Expressions;
     using global::NHibernate.Hql.Ast;
