@@ -218,7 +218,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             mapping.databaseobject.AddRange(_scripts);
             if (CALRIBEX.TELRARA.Application.Configuration.EntityStore.Adapter.Debug)
             {
-                string output = String.Format("{0}\\{1}", TELRARA.Application.Configuration.Environment.WorkingDirectory.FullName, String.Format("nhibernate-mapping-{0}.hbm.xml", TELRARA.Application.Version));
+                string output = System.IO.Path.Combine(TELRARA.Application.Configuration.Environment.WorkingDirectory.FullName, String.Format("nhibernate-mapping-{0}.hbm.xml", TELRARA.Application.Version));
                 Write(mapping, output);
             }
             // AddInputStream reads from the current position, so the stream has to be rewound
