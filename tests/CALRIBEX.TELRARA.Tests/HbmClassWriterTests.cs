@@ -22,6 +22,9 @@ namespace CALRIBEX.TELRARA.Tests
         // Its foreign key name is longer than the 64 characters MariaDB takes.
         [PersistedState]
         public virtual TestOrderLine LineTheTicketWasWrittenForWithAVeryLongName { get; set; }
+
+        [PersistedProperty(Length = 20, Unique = true)]
+        public virtual string Code { get; set; }
     }
 
     [Collection("MappingStore")]
@@ -68,7 +71,7 @@ namespace CALRIBEX.TELRARA.Tests
                     // Local times, as the model stamps them.
                     var order = new TestSpecialOrder { Number = "A1", Urgent = true, CreatedDate = DateTime.Now, Delivery = new TestAddress { City = "Delft" }, Lines = new List<TestOrderLine>(), Tags = new List<string> { "x", "y" } };
                     order.Lines.Add(new TestOrderLine { Order = order, Amount = 3, CreatedDate = DateTime.Now, LastSavedDate = DateTime.Now });
-                    var ticket = new HbmTicket { LineTheTicketWasWrittenForWithAVeryLongName = order.Lines[0], CreatedDate = DateTime.Now };
+                    var ticket = new HbmTicket { LineTheTicketWasWrittenForWithAVeryLongName = order.Lines[0], CreatedDate = DateTime.Now, Code = "T1" };
                     id = (Guid)session.Save(order);
                     session.Save(ticket);
                     session.Flush();
@@ -82,6 +85,11 @@ namespace CALRIBEX.TELRARA.Tests
                     Assert.Equal(new[] { "x", "y" }, order.Tags);
                     Assert.Equal(3, order.Lines.Single().Amount);
                     Assert.Equal(1, session.Query<TestOrderLine>().Count(l => l.CreatedDate < DateTime.Now));
+                }
+                using (var session = factory.OpenSession())
+                {
+                    session.Save(new HbmTicket { CreatedDate = DateTime.Now, Code = "T1" });
+                    Assert.ThrowsAny<NHibernate.ADOException>(() => session.Flush());
                 }
             }
         }

@@ -845,6 +845,11 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                     c.length = length.ToString();
                 if (!String.IsNullOrEmpty(sqlType))
                     c.sqltype = sqlType;
+                // NHibernate 5 reads the index, unique and not-null of a column element from the
+                // column itself, not from the property.
+                c.index = hbm.index;
+                c.unique = hbm.unique;
+                c.notnull = hbm.notnull;
                 hbm.column.Add(c);
             }
             else

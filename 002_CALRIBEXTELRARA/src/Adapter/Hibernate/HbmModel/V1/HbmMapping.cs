@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Xml.Serialization;
 using CALRIBEX.TELRARA.Model;
 
@@ -202,6 +203,13 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate.HbmModel.V1
 
         [XmlAttribute("length")]
         public string length { get; set; }
+
+        // Written only when true, so key and id columns keep their own defaults.
+        [XmlAttribute("not-null"), DefaultValue(false)]
+        public bool notnull { get; set; }
+
+        [XmlAttribute("unique"), DefaultValue(false)]
+        public bool unique { get; set; }
 
         [XmlAttribute("sql-type")]
         public string sqltype { get; set; }
