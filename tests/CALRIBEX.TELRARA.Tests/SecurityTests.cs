@@ -61,5 +61,16 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.False(permission.IsDenied("Close", AuthorizationLevel.Execute));
             Assert.False(permission.IsDenied(AuthorizationLevel.Delete));
         }
+
+        [Fact]
+        public void PasswordHashChecksOnlyTheSamePassword()
+        {
+            var validator = new HashPasswordValidator();
+            Password hashed = validator.HashPassword("correct horse");
+
+            Assert.True(validator.CheckPassword("correct horse", hashed.PasswordHash, hashed.Salt));
+            Assert.False(validator.CheckPassword("correct hose", hashed.PasswordHash, hashed.Salt));
+            Assert.NotEqual(hashed.Salt, validator.HashPassword("correct horse").Salt);
+        }
     }
 }
