@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CALRIBEX.TELRARA.Tests
 {
-    public class SecurityTests
+    public partial class SecurityTests
     {
         public class Account
         {

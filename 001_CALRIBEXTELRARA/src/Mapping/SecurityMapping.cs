@@ -24,15 +24,6 @@ namespace CALRIBEX.TELRARA.Mapping
 
         #endregion Private Fields
 
-        /// <summary>
-        /// The key issuers of the built-in clients are registered under their IssuerName.
-        /// </summary>
-        public SecurityMapping()
-        {
-            RegisterKeyIssuer<ApiKeyIssuer>("apikey");
-            RegisterKeyIssuer<BasicKeyIssuer>("basic");
-        }
-
         #region Public Methods
 
         public void RegisterKeyIssuer(string name, System.Type type)

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using CALRIBEX.TELRARA.Model;
 
 namespace CALRIBEX.TELRARA.Security.AccessPolicy

@@ -12,7 +12,6 @@ namespace CALRIBEX.TELRARA.Security.Client
     /// ClientKey; Profile names the access policies it gets (comma separated).
     /// </summary>
     [PersistedEntity(PersistMode = PersistMode.RootClass)]
-    [KnownEntity(typeof(ApiKeyClient)), KnownEntity(typeof(BasicApiClient))]
     public abstract class Client : StorableObject, IProfileContainer
     {
         [Required]

@@ -6,7 +6,6 @@ using System.Linq;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Communication.Email;
-using CALRIBEX.TELRARA.Template;
 using CALRIBEX.TELRARA.Utility;
 
 namespace CALRIBEX.TELRARA.Security.Principal
@@ -196,7 +195,7 @@ namespace CALRIBEX.TELRARA.Security.Principal
             IsNotified = true;
             EntityHelper.Save(this);
 
-            MailQueue.QueueFileTemplate(Application.Configuration.MailServer.From, EmailAddress, "WelcomeMessage", this, new TemplateTag("Password", password));
+            MailQueue.Queue(Application.Configuration.MailServer.From, EmailAddress, "Welcome", string.Format("User name: {0}\r\nPassword: {1}", UserName, password));
         }
 
         private static void CopyDirectory(DirectoryInfo source, string destination)
