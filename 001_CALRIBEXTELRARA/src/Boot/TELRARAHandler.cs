@@ -86,6 +86,7 @@ namespace CALRIBEX.TELRARA.Boot
             Application.Initialize(configuration, configuration.ListenPath);
 
             BuildMapping();
+            ImplementStore();
 
             foreach (NameTypeConfiguration initializer in configuration.Initializers)
                 ((IApplicationInitializer)Activator.CreateInstance(initializer.Type)).Initialize();
@@ -102,16 +103,33 @@ namespace CALRIBEX.TELRARA.Boot
         /// </summary>
         static partial void BuildMapping();
 
+        /// <summary>
+        /// Implements or upgrades the entity store (TELRARAHandler.Store.cs).
+        /// </summary>
+        static partial void ImplementStore();
+        static partial void EndUnitOfWork(bool success);
+
+        /// <summary>
+        /// An endpoint without a securer is served without access checks.
+        /// </summary>
         private static IEndpointListener CreateListener(EndpointConfiguration endpoint)
         {
-            var securerField = typeof(EndpointSecurer).GetField(endpoint.Securer ?? "Anonymous");
-            if (securerField == null)
-                throw new ConfigurationErrorException(String.Format("unknown securer {0} for endpoint {1}.", endpoint.Securer, endpoint.Path));
+            IEndpointSecurer securer = null;
+            if (!String.IsNullOrEmpty(endpoint.Securer))
+            {
+                GetSecurer(endpoint.Securer, ref securer);
+                if (securer == null)
+                    throw new ConfigurationErrorException(String.Format("unknown securer {0} for endpoint {1}.", endpoint.Securer, endpoint.Path));
+            }
 
-            return new EndpointListener((IEndpoint)Activator.CreateInstance(endpoint.Type),
-                                        (IEndpointSecurer)securerField.GetValue(null), false)
+            return new EndpointListener((IEndpoint)Activator.CreateInstance(endpoint.Type), securer, false)
                 .AddPath(endpoint.Path);
         }
+
+        /// <summary>
+        /// The shared securer of that name on EndpointSecurer; written in TELRARAHandler.Securer.cs.
+        /// </summary>
+        static partial void GetSecurer(string name, ref IEndpointSecurer securer);
 
         /// <summary>
         /// Handles one request: finds the endpoint, secures it, checks the method and
@@ -134,10 +152,13 @@ namespace CALRIBEX.TELRARA.Boot
                     throw new APIException(context, StatusCode.PATH_NOT_FOUND);
 
                 Application.SecurityContext = Security.PermissionContext.Create(Application.Current.Mapping.Security, match.Listener.Handler.GetAuthenticationToken(context));
-                match.Listener.Securer.ApplyAccessPolicy(context);
-                // A securer that redirected has answered the request.
-                if (httpContext.Response.IsRequestBeingRedirected)
-                    return;
+                if (match.Listener.Securer != null)
+                {
+                    match.Listener.Securer.ApplyAccessPolicy(context);
+                    // A securer that redirected has answered the request.
+                    if (httpContext.Response.IsRequestBeingRedirected)
+                        return;
+                }
 
                 if (!Process(context, match.Listener.Handler))
                 {
@@ -147,6 +168,7 @@ namespace CALRIBEX.TELRARA.Boot
             }
             catch (Exception ex)
             {
+                EndUnitOfWork(false);
                 ExceptionHandler.Handle(typeof(TELRARAHandler), ex);
                 response.Clear();
                 (context.Handler != null ? context.Handler.GetErrorHandler(context) : ErrorHandler.Default).ProcessError(context, ex);
@@ -181,6 +203,7 @@ namespace CALRIBEX.TELRARA.Boot
             }
 
             handler.ProcessRequest(context);
+            EndUnitOfWork(true);
             return true;
         }
 
