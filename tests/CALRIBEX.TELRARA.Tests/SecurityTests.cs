@@ -5,7 +5,7 @@ using Xunit;
 
 namespace CALRIBEX.TELRARA.Tests
 {
-    public class SecurityTests
+    public partial class SecurityTests
     {
         public class Account
         {
@@ -60,6 +60,17 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.True(permission.IsDenied("Reset", AuthorizationLevel.Execute));
             Assert.False(permission.IsDenied("Close", AuthorizationLevel.Execute));
             Assert.False(permission.IsDenied(AuthorizationLevel.Delete));
+        }
+
+        [Fact]
+        public void PasswordHashChecksOnlyTheSamePassword()
+        {
+            var validator = new HashPasswordValidator();
+            Password hashed = validator.HashPassword("correct horse");
+
+            Assert.True(validator.CheckPassword("correct horse", hashed.PasswordHash, hashed.Salt));
+            Assert.False(validator.CheckPassword("correct hose", hashed.PasswordHash, hashed.Salt));
+            Assert.NotEqual(hashed.Salt, validator.HashPassword("correct horse").Salt);
         }
     }
 }
