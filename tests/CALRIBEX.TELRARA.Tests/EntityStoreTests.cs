@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using CALRIBEX.TELRARA.Adapter;
+using CALRIBEX.TELRARA.Adapter.Hibernate;
+using CALRIBEX.TELRARA.Config;
+using CALRIBEX.TELRARA.Mapping;
+using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Model.Attribute;
+using MySqlConnector;
+using Xunit;
+
+namespace CALRIBEX.TELRARA.Tests
+{
+    [PersistedEntity]
+    public class StoreGroup : StorableObject
+    {
+        [PersistedState]
+        public virtual string Name { get; set; }
+    }
+
+    [PersistedEntity]
+    public class StoreCustomer : StorableObject
+    {
+        [PersistedState]
+        public virtual string Name { get; set; }
+
+        [PersistedState]
+        public virtual TestAddress Address { get; set; }
+
+        [PersistedState]
+        public virtual StoreGroup Group { get; set; }
+
+        [PersistedState]
+        [RelatedProperty("Customer")]
+        public virtual IList<StoreOrder> Orders { get; set; }
+
+        [PersistedState]
+        public virtual IList<string> Tags { get; set; }
+
+        protected override void ValidateInsert(ValidationContext context)
+        {
+            if (String.IsNullOrEmpty(Name)) context.Add("Name", "A customer needs a name.");
+        }
+    }
+
+    [PersistedEntity]
+    public class StoreOrder : StorableObject
+    {
+        [PersistedState]
+        [InverseRelatedProperty("Orders")]
+        public virtual StoreCustomer Customer { get; set; }
+
+        [PersistedState]
+        public virtual int Amount { get; set; }
+    }
+
+    public class StoreCustomerListener : EntityEventListener<StoreCustomer>
+    {
+        public static readonly List<string> Events = new List<string>();
+        public static UpdateChangeContext LastUpdate;
+
+        protected override void OnInsert(StoreCustomer entity)
+        {
+            Events.Add("insert " + entity.Name);
+        }
+
+        protected override void OnUpdate(StoreCustomer entity, UpdateChangeContext context)
+        {
+            LastUpdate = context;
+        }
+
+        protected override void OnDelete(StoreCustomer entity)
+        {
+            Events.Add("delete " + entity.Name);
+        }
+    }
+
+    public class StoreTestModule : CALRIBEX.TELRARA.Model.Module
+    {
+        protected override void Initialize()
+        {
+            RegisterType<StoreGroup>();
+            RegisterType<StoreCustomer>();
+            RegisterType<StoreOrder>();
+            RegisterEntityEventListener<StoreCustomerListener>();
+        }
+    }
+
+    /// <summary>
+    /// The entity store on MariaDB through the NHibernate adapter (127.0.0.1, user telrara/telrara,
+    /// created by .ci/run).
+    /// </summary>
+    [Collection("MappingStore")]
+    public class EntityStoreTests
+    {
+        private const string ConnectionString = "Server=127.0.0.1;Database=telrara_store;User ID=telrara;Password=telrara";
+
+        /// <summary>
+        /// Starts an application with the modules and implements its store in the database.
+        /// </summary>
+        private static void Implement(string connectionString, params Type[] modules)
+        {
+            var configuration = new ApplicationConfiguration();
+            configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-store-" + Guid.NewGuid());
+            configuration.EntityStore.Adapter.TypeName = typeof(NHibernateStorageAdapter).AssemblyQualifiedName;
+            configuration.MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(MappingStoreValueRetriever) } };
+            Application.Initialize(configuration, "");
+            foreach (var module in modules)
+            {
+                Application.Current.Mapping.Modules.RegisterModule(module);
+            }
+            using (var adapter = new NHibernateStorageAdapter())
+            {
+                ((IImplementableAdapter)adapter).Implement(connectionString, true);
+            }
+            // The unit of work a previous test left on this thread belongs to the old store.
+            EntityStore.Rollback();
+            StoreCustomerListener.Events.Clear();
+        }
+
+        [Fact]
+        public void TheSchemaOfEveryRegisteredTypeIsCreated()
+        {
+            string connectionString = ConnectionString.Replace("telrara_store", "telrara_model");
+            var modules = typeof(Application).Assembly.GetTypes()
+                .Where(t => typeof(CALRIBEX.TELRARA.Model.Module).IsAssignableFrom(t) && !t.IsAbstract).ToArray();
+            Implement(connectionString, modules);
+
+            var provider = typeof(Application).Assembly.GetType("CALRIBEX.TELRARA.Adapter.Hibernate.NHibernateConfigurationProvider");
+            var cfg = (NHibernate.Cfg.Configuration)provider.GetMethod("BuildConfiguration", Type.EmptyTypes).Invoke(null, null);
+            var mapped = cfg.ClassMappings.Select(c => c.Table.Name.Trim('`')).Distinct().ToList();
+
+            var tables = new List<string>();
+            using (var connection = new MySqlConnection(connectionString))
+            {
+                connection.Open();
+                using (var reader = new MySqlCommand("SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_SCHEMA = 'telrara_model'", connection).ExecuteReader())
+                {
+                    while (reader.Read()) tables.Add(reader.GetString(0));
+                }
+            }
+            Assert.True(mapped.Count > modules.Length, String.Join(",", mapped));
+            Assert.Empty(mapped.Except(tables, StringComparer.OrdinalIgnoreCase));
+            Assert.True(new NHibernateStorageAdapter().IsConfigured);
+        }
+
+        [Fact]
+        public void AnEntityIsSavedLoadedQueriedUpdatedAndDeleted()
+        {
+            Implement(ConnectionString, typeof(StoreTestModule));
+
+            var customer = new StoreCustomer
+            {
+                Name = "Jansen",
+                Address = new TestAddress { City = "Delft" },
+                Group = new StoreGroup { Name = "Retail" },
+                Orders = new List<StoreOrder>(),
+                Tags = new List<string> { "a", "b" }
+            };
+            customer.Orders.Add(new StoreOrder { Customer = customer, Amount = 3 });
+            EntityHelper.Save(customer.Group);
+            customer.Save();
+            EntityStore.Flush();
+            Assert.Equal(new[] { "insert Jansen" }, StoreCustomerListener.Events);
+
+            // A new unit of work: nothing comes from the one that saved.
+            var loaded = EntityStore.Load<StoreCustomer>(customer.ID);
+            Assert.NotSame(customer, loaded);
+            Assert.Equal("Delft", loaded.Address.City);
+            Assert.Equal("Retail", loaded.Group.Name);
+            Assert.Equal(3, loaded.Orders.Single().Amount);
+            Assert.Equal(new[] { "a", "b" }, loaded.Tags);
+            Assert.Same(loaded, EntityStore.Load(customer.ID));
+            Assert.Equal(typeof(StoreGroup), EntityStore.GetStoreType(loaded.Group));
+            Assert.Equal(customer.ID, EntityStore.Query<StoreCustomer>().Single(c => c.Address.City == "Delft").ID);
+            Assert.Single(EntityStore.Query<IEntity>().Where(e => e.ID == loaded.Orders[0].ID));
+
+            loaded.Name = "Jansen BV";
+            EntityHelper.Save(loaded);
+            EntityStore.Flush();
+            var change = StoreCustomerListener.LastUpdate.Changes.Single(c => c.PropertyName == "Name");
+            Assert.Equal("Jansen", change.OldValue);
+            Assert.Equal("Jansen BV", change.NewValue);
+            Assert.NotNull(EntityStore.Load<StoreCustomer>(customer.ID).LastSavedDate);
+
+            EntityHelper.Delete(EntityStore.Load<StoreCustomer>(customer.ID));
+            EntityStore.Flush();
+            Assert.Contains("delete Jansen BV", StoreCustomerListener.Events);
+            Assert.False(EntityStore.Exists<StoreCustomer>(customer.ID));
+            Assert.Throws<ObjectNotFoundException>(() => EntityStore.Load(customer.ID));
+        }
+
+        [Fact]
+        public void AValidationErrorStopsTheSave()
+        {
+            Implement(ConnectionString, typeof(StoreTestModule));
+
+            var error = Assert.Throws<ValidationErrorsException>(() => EntityHelper.Save(new StoreCustomer()));
+            Assert.True(error.Result.Errors.ContainsKey("Name"));
+            EntityStore.Rollback();
+
+            Assert.Empty(StoreCustomerListener.Events);
+            Assert.Empty(EntityStore.Query<StoreCustomer>().ToList());
+        }
+
+        [Fact]
+        public void DeletingAReferencedEntityIsAForeignKeyViolation()
+        {
+            Implement(ConnectionString, typeof(StoreTestModule));
+            var group = new StoreGroup { Name = "Retail" };
+            EntityHelper.Save(group);
+            EntityHelper.Save(new StoreCustomer { Name = "Jansen", Group = group });
+            EntityStore.Flush();
+
+            EntityHelper.Delete(EntityStore.Load<StoreGroup>(group.ID));
+            Assert.Throws<ForeignKeyContraintException>(() => EntityStore.Flush());
+            EntityStore.Rollback();
+
+            Assert.True(EntityStore.Exists<StoreGroup>(group.ID));
+        }
+    }
+}
