@@ -1,11 +1,6 @@
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.CRM;
-using CALRIBEX.TELRARA.Model.Deletion;
 using CALRIBEX.TELRARA.Security;
-using CALRIBEX.TELRARA.Sorter.Artifacts.Items;
-using CALRIBEX.TELRARA.Viewer.EntityViewer;
-using CALRIBEX.TELRARA.Viewer.EntityViewer.Definition;
-using CALRIBEX.TELRARA.Viewer.EntityViewer.Definition.Action;
 using CALRIBEX.TELRARA.Module;
 
 
@@ -26,6 +21,6 @@ namespace CALRIBEX.TELRARA.Model.CMS
         public static SocialMedia SocialMedia { get; set; }
 
         [PersistedState]
-        public static Communication Communication { get; set; }
+        public static CRM.Communication Communication { get; set; }
     }
 }

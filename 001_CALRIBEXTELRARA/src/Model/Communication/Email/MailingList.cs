@@ -3,7 +3,6 @@ using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Scheduling;
 using CALRIBEX.TELRARA.Net.Mail.IMAP;
 using CALRIBEX.TELRARA.Net.Mail.IMAP.Enums;
-using CALRIBEX.TELRARA.Net.Mail.SMTP;
 using CALRIBEX.TELRARA.Resources;
 using CALRIBEX.TELRARA.Security;
 using CALRIBEX.TELRARA.Template;
@@ -113,7 +112,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
             }
         }
 
-        private static bool QueueMessageToMailingList(Message email)
+        private static bool QueueMessageToMailingList(CALRIBEX.TELRARA.Net.Mail.IMAP.Message email)
         {
             bool messageForMailingList = false;
             foreach (var recipient in email.To)
@@ -181,7 +180,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                                     attachment.Download();
                                 }
                                 typeof(MailingList).TraceDebug("Adding attachment '{0}' with a size of {1} bytes to mailing '{2}'", attachment.FileName, attachment.FileData.Length, mailing.Subject);
-                                mailing.AddAttachment("Attachments", attachment.FileName, attachment.FileData);
+                                EntityHelper.AddAttachment(mailing, attachment.FileName, "Attachments", attachment.FileData);
                             }
                             typeof(MailingList).TraceInformation("Added {0} attachments for mail '{1}'", email.Attachments.Length, email.Subject);
                             mailingList.LastCheckDate = DateTime.Now;
@@ -379,7 +378,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
 
         private static void FailedToParse(string toAddress, string reason)
         {
-            MailService.SendTemplate(@"MailingList\FailedToParse.html", toAddress, new TemplateTag("Reason", reason));
+            MailService.SendTemplate(@"Mail\MailingList\FailedToParse.html", toAddress, new TemplateTag("Reason", reason));
         }
 
         private static void SendDisabled(MailingList mailingList, string toAddress)
