@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Linq;
 using CALRIBEX.TELRARA.Model;
 
