@@ -118,7 +118,10 @@ namespace CALRIBEX.TELRARA.Tests
         private static FakeHttpContext Send(string method, string path, string body = "", NameValueCollection headers = null)
         {
             var http = new FakeHttpContext(method, path, body, headers ?? new NameValueCollection());
-            TELRARAHandler.Process(http);
+            // The per-request slots (Application.SecurityContext) live in HttpContext.Current.Items.
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1" + path, ""), new HttpResponse(TextWriter.Null));
+            try { TELRARAHandler.Process(http); }
+            finally { HttpContext.Current = null; }
             return http;
         }
     }
