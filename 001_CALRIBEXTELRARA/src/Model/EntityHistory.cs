@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using CALRIBEX.TELRARA.Mapping.Linq;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Resources;
 

@@ -1,6 +1,5 @@
 using System;
 using CALRIBEX.TELRARA.Module;
-using CALRIBEX.TELRARA.Module.Collections;
 
 namespace CALRIBEX.TELRARA.Model
 {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Model.Validator;
 using CALRIBEX.TELRARA.Module;
@@ -14,6 +16,7 @@ namespace CALRIBEX.TELRARA.Model
     public abstract class Module : IModule
     {
         private ApplicationMappingConfiguration _owner;
+        private readonly List<Type> _types = new List<Type>();
 
         public void Apply(ApplicationMappingConfiguration owner)
         {
@@ -24,14 +27,15 @@ namespace CALRIBEX.TELRARA.Model
         protected abstract void Initialize();
 
         /// <summary>
-        /// Checks that every registered persistent type can be stored (it has an identifier).
-        /// Modules add their own checks and call this base.
+        /// Checks that every persistent type this module registered can be stored (it has an
+        /// identifier); static classes hold no instances and are skipped. Modules add their own
+        /// checks and call this base.
         /// </summary>
         public virtual void Validate(ModelValidationResult result)
         {
-            foreach (var mapping in MappingStore.GetModel().Mappings)
+            foreach (var mapping in _types.Select(t => t.GetMapping()))
             {
-                if (mapping.IsPersistent && !mapping.HasIdentifier)
+                if (mapping.IsPersistent && !mapping.IsStatic && !mapping.HasIdentifier)
                 {
                     result.AddError(String.Format("The persistent type '{0}' has no identifier.", mapping.Type.FullName));
                 }
@@ -45,6 +49,7 @@ namespace CALRIBEX.TELRARA.Model
 
         protected void RegisterType(Type type)
         {
+            _types.Add(type);
             _owner.RegisterType(type);
         }
 
