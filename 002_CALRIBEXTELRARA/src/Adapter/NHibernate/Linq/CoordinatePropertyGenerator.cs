@@ -49,11 +49,11 @@ namespace CALRIBEX.TELRARA.Adapter.NHibernate.Linq
             // properties; mismatched types would make Expression throw.
             var rightConstant = Expression.Constant(0d, typeof (double));
 
-            var latExp = Expression.GreaterThanOrEqual(lat, rightConstant);
-            var lonExp = Expression.GreaterThanOrEqual(lon, rightConstant);
+            var latExp = Expression.Equal(lat, rightConstant);
+            var lonExp = Expression.Equal(lon, rightConstant);
 
-            // True only when both latitude and longitude are non-negative, e.g. (0, 0) gives true
-            // and (-0.1, 0.5) gives false.
+            // True only when both latitude and longitude are zero, as Coordinate.IsEmpty is in
+            // memory: (0, 0) gives true and (0.9, 0.08) gives false.
             return Expression.AndAlso(latExp, lonExp);
         }
     }
