@@ -245,6 +245,10 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         private static void UpdateDatabase( Configuration cfg, bool attemptRetryOnFail )
         {
             if ( cfg.Imports.Count == 0 ) throw new AdapterException( "The current configuration does not contain any entity classes. Format aborted. Please check your assembly settings." );
+            // MariaDB's metadata lists the tables of every database the user can see; naming the
+            // database keeps SchemaUpdate to the configured one.
+            if ( Dialect.GetDialect( cfg.Properties ) is MySQLDialect )
+                cfg.SetProperty( "default_schema", DBFormatter.GetDatabaseName( cfg.GetProperty( "connection.connection_string" ) ) );
             try
             {
                 var se = new SchemaUpdate( cfg );
