@@ -168,11 +168,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate.HbmModel.V1
         [XmlEnum("read-only")]
         @readonly,
         [XmlEnum("read-write")]
-        readwrite,
-        [XmlEnum("nonstrict-read-write")]
-        nonstrictreadwrite,
-        [XmlEnum("transactional")]
-        transactional
+        readwrite
     }
 
     [XmlType(Namespace = "urn:nhibernate-mapping-2.2")]
@@ -310,8 +306,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate.HbmModel.V1
     public enum propertyGeneration
     {
         never,
-        insert,
-        always
+        insert
     }
 
     [XmlType(Namespace = "urn:nhibernate-mapping-2.2")]
@@ -661,7 +656,6 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate.HbmModel.V1
     [XmlType(Namespace = "urn:nhibernate-mapping-2.2")]
     public enum notFoundMode
     {
-        ignore,
-        exception
+        ignore
     }
 }
