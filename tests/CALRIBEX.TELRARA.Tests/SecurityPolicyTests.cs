@@ -11,10 +11,9 @@ using Xunit;
 namespace CALRIBEX.TELRARA.Tests
 {
     /// <summary>
-    /// Access policies, key issuer choice and the permission context. These types reach
-    /// Security.Client.Client, a StorableObject, so this file builds once EntityStore exists
-    /// (until then the test project leaves it out).
+    /// Access policies, key issuer choice and the permission context.
     /// </summary>
+    [Collection("Application")]
     public partial class SecurityTests
     {
         /// <summary>
@@ -23,12 +22,14 @@ namespace CALRIBEX.TELRARA.Tests
         /// </summary>
         static SecurityTests()
         {
-            if (Application.Configuration == null)
+            TestApplication.EnsureStarted();
+
+            if (Application.Configuration.MappingStore == null)
             {
-                Application.Initialize(new ApplicationConfiguration
+                Application.Configuration.MappingStore = new MappingStoreConfiguration
                 {
-                    MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(MappingStoreValueRetriever) } }
-                }, null);
+                    Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(MappingStoreValueRetriever) }
+                };
             }
         }
 

@@ -9,6 +9,8 @@ namespace CALRIBEX.TELRARA.Cache {
     public class HttpRequestCacheAccessor : CacheProvider  {
 
         public override void SetValue<T>(T value) {
+            // Outside a request there is no store, so the value is not kept.
+            if (HttpContext.Current == null) return;
             Type key = typeof(T);
             
             // add current cache to the http request

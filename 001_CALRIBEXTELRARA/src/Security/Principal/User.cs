@@ -195,7 +195,7 @@ namespace CALRIBEX.TELRARA.Security.Principal
             IsNotified = true;
             EntityHelper.Save(this);
 
-            MailQueue.Queue(Application.Configuration.MailServer.From, EmailAddress, "Welcome", string.Format("User name: {0}\r\nPassword: {1}", UserName, password));
+            MailService.Send(EmailAddress, "Welcome", string.Format("User name: {0}\r\nPassword: {1}", UserName, password));
         }
 
         private static void CopyDirectory(DirectoryInfo source, string destination)
