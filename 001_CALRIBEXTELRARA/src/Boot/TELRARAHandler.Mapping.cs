@@ -11,13 +11,15 @@ namespace CALRIBEX.TELRARA.Boot
     public partial class TELRARAHandler
     {
         /// <summary>
-        /// Registers the modules that the application's assemblies require
-        /// ([assembly: RequiredModule]) and runs each module's Validate; a failing module stops
-        /// the start with its message.
+        /// Registers the key issuers of the built-in clients under their IssuerName, and the
+        /// modules that the application's assemblies require ([assembly: RequiredModule]) and runs
+        /// each module's Validate; a failing module stops the start with its message.
         /// </summary>
         static partial void BuildMapping()
         {
             ApplicationMappingConfiguration mapping = Application.Current.Mapping;
+            mapping.Security.RegisterKeyIssuer<Security.KeyIssuer.ApiKeyIssuer>("apikey");
+            mapping.Security.RegisterKeyIssuer<Security.KeyIssuer.BasicKeyIssuer>("basic");
             mapping.RegisterModules(GetApplicationAssemblies());
         }
 
