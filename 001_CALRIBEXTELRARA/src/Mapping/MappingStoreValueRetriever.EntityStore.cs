@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using System.Linq;
+using System.Reflection;
 using CALRIBEX.TELRARA.Model;
 
 namespace CALRIBEX.TELRARA.Mapping

@@ -218,7 +218,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             mapping.databaseobject.AddRange(_scripts);
             if (CALRIBEX.TELRARA.Application.Configuration.EntityStore.Adapter.Debug)
             {
-                string output = String.Format("{0}\\{1}", TELRARA.Application.Configuration.Environment.WorkingDirectory.FullName, String.Format("nhibernate-mapping-{0}.hbm.xml", TELRARA.Application.Version));
+                string output = System.IO.Path.Combine(TELRARA.Application.Configuration.Environment.WorkingDirectory.FullName, String.Format("nhibernate-mapping-{0}.hbm.xml", TELRARA.Application.Version));
                 Write(mapping, output);
             }
             // AddInputStream reads from the current position, so the stream has to be rewound
@@ -845,6 +845,11 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                     c.length = length.ToString();
                 if (!String.IsNullOrEmpty(sqlType))
                     c.sqltype = sqlType;
+                // NHibernate 5 reads the index, unique and not-null of a column element from the
+                // column itself, not from the property.
+                c.index = hbm.index;
+                c.unique = hbm.unique;
+                c.notnull = hbm.notnull;
                 hbm.column.Add(c);
             }
             else
