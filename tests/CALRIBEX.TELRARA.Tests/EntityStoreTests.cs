@@ -175,7 +175,7 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Same(loaded, EntityStore.Load(customer.ID));
             Assert.Equal(typeof(StoreGroup), EntityStore.GetStoreType(loaded.Group));
             Assert.Equal(customer.ID, EntityStore.Query<StoreCustomer>().Single(c => c.Address.City == "Delft").ID);
-            Assert.Single(EntityStore.Query<IEntity>().Where(e => e.ID == loaded.Orders[0].ID));
+            Assert.IsType<StoreOrder>(EntityStore.Load(loaded.Orders[0].ID));
 
             loaded.Name = "Jansen BV";
             EntityHelper.Save(loaded);

@@ -1,9 +1,13 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Web;
 using CALRIBEX.TELRARA.Adapter;
 using CALRIBEX.TELRARA.Config;
+using CALRIBEX.TELRARA.Mapping;
+using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Resources;
 
 namespace CALRIBEX.TELRARA.Model
@@ -85,16 +89,54 @@ namespace CALRIBEX.TELRARA.Model
         /// <summary>
         /// Loads the stored entity with the id, whatever its type.
         /// </summary>
+        /// <remarks>
+        /// One load per stored class hierarchy: a load through IEntity would join every entity
+        /// table, more than MariaDB joins in one query (61).
+        /// </remarks>
         /// <exception cref="ObjectNotFoundException">No entity has the id.</exception>
         public static IEntity Load(object id)
         {
             Guid guid = ToGuid(id);
-            IEntity result = Query<IEntity>().Where(i => i.ID == guid).FirstOrDefault();
-            if (result == null)
+            foreach (Type type in GetRootTypes())
             {
-                throw new ObjectNotFoundException(id);
+                IEntity result = Adapter.Load(type, guid);
+                if (result != null)
+                {
+                    return result;
+                }
             }
-            return result;
+            throw new ObjectNotFoundException(id);
+        }
+
+        /// <summary>
+        /// The persisted entity types that are stored below no other persisted type.
+        /// </summary>
+        private static IEnumerable<Type> GetRootTypes()
+        {
+            return MappingStore.GetModel().Mappings
+                .Where(m => m.IsPersistent && !m.IsStatic)
+                .Select(m => m.ContentType)
+                .Where(t => IsRootType(t))
+                .Distinct();
+        }
+
+        /// <summary>
+        /// True for a persisted type that is stored as a class of its own or below IEntity, not
+        /// below another persisted type (as the adapter maps it: the explicit Extends, else the
+        /// nearest persisted base type).
+        /// </summary>
+        private static bool IsRootType(Type type)
+        {
+            var entity = type.GetCustomAttribute<PersistedEntityAttribute>(false);
+            if (entity == null) return false;
+            if (entity.PersistMode == PersistMode.SuperClass) return true;
+
+            Type extends = entity.Extends;
+            for (Type t = type.BaseType; extends == null && t != null; t = t.BaseType)
+            {
+                if (t.IsDefined(typeof(PersistedEntityAttribute), false)) extends = t;
+            }
+            return extends == null || extends == typeof(IEntity);
         }
 
         /// <exception cref="ObjectNotFoundException">No entity of type T has the id.</exception>
