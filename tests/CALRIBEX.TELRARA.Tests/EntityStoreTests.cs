@@ -89,13 +89,36 @@ namespace CALRIBEX.TELRARA.Tests
     }
 
     /// <summary>
+    /// The store tests start their own application and mapping, so nothing runs beside them.
+    /// </summary>
+    [CollectionDefinition("EntityStore", DisableParallelization = true)]
+    public class EntityStoreCollection
+    {
+    }
+
+    /// <summary>
     /// The entity store on MariaDB through the NHibernate adapter (127.0.0.1, user telrara/telrara,
     /// created by .ci/run).
     /// </summary>
-    [Collection("MappingStore")]
-    public class EntityStoreTests
+    [Collection("EntityStore")]
+    public class EntityStoreTests : IDisposable
     {
-        private const string ConnectionString = "Server=127.0.0.1;Database=telrara_store;User ID=telrara;Password=telrara";
+        /// <summary>
+        /// A database of this test run's own (other runs may use the server at the same time),
+        /// dropped after each test.
+        /// </summary>
+        private static readonly string Database = "telrara_store_" + System.Diagnostics.Process.GetCurrentProcess().Id;
+        private static readonly string ConnectionString = "Server=127.0.0.1;Database=" + Database + ";User ID=telrara;Password=telrara";
+
+        public void Dispose()
+        {
+            EntityStore.Rollback();
+            using (var connection = new MySqlConnection(ConnectionString.Replace(Database, "information_schema")))
+            {
+                connection.Open();
+                new MySqlCommand("DROP DATABASE IF EXISTS `" + Database + "`; DROP DATABASE IF EXISTS `" + Database + "_model`", connection).ExecuteNonQuery();
+            }
+        }
 
         /// <summary>
         /// Starts an application with the modules and implements its store in the database.
@@ -123,7 +146,7 @@ namespace CALRIBEX.TELRARA.Tests
         [Fact]
         public void TheSchemaOfEveryRegisteredTypeIsCreated()
         {
-            string connectionString = ConnectionString.Replace("telrara_store", "telrara_model");
+            string connectionString = ConnectionString.Replace(Database, Database + "_model");
             var modules = typeof(Application).Assembly.GetTypes()
                 .Where(t => typeof(CALRIBEX.TELRARA.Model.Module).IsAssignableFrom(t) && !t.IsAbstract).ToArray();
             Implement(connectionString, modules);
@@ -136,7 +159,7 @@ namespace CALRIBEX.TELRARA.Tests
             using (var connection = new MySqlConnection(connectionString))
             {
                 connection.Open();
-                using (var reader = new MySqlCommand("SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_SCHEMA = 'telrara_model'", connection).ExecuteReader())
+                using (var reader = new MySqlCommand("SELECT TABLE_NAME FROM information_schema.TABLES WHERE TABLE_SCHEMA = '" + Database + "_model'", connection).ExecuteReader())
                 {
                     while (reader.Read()) tables.Add(reader.GetString(0));
                 }
