@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Linq;
 using System.Reflection;
 using CALRIBEX.TELRARA.Model;
