@@ -378,4 +378,51 @@ namespace CALRIBEX.TELRARA.Model
             return FileStore.Read(this.Location);
         }
     }
+
+    public class AttachmentData
+    {
+        public byte[] Data { get; set; }
+
+        public string Name { get; set; }
+    }
+
+    public class FileStoreFile
+    {
+        public string Name { get; set; }
+
+        public string Url { get; set; }
+    }
+
+
+    public class AttachmentInfo : FileStoreFile
+    {
+        public Guid ID { get; set; }
+
+        public string Location { get; set; }
+
+        public string RelativeLocation { get; set; }
+
+        /// <summary>
+        /// This returns null for an unsaved ID. For an unknown ID, GetFile returns empty data, so
+        /// the result here is a null Data.
+        /// </summary>
+        public byte[] GetData()
+        {
+            if (this.ID == Guid.Empty)
+                return null;
+
+            AttachmentData data = FileStore.AttachmentStore.GetFile(this.ID);
+            if (data == null)
+                return null;
+
+            return data.Data;
+        }
+    }
+
+    public class FileStoreInfo
+    {
+        public List<AttachmentInfo> Attachments { get; set; }
+
+        public ArtworkInfo Image { get; set; }
+    }
 }

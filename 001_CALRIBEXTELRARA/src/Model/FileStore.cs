@@ -7,59 +7,17 @@ using System.Web.Hosting;
 
 namespace CALRIBEX.TELRARA.Model
 {
-    public class AttachmentData
-    {
-        public byte[] Data { get; set; }
-
-        public string Name { get; set; }
-    }
-
-    public class FileStoreFile
-    {
-        public string Name { get; set; }
-
-        public string Url { get; set; }
-    }
-
-
-    public class AttachmentInfo : FileStoreFile
-    {
-        public Guid ID { get; set; }
-
-        public string Location { get; set; }
-
-        public string RelativeLocation { get; set; }
-
-        /// <summary>
-        /// This returns null for an unsaved ID. For an unknown ID, GetFile returns empty data, so
-        /// the result here is a null Data.
-        /// </summary>
-        public byte[] GetData()
-        {
-            if (this.ID == Guid.Empty)
-                return null;
-
-            AttachmentData data = FileStore.AttachmentStore.GetFile(this.ID);
-            if (data == null)
-                return null;
-
-            return data.Data;
-        }
-    }
-
-    public class FileStoreInfo
-    {
-        public List<AttachmentInfo> Attachments { get; set; }
-
-        public ArtworkInfo Image { get; set; }
-    }
-
     public class FileDropInfo
     {
-        internal FileDropInfo(string relativePath)
+        internal FileDropInfo(string relativePath, string mimeType)
         {
             this.RelativePath = relativePath;
+            this.MimeType = mimeType;
         }
+
+        public Guid ID { get; set; }
+
+        public string MimeType { get; private set; }
 
         public string Name { get; set; }
 
@@ -72,9 +30,9 @@ namespace CALRIBEX.TELRARA.Model
             get
             {
                 if (!string.IsNullOrEmpty(this.Name))
-                    return FileStore.GetUrl(this.RelativePath, this.Name, true, DateTime.Now);
+                    return FileStore.FileStore.GetUrl(this.RelativePath, this.MimeType, this.Name, true, DateTime.Now);
                 else
-                    return FileStore.GetUrl(this.RelativePath, true, DateTime.Now);
+                    return FileStore.FileStore.GetUrl(this.RelativePath, this.MimeType, true, DateTime.Now);
 
             }
         }

@@ -12,7 +12,6 @@ using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Security;
 using CALRIBEX.TELRARA.Diagnostics;
 using CALRIBEX.TELRARA.Resources;
-using CALRIBEX.TELRARA.Model.Constant;
 
 namespace CALRIBEX.TELRARA.Model.FileStore
 {

@@ -71,8 +71,8 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
                 if(_optimizedSize == Size.Empty) {
                     // The destination size depends on the owner's type and the media group, so
                     // both must be set before first use.
-                    Type ownerType = this.Owner.GetStoreType();
-                    _optimizedSize = ownerType.GetMediaGroupDestinationSize(this.MediaGroupName);
+                    Type ownerType = EntityStore.GetStoreType(EntityStore.Load(this.Owner));
+                    _optimizedSize = MediaStore.GetMediaGroupDestinationSize(ownerType, this.MediaGroupName);
                 }
 
                 return _optimizedSize;

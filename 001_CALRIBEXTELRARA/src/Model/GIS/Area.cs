@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using CALRIBEX.TELRARA;
 using CALRIBEX.TELRARA.Security;
 using CALRIBEX.TELRARA.Model;
-using CALRIBEX.TELRARA.Model.Constant;
 using CALRIBEX.TELRARA.Model.Attribute;
 
 namespace CALRIBEX.TELRARA.Model.GIS

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Security;
 using System.Linq.Expressions;
-using CALRIBEX.TELRARA.Annotation;
+using System.Reflection;
 using CALRIBEX.TELRARA.Resources;
 using CALRIBEX.TELRARA.Model.Attribute;
 
@@ -131,7 +131,7 @@ namespace CALRIBEX.TELRARA.Model.Poll
         {
             var values = new List<PollAnswer>();
             // Each option shows the entity's text and carries its ID as the value.
-            foreach(var v in EntityStore.Query(t))
+            foreach(IEntity v in EntityStore.Query(t))
             {
                 values.Add(new PollAnswer(v.ToString(), v.ID));
             }
@@ -156,7 +156,7 @@ namespace CALRIBEX.TELRARA.Model.Poll
         {
             var answers = new List<PollAnswer>();
             var all = EntityStore.Query(t);
-            foreach (var a in all)
+            foreach (IEntity a in all)
             {
                 answers.Add(new PollAnswer(a.ToString(), a.ID));
             }

@@ -30,7 +30,7 @@ namespace CALRIBEX.TELRARA.Model.Statistics
         /// <value></value>
         [PersistedState]
         [DeniedPermissions(AuthorizationLevel.FullControl)]
-        public virtual Guid EntityID { get; set; }
+        public virtual Guid? EntityID { get; set; }
 
         /// <summary>
         /// The hitten path

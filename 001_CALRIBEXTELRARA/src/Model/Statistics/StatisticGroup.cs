@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Statistics;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Security;
 using CALRIBEX.TELRARA.Model.Summary;
 using CALRIBEX.TELRARA.Security;
 

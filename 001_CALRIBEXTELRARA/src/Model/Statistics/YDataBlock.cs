@@ -28,7 +28,7 @@ namespace CALRIBEX.TELRARA.Model.Statistics
 	public class YDataBlock<YType> : DataBlock
 	{
 
-		public YDataBlock(ChartType type, string legendText, Color? color)
+		public YDataBlock(ChartType type, string legendText, Color? color = null)
 			: base(type, legendText, color)
 		{
 			// The list exists from construction, so AddPoint never meets a null list; callers may
