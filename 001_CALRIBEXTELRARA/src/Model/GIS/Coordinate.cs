@@ -212,9 +212,15 @@ namespace CALRIBEX.TELRARA.Model.GIS
             return d;
         }
 
+        /// <summary>
+        /// The distance to the address as Nominatim finds it; 0 when it finds nothing.
+        /// </summary>
         public virtual double GetDistance(string address)
         {
-            return 0;
+            Coordinate other = OpenStreetMap.Nominatim.Geocode(address);
+            if (other == null)
+                return 0;
+            return this.GetDistance(other);
         }
 
         public virtual double GetDistanceFromRadiants(double lat, double lon)

@@ -45,6 +45,19 @@ namespace CALRIBEX.TELRARA.Model.GIS.OpenStreetMap
     /// </summary>
     public class Nominatim
     {
+        /// <summary>
+        /// The configured service address, else the public service.
+        /// </summary>
+        static string BaseUrl
+        {
+            get
+            {
+                if (Application.Configuration != null && Application.Configuration.Nominatim != null && !String.IsNullOrEmpty(Application.Configuration.Nominatim.Url))
+                    return Application.Configuration.Nominatim.Url;
+                return "https://nominatim.openstreetmap.org/";
+            }
+        }
+
         public static Coordinate Geocode(string address)
         {
             Coordinate result = null;
@@ -52,7 +65,7 @@ namespace CALRIBEX.TELRARA.Model.GIS.OpenStreetMap
             {
                 // The address is escaped into the path, and null becomes an empty string. With
                 // limit=1, only the best match is used.
-                string url = String.Format("https://nominatim.openstreetmap.org/search/{0}?format=json&limit=1", Uri.EscapeDataString(address ?? String.Empty));
+                string url = String.Format("{0}search/{1}?format=json&limit=1", BaseUrl, Uri.EscapeDataString(address ?? String.Empty));
                 HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
                 request.AutomaticDecompression = DecompressionMethods.GZip;
                 // The service rejects requests without a user agent.
@@ -94,7 +107,7 @@ namespace CALRIBEX.TELRARA.Model.GIS.OpenStreetMap
             {
                 // Invariant culture keeps '.' in the numbers. zoom=18 asks for building-level
                 // detail.
-                string url = String.Format("https://nominatim.openstreetmap.org/reverse?format=json&lat={0}&lon={1}&zoom=18&addressdetails=1", location.Latitude.ToString(CultureInfo.InvariantCulture), location.Longitude.ToString(CultureInfo.InvariantCulture));
+                string url = String.Format("{0}reverse?format=json&lat={1}&lon={2}&zoom=18&addressdetails=1", BaseUrl, location.Latitude.ToString(CultureInfo.InvariantCulture), location.Longitude.ToString(CultureInfo.InvariantCulture));
                 HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest;
                 request.AutomaticDecompression = DecompressionMethods.GZip;
                 request.UserAgent = "Other";
