@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using CALRIBEX.TELRARA.Adapter;
+using CALRIBEX.TELRARA.Adapter.Hibernate;
+using CALRIBEX.TELRARA.Config;
+using CALRIBEX.TELRARA.Mapping;
+using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Model.Attribute;
+using CALRIBEX.TELRARA.Model.FileStore;
+using Xunit;
+
+namespace CALRIBEX.TELRARA.Tests
+{
+    [PersistedEntity]
+    [AvailableAttachment(0, "Files", 0)]
+    [AvailableAttachment(1, "Contract", 1)]
+    public class FileOwner : StorableObject
+    {
+        [PersistedState]
+        public virtual string Name { get; set; }
+    }
+
+    public class FileOwnerModule : CALRIBEX.TELRARA.Model.Module
+    {
+        protected override void Initialize()
+        {
+            RegisterType<FileOwner>();
+            RegisterType<FileInformation>();
+            RegisterType<MediaInformation>();
+        }
+    }
+
+    /// <summary>
+    /// Attachments: FileInformation rows in MariaDB (as EntityStoreTests) and their files in the
+    /// file store.
+    /// </summary>
+    [Collection("MappingStore")]
+    public class AttachmentStoreTests
+    {
+        private const string ConnectionString = "Server=127.0.0.1;Database=telrara_files;User ID=telrara;Password=telrara";
+
+        public AttachmentStoreTests()
+        {
+            var configuration = new ApplicationConfiguration();
+            configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-attachments-" + Guid.NewGuid());
+            configuration.EntityStore.Adapter.TypeName = typeof(NHibernateStorageAdapter).AssemblyQualifiedName;
+            configuration.MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(MappingStoreValueRetriever) } };
+            configuration.MediaStore = new MediaStoreConfiguration { TypeName = typeof(AttributeMediaStore).AssemblyQualifiedName };
+            Application.Initialize(configuration, "");
+            Application.Current.Mapping.Modules.RegisterModule(typeof(FileOwnerModule));
+            using (var adapter = new NHibernateStorageAdapter())
+            {
+                ((IImplementableAdapter)adapter).Implement(ConnectionString, true);
+            }
+            EntityStore.Rollback();
+        }
+
+        [Fact]
+        public void AttachmentsAreStoredListedReplacedInASingleGroupAndDeletedWithTheirFiles()
+        {
+            var owner = new FileOwner { Name = "Jansen" };
+            EntityHelper.SaveEager(owner);
+
+            var note = EntityHelper.AddAttachment(owner, "../note.txt", "Files", new byte[] { 1 });
+            EntityHelper.AddAttachment(owner, "first.pdf", "Contract", new byte[] { 2 });
+            var contract = EntityHelper.AddAttachment(owner, "second.pdf", "Contract", new byte[] { 3 });
+            EntityStore.Flush();
+
+            var all = EntityStore.Query<FileInformation>().Where(i => i.Owner == owner.ID).ToList();
+            Assert.Equal(new[] { "note.txt", "second.pdf" }, all.Select(i => i.FileName).OrderBy(n => n));
+            Assert.Equal("contract", contract.MediaGroupName);
+            Assert.Equal(new byte[] { 3 }, all.Single(i => i.FileName == "second.pdf").GetData());
+            Assert.Equal("application/pdf", contract.MimeType);
+            Assert.True(FileStore.Exists(note.FileLocation));
+
+            EntityHelper.DeleteEager(EntityStore.Load<FileInformation>(note.ID));
+
+            Assert.False(FileStore.Exists(note.FileLocation));
+            Assert.Equal(new[] { "second.pdf" }, EntityStore.Query<FileInformation>().Where(i => i.Owner == owner.ID).Select(i => i.FileName));
+        }
+
+        [Fact]
+        public void AnUnsavedEntityCannotHaveAttachments()
+        {
+            Assert.Throws<UnsavedEntityException>(() => EntityHelper.AddAttachment(new FileOwner(), "a.txt", "Files", new byte[] { 1 }));
+        }
+    }
+}
