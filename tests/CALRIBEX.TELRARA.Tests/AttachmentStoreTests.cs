@@ -14,6 +14,7 @@ namespace CALRIBEX.TELRARA.Tests
     [PersistedEntity]
     [AvailableAttachment(0, "Files", 0)]
     [AvailableAttachment(1, "Contract", 1)]
+    [AvailableImage(2, "Photo", 1, DestinationWidth = 200, DestinationHeight = 100, IsDefaultImage = true, ForceRatioOnAdd = true)]
     public class FileOwner : StorableObject
     {
         [PersistedState]
@@ -77,6 +78,24 @@ namespace CALRIBEX.TELRARA.Tests
 
             Assert.False(FileStore.Exists(note.FileLocation));
             Assert.Equal(new[] { "second.pdf" }, EntityStore.Query<FileInformation>().Where(i => i.Owner == owner.ID).Select(i => i.FileName));
+        }
+
+        [Fact]
+        public void ArtworkMustFitTheGroupAndIsOptimizedToItsSize()
+        {
+            var owner = new FileOwner { Name = "Jansen" };
+            EntityHelper.SaveEager(owner);
+
+            Assert.Throws<ModelException>(() => FileStore.ArtworkStore.AddArtwork(owner, "small.png", FileStoreTests.Picture(100, 50)));
+            Assert.Throws<ModelException>(() => FileStore.ArtworkStore.AddArtwork(owner, "portrait.png", FileStoreTests.Picture(300, 400)));
+
+            var photo = FileStore.ArtworkStore.AddArtwork(owner, "photo.png", FileStoreTests.Picture(400, 300));
+
+            Assert.Equal("photo", photo.MediaGroupName);
+            using (var optimized = System.Drawing.Image.FromStream(new System.IO.MemoryStream(photo.GetOptimizedData())))
+            {
+                Assert.Equal(new System.Drawing.Size(200, 100), optimized.Size);
+            }
         }
 
         [Fact]

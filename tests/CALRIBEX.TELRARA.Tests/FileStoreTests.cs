@@ -71,7 +71,7 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.True(FileStore.Exists(location.Replace("photo.png", "crops/photo_100x100_crop.png")));
         }
 
-        private static byte[] Picture(int width, int height)
+        internal static byte[] Picture(int width, int height)
         {
             using (var bitmap = new Bitmap(width, height))
             using (var graphics = Graphics.FromImage(bitmap))

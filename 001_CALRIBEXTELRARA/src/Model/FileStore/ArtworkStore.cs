@@ -195,7 +195,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore
                     Image org = Image.FromStream(ms);
                     if (org.Width < size.Width || org.Height < size.Height)
                     {
-                        throw new ModelException(String.Format(ExceptionMessage.ImageTooSmall, size.Width, size.Height));
+                        throw new ModelException(String.Format(ExceptionMessage.ImageTooSmall, size.Width, size.Height, org.Width, org.Height));
                     }
                     if (MediaStore.ForceRatioOnAdd(type, groupName))
                     {
