@@ -37,8 +37,15 @@ namespace CALRIBEX.TELRARA.Tests
                 "--b", "Content-Type: application/octet-stream", "Content-Disposition: attachment; filename=\"agenda.txt\"",
                 "Content-Transfer-Encoding: base64", "", Convert.ToBase64String(new byte[] { 1, 2, 3 }), "--b--", ""));
             Process.Start("/bin/chmod", "-R a+rwX " + _root + "/home").WaitForExit();
-            Process.Start("/usr/sbin/dovecot", "-c " + _root + "/dovecot.conf").WaitForExit();
-            for (int i = 0; i < 50 && !Listening(); i++) Thread.Sleep(100);
+            // Port 143 is shared by every test run on the machine: wait until it is free.
+            for (int i = 0; i < 600 && !StartDovecot(); i++) Thread.Sleep(100);
+        }
+
+        private bool StartDovecot()
+        {
+            var dovecot = Process.Start("/usr/sbin/dovecot", "-c " + _root + "/dovecot.conf");
+            dovecot.WaitForExit();
+            return dovecot.ExitCode == 0;
         }
 
         private static bool Listening()
@@ -87,8 +94,11 @@ namespace CALRIBEX.TELRARA.Tests
 
         public void Dispose()
         {
-            Process.Start("/usr/bin/kill", File.ReadAllText(_root + "/run/master.pid").Trim()).WaitForExit();
-            for (int i = 0; i < 50 && Listening(); i++) Thread.Sleep(100);
+            if (File.Exists(_root + "/run/master.pid"))
+            {
+                Process.Start("/usr/bin/kill", File.ReadAllText(_root + "/run/master.pid").Trim()).WaitForExit();
+                for (int i = 0; i < 50 && Listening(); i++) Thread.Sleep(100);
+            }
             Directory.Delete(_root, true);
         }
     }
