@@ -125,6 +125,18 @@ namespace CALRIBEX.TELRARA.Tests
         /// </summary>
         private static void Implement(string connectionString, params Type[] modules)
         {
+            Initialize(modules);
+            using (var adapter = new NHibernateStorageAdapter())
+            {
+                ((IImplementableAdapter)adapter).Implement(connectionString, true);
+            }
+            // The unit of work a previous test left on this thread belongs to the old store.
+            EntityStore.Rollback();
+            StoreCustomerListener.Events.Clear();
+        }
+
+        private static void Initialize(params Type[] modules)
+        {
             var configuration = new ApplicationConfiguration();
             configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-store-" + Guid.NewGuid());
             configuration.EntityStore.Adapter.TypeName = typeof(NHibernateStorageAdapter).AssemblyQualifiedName;
@@ -134,13 +146,57 @@ namespace CALRIBEX.TELRARA.Tests
             {
                 Application.Current.Mapping.Modules.RegisterModule(module);
             }
-            using (var adapter = new NHibernateStorageAdapter())
+        }
+
+        private static List<string> Query(string sql)
+        {
+            var result = new List<string>();
+            using (var connection = new MySqlConnection(ConnectionString))
             {
-                ((IImplementableAdapter)adapter).Implement(connectionString, true);
+                connection.Open();
+                using (var reader = new MySqlCommand(sql, connection).ExecuteReader())
+                {
+                    while (reader.Read()) result.Add(Convert.ToString(reader.GetValue(0)));
+                }
             }
-            // The unit of work a previous test left on this thread belongs to the old store.
+            return result;
+        }
+
+        /// <summary>
+        /// The start's store step (TELRARAHandler.ImplementStore).
+        /// </summary>
+        private static void StartStore()
+        {
+            typeof(Boot.TELRARAHandler).GetMethod("ImplementStore", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             EntityStore.Rollback();
-            StoreCustomerListener.Events.Clear();
+        }
+
+        [Fact]
+        public void TheStartImplementsTheStoreOnceAndUpgradesItForAnotherVersion()
+        {
+            Initialize(typeof(StoreTestModule));
+            DBFormatter.Purge(ConnectionString);
+            StartStore();
+            Assert.False(Application.IsConfigured);
+
+            Config.Configuration.Save(new StorageAdapterConfiguration { ConnectionString = ConnectionString });
+            StartStore();
+            Assert.True(Application.IsConfigured);
+            Assert.Equal(Application.Version.ToString(), Config.Configuration.Load<StorageAdapterConfiguration>().Version);
+            EntityHelper.Save(new StoreGroup { Name = "Retail" });
+            EntityStore.Flush();
+
+            // Another version: the schema is brought up to the mapping, the data stays.
+            var storage = Config.Configuration.Load<StorageAdapterConfiguration>();
+            storage.Version = "0.0.0.9";
+            Config.Configuration.Save(storage);
+            string columns = "SELECT COLUMN_NAME FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = '" + Database + "' AND TABLE_NAME = 'StoreCustomer'";
+            Assert.Contains("Name", Query(columns));
+            Query("ALTER TABLE `StoreCustomer` DROP COLUMN `Name`");
+            StartStore();
+            Assert.Contains("Name", Query(columns));
+            Assert.Equal("Retail", EntityStore.Query<StoreGroup>().Single().Name);
+            Assert.Equal(Application.Version.ToString(), Config.Configuration.Load<StorageAdapterConfiguration>().Version);
         }
 
         [Fact]

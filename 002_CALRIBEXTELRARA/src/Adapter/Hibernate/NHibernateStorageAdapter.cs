@@ -190,7 +190,12 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
 
                 if (!String.IsNullOrEmpty( storageConfig.ConnectionString ))
                 {
-                    UpdateDatabase(NHibernateConfigurationProvider.BuildConfiguration( connectionString ), true );
+                    var cfg = NHibernateConfigurationProvider.BuildConfiguration( connectionString );
+                    // MariaDB reports a table of that name in any database on the server; the
+                    // update reads the configured database only.
+                    if (Dialect.GetDialect( cfg.Properties ) is MySQLDialect)
+                        cfg.SetProperty( global::NHibernate.Cfg.Environment.DefaultSchema, DBFormatter.GetDatabaseName( connectionString ) );
+                    UpdateDatabase( cfg, true );
                     storageConfig.Version = Application.Version.ToString();
                     Config.Configuration.Save( storageConfig );
                 }
