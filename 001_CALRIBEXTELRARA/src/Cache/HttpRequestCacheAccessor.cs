@@ -1,33 +1,40 @@
 using System;
+using System.Collections;
 using System.Web;
 
 namespace CALRIBEX.TELRARA.Cache {
     /// <summary>
     /// Stores values in HttpContext.Items, keyed by their type. There is one value per type, and it
-    /// lasts only for the current request.
+    /// lasts only for the current request. Outside a request (a socket channel's thread) the values
+    /// live with the thread, as the entity store's unit of work does.
     /// </summary>
     public class HttpRequestCacheAccessor : CacheProvider  {
 
+        [ThreadStatic]
+        static Hashtable _thread;
+
+        private static IDictionary Items {
+            get {
+                if (HttpContext.Current != null) return HttpContext.Current.Items;
+                return _thread ?? (_thread = new Hashtable());
+            }
+        }
+
         public override void SetValue<T>(T value) {
-            // Outside a request there is no store, so the value is not kept.
-            if (HttpContext.Current == null) return;
             Type key = typeof(T);
             
             // add current cache to the http request
-            HttpContext.Current.Items[key] = value;
+            Items[key] = value;
         }
 
         public override T GetValue<T>() {
-            // Outside a request there is no store, so the default for T is returned.
-            if (HttpContext.Current == null) return default(T);
             Type key = typeof(T);
-            return (T)HttpContext.Current.Items[key];
+            return (T)Items[key];
         }
 
         public override bool IsSet<T>() {
-            if (HttpContext.Current == null) return false;
             Type key = typeof(T);
-            object o = HttpContext.Current.Items[key];
+            object o = Items[key];
             // A stored null counts as not set.
             if (o == null) return false;
             return o is T;

@@ -10,7 +10,6 @@ using Newtonsoft.Json.Serialization;
 using CALRIBEX.TELRARA.API.Rpc.Model;
 using CALRIBEX.TELRARA.API.Serializer;
 using CALRIBEX.TELRARA.Config;
-using CALRIBEX.TELRARA.Cryptography.Rsa;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Security;
 using CALRIBEX.TELRARA.Security.Principal;
@@ -34,7 +33,6 @@ namespace CALRIBEX.TELRARA.API.Socket
             _serializer = new Newtonsoft.Json.JsonSerializer();
             _serializer.ContractResolver = new DefaultJsonContractResolver();
             _serializer.Converters.Add(new CamelCaseToPascalCaseExpandoObjectConverter());
-            _serializer.Converters.Add(new Newtonsoft.Json.Converters.JsonTypeConverter());
             _serializer.Converters.Add(new Newtonsoft.Json.Converters.IsoDateTimeConverter());
             _serializer.Converters.Add(new ColorConverter());
             _socket = socket;
@@ -66,7 +64,7 @@ namespace CALRIBEX.TELRARA.API.Socket
 
         public void SetAccessToken(string authenticationToken)
         {
-            UserContext.SetContext(new AuthenticationToken(authenticationToken));
+            Application.SecurityContext = PermissionContext.Create(Application.Current.Mapping.Security, new RawToken(authenticationToken));
         }
 
         public void BeginTransaction()

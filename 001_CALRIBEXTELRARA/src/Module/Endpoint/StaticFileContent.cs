@@ -1,8 +1,6 @@
 using System;
 using System.Reflection;
 using CALRIBEX.TELRARA.API;
-using CALRIBEX.TELRARA.Boot;
-using CALRIBEX.TELRARA.Persistence.Command;
 
 namespace CALRIBEX.TELRARA.Module.Endpoint
 {

@@ -6,15 +6,7 @@ using System.Web;
 using System.Web.UI;
 using CALRIBEX.TELRARA.API;
 using CALRIBEX.TELRARA.API.Request;
-using CALRIBEX.TELRARA.Boot;
-using CALRIBEX.TELRARA.Message;
-using CALRIBEX.TELRARA.Persistence.Command;
 using CALRIBEX.TELRARA.Security;
-using CALRIBEX.TELRARA.Settings.MIME;
-using CALRIBEX.TELRARA.UI.Control;
-using CALRIBEX.TELRARA.UI.Control.FileProvider;
-using CALRIBEX.TELRARA.UI.Masterpage;
-using CALRIBEX.TELRARA.UI.Page.Error;
 
 #endregion
 

@@ -4,9 +4,9 @@ namespace CALRIBEX.TELRARA.API.Rpc.Model
 {
     public class RpcApiException : Exception
     {
-        public ErrorStatus Status { get; private set; }
+        public ExceptionStatus Status { get; private set; }
 
-        public RpcApiException(ErrorStatus status, string message) : base(message)
+        public RpcApiException(ExceptionStatus status, string message) : base(message)
         {
             Status = status;
         }
