@@ -34,8 +34,14 @@ namespace CALRIBEX.TELRARA.Tests
             configuration.API.Serializers.Add(new NameTypeConfiguration { Name = "text/plain", Type = typeof(TextSerializer) });
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "rpc/", TypeName = typeof(TestRpc).AssemblyQualifiedName });
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "doc/", TypeName = typeof(TestDocument).AssemblyQualifiedName });
+            configuration.Socket = new SocketConfiguration { Port = SocketPort };
             TELRARAHandler.Start(configuration);
         }
+
+        /// <summary>
+        /// A free port on 127.0.0.1 for the socket server the start opens.
+        /// </summary>
+        public static readonly int SocketPort = SocketTests.GetFreePort();
 
         public static void EnsureStarted()
         {

@@ -92,6 +92,8 @@ namespace CALRIBEX.TELRARA.Boot
                 ((IApplicationInitializer)Activator.CreateInstance(initializer.Type)).Initialize();
 
             _listeners = configuration.API.Endpoints.Select(CreateListener).ToList();
+            if (configuration.Services.Count > 0) AddServiceRoutes(configuration);
+            StartSocketServer(configuration);
 
             typeof(TELRARAHandler).TraceInformation("Application {0} started on /{1} with {2} endpoint(s).",
                 configuration.ApplicationName, configuration.ListenPath, _listeners.Count);
@@ -108,6 +110,12 @@ namespace CALRIBEX.TELRARA.Boot
         /// </summary>
         static partial void ImplementStore();
         static partial void EndUnitOfWork(bool success);
+
+        /// <summary>
+        /// TELRARAHandler.Services.cs and TELRARAHandler.Socket.cs.
+        /// </summary>
+        static partial void AddServiceRoutes(ApplicationConfiguration configuration);
+        static partial void StartSocketServer(ApplicationConfiguration configuration);
 
         /// <summary>
         /// An endpoint without a securer is served without access checks.
