@@ -9,6 +9,8 @@ namespace CALRIBEX.TELRARA.Boot
     {
         /// <summary>
         /// Adds a route for each configured WCF service: an AJAX (JSON) host or a WSHttp host.
+        /// Mono's System.ServiceModel.Activation has no ServiceRoute, so Start calls this only when
+        /// services are configured.
         /// </summary>
         static partial void AddServiceRoutes(ApplicationConfiguration configuration)
         {

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Xml.Serialization;
-using CALRIBEX.TELRARA.Module.Endpoint;
 
 namespace CALRIBEX.TELRARA.Config
 {
@@ -12,12 +10,6 @@ namespace CALRIBEX.TELRARA.Config
         /// </summary>
         [XmlElement("socket")]
         public SocketConfiguration Socket { get; set; }
-
-        /// <summary>
-        /// The WCF services the start adds as routes.
-        /// </summary>
-        [XmlArray("services"), XmlArrayItem("service")]
-        public List<ServiceEndpointConfiguration> Services { get; set; } = new List<ServiceEndpointConfiguration>();
     }
 
     public class SocketConfiguration
