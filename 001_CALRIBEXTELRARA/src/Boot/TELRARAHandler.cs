@@ -94,6 +94,7 @@ namespace CALRIBEX.TELRARA.Boot
             _listeners = configuration.API.Endpoints.Select(CreateListener).ToList();
             if (configuration.Services.Count > 0) AddServiceRoutes(configuration);
             StartSocketServer(configuration);
+            StartProcesses();
 
             typeof(TELRARAHandler).TraceInformation("Application {0} started on /{1} with {2} endpoint(s).",
                 configuration.ApplicationName, configuration.ListenPath, _listeners.Count);
