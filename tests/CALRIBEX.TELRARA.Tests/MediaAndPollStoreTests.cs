@@ -19,6 +19,12 @@ namespace CALRIBEX.TELRARA.Tests
     {
         [PersistedState]
         public virtual string Name { get; set; }
+
+        [PersistedState]
+        public virtual bool Agrees { get; set; }
+
+        [PersistedState]
+        public virtual DayOfWeek Day { get; set; }
     }
 
     public class FileOwnerModule : CALRIBEX.TELRARA.Model.Module
@@ -32,15 +38,15 @@ namespace CALRIBEX.TELRARA.Tests
     }
 
     /// <summary>
-    /// Attachments: FileInformation rows in MariaDB (as EntityStoreTests) and their files in the
+    /// Attachments, artwork and polls on entities in MariaDB (as EntityStoreTests); the files in the
     /// file store.
     /// </summary>
     [Collection("MappingStore")]
-    public class AttachmentStoreTests
+    public class MediaAndPollStoreTests
     {
         private const string ConnectionString = "Server=127.0.0.1;Database=telrara_files;User ID=telrara;Password=telrara";
 
-        public AttachmentStoreTests()
+        public MediaAndPollStoreTests()
         {
             var configuration = new ApplicationConfiguration();
             configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-attachments-" + Guid.NewGuid());
@@ -96,6 +102,17 @@ namespace CALRIBEX.TELRARA.Tests
             {
                 Assert.Equal(new System.Drawing.Size(200, 100), optimized.Size);
             }
+        }
+
+        [Fact]
+        public void APollOffersYesAndNoForABoolAndTheValuesOfAnEnum()
+        {
+            var poll = new CALRIBEX.TELRARA.Model.Poll.Poll { EntityType = typeof(FileOwner), AnswerPath = "Agrees", Question = "Agreed?" };
+            Assert.Equal(new object[] { true, false }, poll.GetAnswers().Select(a => a.Value));
+            Assert.False(poll.IsMultipleChoice);
+
+            poll.AnswerPath = "Day";
+            Assert.Equal(7, poll.GetAnswers().Count);
         }
 
         [Fact]
