@@ -87,6 +87,23 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
+        public void CleaningTheFileStoreRemovesTheRecordsWhoseFileIsGone()
+        {
+            var owner = new FileOwner { Name = "Jansen" };
+            EntityHelper.SaveEager(owner);
+            var kept = EntityHelper.AddAttachment(owner, "kept.txt", "Files", new byte[] { 1 });
+            var gone = EntityHelper.AddAttachment(owner, "gone.txt", "Files", new byte[] { 2 });
+            EntityStore.Flush();
+            FileStore.Delete(gone.FileLocation);
+
+            FileStore.Clean();
+            EntityStore.Flush();
+
+            Assert.True(EntityStore.Exists<FileInformation>(kept.ID));
+            Assert.False(EntityStore.Exists<FileInformation>(gone.ID));
+        }
+
+        [Fact]
         public void ArtworkMustFitTheGroupAndIsOptimizedToItsSize()
         {
             var owner = new FileOwner { Name = "Jansen" };
