@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using CALRIBEX.TELRARA.Model.Statistics;
+using CALRIBEX.TELRARA.Model.Statistics.Charting;
 using CALRIBEX.TELRARA.Model.Summary;
 using Xunit;
 
@@ -48,6 +49,15 @@ namespace CALRIBEX.TELRARA.Tests
 
             Assert.Equal(new[] { 0, 0, 7 }, months.Select(m => m.Value));
             Assert.Equal(new DateTime(2014, 3, 1), months[0].Start);
+        }
+    
+        [Fact]
+        public void AChartUrlGivesAPieSliceItsShareAndABarItsPartOfTheLargest()
+        {
+            var items = new[] { new ChartItem { Label = "a", Value = 1 }, new ChartItem { Label = "b", Value = 3 } };
+
+            Assert.Contains("&chd=t:25.00,75.00&chl=a|b", GoogleChart.ToChart(ChartType.Pie, items));
+            Assert.Contains("&chd=t:33.33", GoogleChart.ToChart(ChartType.Bar, items));
         }
     }
 }
