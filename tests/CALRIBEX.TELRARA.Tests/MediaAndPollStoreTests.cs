@@ -7,6 +7,8 @@ using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.FileStore;
+using CALRIBEX.TELRARA.Model.Statistics;
+using CALRIBEX.TELRARA.Model.Summary;
 using Xunit;
 
 namespace CALRIBEX.TELRARA.Tests
@@ -15,7 +17,7 @@ namespace CALRIBEX.TELRARA.Tests
     [AvailableAttachment(0, "Files", 0)]
     [AvailableAttachment(1, "Contract", 1)]
     [AvailableImage(2, "Photo", 1, DestinationWidth = 200, DestinationHeight = 100, IsDefaultImage = true, ForceRatioOnAdd = true)]
-    public class FileOwner : StorableObject
+    public class FileOwner : StorableObject, CALRIBEX.TELRARA.Model.Statistics.IStatisticable
     {
         [PersistedState]
         public virtual string Name { get; set; }
@@ -34,6 +36,7 @@ namespace CALRIBEX.TELRARA.Tests
             RegisterType<FileOwner>();
             RegisterType<FileInformation>();
             RegisterType<MediaInformation>();
+            RegisterModule<CALRIBEX.TELRARA.Module.Statistics>();
         }
     }
 
@@ -130,6 +133,22 @@ namespace CALRIBEX.TELRARA.Tests
 
             poll.AnswerPath = "Day";
             Assert.Equal(7, poll.GetAnswers().Count);
+        }
+
+        [Fact]
+        public void HitsAreCountedPerDayAndRolledUpWithTheGapsFilled()
+        {
+            var owner = new FileOwner { Name = "Jansen" };
+            EntityHelper.SaveEager(owner);
+
+            owner.Hit("visits", new DateTime(2014, 3, 3, 10, 0, 0));
+            owner.Hit("visits", new DateTime(2014, 3, 3, 16, 0, 0), 2);
+            owner.Hit("visits", new DateTime(2014, 3, 5));
+            EntityStore.Flush();
+
+            var days = StatisticGroup.GetByName("visits", false).GetStatistics<FileOwner>(SummaryZoomLevel.Daily, new DateTime(2014, 3, 2), new DateTime(2014, 3, 6)).ToList();
+            Assert.Equal(new[] { 0, 3, 0, 1 }, days.Select(d => d.Value));
+            Assert.Equal(4, owner.GetStatisticsCount("visits", new DateTime(2014, 3, 1), new DateTime(2014, 4, 1)));
         }
 
         [Fact]

@@ -8,7 +8,7 @@ using CALRIBEX.TELRARA.Model;
 namespace CALRIBEX.TELRARA.Module
 {
 	/// <summary>
-	/// Registers the statistic group and statistic types, with no processes or validation.
+	/// Registers the statistic group, statistic and counter types, with no processes or validation.
 	/// </summary>
 	public class Statistics : Model.Module
 	{
@@ -16,6 +16,7 @@ namespace CALRIBEX.TELRARA.Module
 		{
 			RegisterType<StatisticGroup>();
 			RegisterType<Statistic>();
+			RegisterType<StatisticCounter>();
 		}
 	}
 }

@@ -56,7 +56,7 @@ namespace CALRIBEX.TELRARA.Model.Statistics
                 if (!this.IsSaved)
                     return 0;
 
-                return EntityStore.Query<StatisticCounter>().Where(i => i.Owner == this).Sum(i => i.Value);
+                return EntityStore.Query<StatisticCounter>().Where(i => i.Owner == this).Sum(i => (int?)i.Value) ?? 0;
             }
         }
 
