@@ -45,9 +45,27 @@ namespace CALRIBEX.TELRARA.Tests
     /// file store.
     /// </summary>
     [Collection("MappingStore")]
-    public class MediaAndPollStoreTests
+    public class MediaAndPollStoreTests : IDisposable
     {
-        private const string ConnectionString = "Server=127.0.0.1;Database=telrara_files;User ID=telrara;Password=telrara";
+        /// <summary>
+        /// A database of its own per test, so runs beside each other don't meet.
+        /// </summary>
+        private readonly string _database = "telrara_files_" + Guid.NewGuid().ToString("N").Substring(0, 12);
+
+        private string ConnectionString
+        {
+            get { return "Server=127.0.0.1;Database=" + _database + ";User ID=telrara;Password=telrara"; }
+        }
+
+        public void Dispose()
+        {
+            EntityStore.Rollback();
+            using (var connection = new MySqlConnector.MySqlConnection(ConnectionString.Replace(_database, "telrara")))
+            {
+                connection.Open();
+                new MySqlConnector.MySqlCommand("DROP DATABASE IF EXISTS " + _database, connection).ExecuteNonQuery();
+            }
+        }
 
         public MediaAndPollStoreTests()
         {
