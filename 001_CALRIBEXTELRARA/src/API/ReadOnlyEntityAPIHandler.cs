@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
 using CALRIBEX.TELRARA.Mapping;
@@ -97,7 +98,7 @@ namespace CALRIBEX.TELRARA.API {
 						data = ModelStore.GetQuery (context.Request.RequestPath, query);
 					} catch (QueryException ex) {
 						// Query errors become INVALID_REQUEST instead of a server error.
-						throw new APIException(context, Response.StatusCode.INVALID_REQUEST, ex.Message, ex);
+						throw new APIException(context, StatusCode.INVALID_REQUEST, ex.Message, ex);
 					}
 					// The query must yield elements of type T, otherwise this cast fails.
 					ProcessQuery (context, (IEnumerable<T>) data);

@@ -1,7 +1,6 @@
 using System;
 using CALRIBEX.TELRARA.API.Meta;
 using CALRIBEX.TELRARA.API.Request;
-using CALRIBEX.TELRARA.Data;
 using CALRIBEX.TELRARA.Resources;
 using CALRIBEX.TELRARA.Security;
 using CALRIBEX.TELRARA.Security.Client;

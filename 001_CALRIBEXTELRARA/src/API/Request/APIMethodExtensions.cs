@@ -85,5 +85,13 @@ namespace CALRIBEX.TELRARA.API.Request
 
             return AuthorizationLevel.None;
         }
+
+        /// <summary>
+        /// POST, PUT and PATCH write the entity they address.
+        /// </summary>
+        public static bool IsSavingMethod(this APIMethod sender)
+        {
+            return sender == APIMethod.Post || sender == APIMethod.Put || sender == APIMethod.Patch;
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using CALRIBEX.TELRARA.Annotation.Descriptor;
 using CALRIBEX.TELRARA.Diagnostics;
 using CALRIBEX.TELRARA.Workflow;
 using CALRIBEX.TELRARA.Security;
