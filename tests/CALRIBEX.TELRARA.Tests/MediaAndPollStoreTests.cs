@@ -108,6 +108,21 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
+        public void RootClassAttachmentsAreNumberedByTheDatabaseAndListedBySaveDate()
+        {
+            var owner = new FileOwner { Name = "Jansen" };
+            EntityHelper.SaveEager(owner);
+            var first = EntityHelper.AddAttachment(owner, "same.txt", "Files", new byte[] { 1 });
+            var second = EntityHelper.AddAttachment(owner, "same.txt", "Files", new byte[] { 2 });
+            EntityStore.Flush();
+
+            Assert.Equal(2, new[] { first.Index, second.Index }.Distinct().Count(i => i > 0));
+            Assert.Equal(new byte[] { 1 }, first.GetData());
+            Assert.Equal(2, EntityStore.Query<FileInformation>().OrderBy(f => f.LastSavedDate).Count());
+            Assert.Equal(new[] { first.ID, second.ID }.OrderBy(i => i), EntityHelper.GetAllAttachmentInfo(owner).Select(f => f.ID).ToList().OrderBy(i => i));
+        }
+
+        [Fact]
         public void CleaningTheFileStoreRemovesTheRecordsWhoseFileIsGone()
         {
             var owner = new FileOwner { Name = "Jansen" };

@@ -311,8 +311,8 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         #region Class
 
         /// <summary>
-        /// Builds a root class with a guid id and a table name, and registers it in _classes before
-        /// its items are mapped.
+        /// Builds a root class with a guid id, a table name and IEntity's members, and registers it
+        /// in _classes before its items are mapped.
         /// </summary>
         private @class GetClassMapping(Mapping.Class entity, IPersistentPattern pattern)
         {
@@ -335,7 +335,25 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
 
             SetValueItems(entity, mapping, items);
 
+            SetEntityItems(entity, mapping);
+
             return mapping;
+        }
+
+        /// <summary>
+        /// A root class below IEntity is not joined to the IEntity table, so it carries IEntity's
+        /// persisted members itself, as IEntity.hbm.xml maps them: CreatedDate, LastSavedDate and
+        /// Index, which the database numbers as an identity column.
+        /// </summary>
+        private void SetEntityItems(Mapping.Class entity, @class mapping)
+        {
+            if (!entity.IsEntityType)
+                return;
+            property created = GetProperty(entity, entity.Navigate("CreatedDate") as Property, new PersistedStateAttribute(), null);
+            created.notnull = true;
+            mapping.Items.Add(created);
+            mapping.Items.Add(GetProperty(entity, entity.Navigate("LastSavedDate") as Property, new PersistedStateAttribute(), null));
+            mapping.Items.Add(GetProperty(entity, entity.Navigate("Index") as Property, new PersistedGeneratedIdentifierAttribute(), null));
         }
 
         /// <summary>
