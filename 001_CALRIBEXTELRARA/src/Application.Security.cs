@@ -36,13 +36,14 @@ namespace CALRIBEX.TELRARA
     }
 
     /// <summary>
-    /// The signed-in state of the current request (Application.Current.User).
+    /// The signed-in state of the current request (Application.Current.User): a user or an API
+    /// client whose login is allowed.
     /// </summary>
     public class CurrentUser
     {
         public bool IsSignedIn
         {
-            get { return Application.IsUserSignedIn; }
+            get { return Application.SecurityContext != null && Application.SecurityContext.IsAllowedLogin(); }
         }
 
         public void EnsureSignedIn()

@@ -29,11 +29,14 @@ namespace CALRIBEX.TELRARA.Tests
     {
         static TestApplication()
         {
-            var configuration = new ApplicationConfiguration { ListenPath = "api/" };
+            var configuration = Configuration = new ApplicationConfiguration { ListenPath = "api/" };
             configuration.API.Serializers.Add(new NameTypeConfiguration { Name = "application/json", Type = typeof(API.Serializer.JsonSerializer) });
             configuration.API.Serializers.Add(new NameTypeConfiguration { Name = "text/plain", Type = typeof(TextSerializer) });
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "rpc/", TypeName = typeof(TestRpc).AssemblyQualifiedName });
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "doc/", TypeName = typeof(TestDocument).AssemblyQualifiedName });
+            configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "rest/", TypeName = typeof(FaqRestApi).AssemblyQualifiedName, Securer = "APISecured" });
+            configuration.EntityStore.Adapter.TypeName = typeof(Adapter.Hibernate.NHibernateStorageAdapter).AssemblyQualifiedName;
+            configuration.MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(Mapping.MappingStoreValueRetriever) } };
             configuration.Socket = new SocketConfiguration { Port = SocketPort };
             TELRARAHandler.Start(configuration);
         }
@@ -42,6 +45,8 @@ namespace CALRIBEX.TELRARA.Tests
         /// A free port on 127.0.0.1 for the socket server the start opens.
         /// </summary>
         public static readonly int SocketPort = SocketTests.GetFreePort();
+
+        public static readonly ApplicationConfiguration Configuration;
 
         public static void EnsureStarted()
         {
@@ -121,7 +126,7 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal("Fri, 01 Jan 2021 10:00:00 GMT", http.Response.Headers["Last-Modified"]);
         }
 
-        private static FakeHttpContext Send(string method, string path, string body = "", NameValueCollection headers = null)
+        public static FakeHttpContext Send(string method, string path, string body = "", NameValueCollection headers = null)
         {
             var http = new FakeHttpContext(method, path, body, headers ?? new NameValueCollection());
             // The per-request slots (Application.SecurityContext) live in HttpContext.Current.Items.
@@ -239,11 +244,13 @@ namespace CALRIBEX.TELRARA.Tests
         private readonly string _path;
         private readonly Stream _body;
         private readonly NameValueCollection _headers;
+        private readonly NameValueCollection _query;
 
         public FakeRequest(string method, string path, string body, NameValueCollection headers)
         {
             _method = method;
-            _path = path;
+            _path = path.Split('?')[0];
+            _query = HttpUtility.ParseQueryString(path.Contains("?") ? path.Substring(path.IndexOf('?') + 1) : "");
             _body = new MemoryStream(Encoding.UTF8.GetBytes(body));
             _headers = headers;
         }
@@ -253,7 +260,7 @@ namespace CALRIBEX.TELRARA.Tests
         public override string RawUrl => _path;
         public override string ApplicationPath => "/";
         public override NameValueCollection Headers => _headers;
-        public override NameValueCollection QueryString => new NameValueCollection();
+        public override NameValueCollection QueryString => _query;
         public override Stream InputStream => _body;
         public override string[] UserLanguages => null;
     }

@@ -20,6 +20,7 @@ namespace CALRIBEX.TELRARA.Boot
             ApplicationMappingConfiguration mapping = Application.Current.Mapping;
             mapping.Security.RegisterKeyIssuer<Security.KeyIssuer.ApiKeyIssuer>("apikey");
             mapping.Security.RegisterKeyIssuer<Security.KeyIssuer.BasicKeyIssuer>("basic");
+            mapping.RegisterType(typeof(Security.Client.ApiKeyClient));
             mapping.RegisterModules(GetApplicationAssemblies());
         }
 

@@ -1,4 +1,6 @@
 using CALRIBEX.TELRARA.API;
+using CALRIBEX.TELRARA.API.Request;
+using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Module.Endpoint;
 
 namespace CALRIBEX.TELRARA.Boot
@@ -12,6 +14,16 @@ namespace CALRIBEX.TELRARA.Boot
         static partial void SetSecurityContext(IAPIContext context, IEndpoint handler)
         {
             Application.SecurityContext = Security.PermissionContext.Create(Application.Current.Mapping.Security, handler.GetAuthenticationToken(context));
+        }
+
+        /// <summary>
+        /// After the securer: the content an entity API (Api) request addresses, authorized for the
+        /// method's level (NotAuthorizedException otherwise); EntityAPIHandler reads it.
+        /// </summary>
+        static partial void SetRequestPointer(IAPIContext context, IEndpoint handler)
+        {
+            if (handler is Api && !string.IsNullOrEmpty(context.Request.RequestPath))
+                ((Security.PermissionContext)Application.SecurityContext).Pointer = ModelStore.GetPointer(context.Request.RequestPath, context.Request.Method.GetAuthorizationLevel());
         }
     }
 }

@@ -145,6 +145,7 @@ namespace CALRIBEX.TELRARA.Boot
         /// TELRARAHandler.Security.cs.
         /// </summary>
         static partial void SetSecurityContext(IAPIContext context, IEndpoint handler);
+        static partial void SetRequestPointer(IAPIContext context, IEndpoint handler);
 
         /// <summary>
         /// Handles one request: finds the endpoint, secures it, checks the method and
@@ -174,6 +175,7 @@ namespace CALRIBEX.TELRARA.Boot
                     if (httpContext.Response.IsRequestBeingRedirected)
                         return;
                 }
+                SetRequestPointer(context, match.Listener.Handler);
 
                 if (!Process(context, match.Listener.Handler))
                 {
