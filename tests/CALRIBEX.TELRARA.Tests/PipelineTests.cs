@@ -35,6 +35,7 @@ namespace CALRIBEX.TELRARA.Tests
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "rpc/", TypeName = typeof(TestRpc).AssemblyQualifiedName });
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "doc/", TypeName = typeof(TestDocument).AssemblyQualifiedName });
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "rest/", TypeName = typeof(FaqRestApi).AssemblyQualifiedName, Securer = "APISecured" });
+            configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "faq/", TypeName = typeof(FaqReadOnlyApi).AssemblyQualifiedName, Securer = "APISecured" });
             configuration.EntityStore.Adapter.TypeName = typeof(Adapter.Hibernate.NHibernateStorageAdapter).AssemblyQualifiedName;
             configuration.MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(Mapping.MappingStoreValueRetriever) } };
             configuration.Socket = new SocketConfiguration { Port = SocketPort };

@@ -58,6 +58,14 @@ namespace CALRIBEX.TELRARA.Tests
         }
     }
 
+    public class FaqReadOnlyApi : ReadOnlyEntityAPIHandler<FAQItem, FaqDto>
+    {
+        protected override FaqDto GetItem(IAPIContext context, FAQItem item)
+        {
+            return new FaqDto { Id = item.ID, Title = item.Title };
+        }
+    }
+
     /// <summary>
     /// The store on MariaDB (as EntityStoreTests) with the FAQ module and two API key clients:
     /// profile "full" (FullAccessPolicy) and "readonly" (ReadOnlyAccessPolicy).
@@ -69,6 +77,7 @@ namespace CALRIBEX.TELRARA.Tests
 
         public readonly string FullKey;
         public readonly string ReadOnlyKey;
+        public readonly Guid ItemId;
 
         public RestStore()
         {
@@ -86,6 +95,9 @@ namespace CALRIBEX.TELRARA.Tests
             EntityStore.Rollback();
             FullKey = CreateClient("full");
             ReadOnlyKey = CreateClient("readonly");
+            var item = new FAQItem { Title = "Z", Question = "q", Answer = "a" };
+            item.Save();
+            ItemId = item.ID;
             EntityStore.Flush();
         }
 
@@ -117,11 +129,11 @@ namespace CALRIBEX.TELRARA.Tests
             _store = store;
         }
 
-        private static FakeHttpContext Send(string method, string path, string key, string body = "")
+        private static FakeHttpContext Send(string method, string path, string key, string body = "", string endpoint = "rest/")
         {
             var headers = new NameValueCollection { { "Content-Type", "application/json" } };
             if (key != null) headers.Add("Authorization", "apikey " + key);
-            return PipelineTests.Send(method, "/api/rest/" + path, body, headers);
+            return PipelineTests.Send(method, "/api/" + endpoint + path, body, headers);
         }
 
         [Fact]
@@ -131,7 +143,7 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal(200, Send("POST", "FAQItem/new", _store.FullKey, "{\"title\":\"B\",\"question\":\"q\",\"answer\":\"a\"}").Response.StatusCode);
 
             var page = Send("GET", "FAQItem?start=1&amount=1", _store.FullKey);
-            Assert.Equal("entities 1-1/2", page.Response.Headers["Content-Range"]);
+            Assert.Equal("entities 1-1/3", page.Response.Headers["Content-Range"]);
             Assert.Single(JArray.Parse(page.Body));
 
             string id = (string)JArray.Parse(Send("GET", "FAQItem", _store.FullKey).Body).Single(i => (string)i["title"] == "A")["id"];
@@ -142,7 +154,7 @@ namespace CALRIBEX.TELRARA.Tests
 
             Assert.Equal(200, Send("DELETE", "FAQItem/" + id, _store.FullKey).Response.StatusCode);
             Assert.Equal(404, Send("GET", "FAQItem/" + id, _store.FullKey).Response.StatusCode);
-            Assert.Single(JArray.Parse(Send("GET", "FAQItem", _store.FullKey).Body));
+            Assert.Equal(2, JArray.Parse(Send("GET", "FAQItem", _store.FullKey).Body).Count);
         }
 
         [Fact]
@@ -151,6 +163,19 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal(200, Send("GET", "FAQItem", _store.ReadOnlyKey).Response.StatusCode);
             Assert.Equal(403, Send("POST", "FAQItem/new", _store.ReadOnlyKey, "{\"title\":\"C\",\"question\":\"q\",\"answer\":\"a\"}").Response.StatusCode);
             Assert.Equal(401, Send("GET", "FAQItem", null).Response.StatusCode);
+        }
+
+        [Fact]
+        public void TheReadOnlyHandlerServesPagedQueriesAndItemsButNoWrites()
+        {
+            var page = Send("GET", "FAQItem?start=0&amount=1", _store.FullKey, endpoint: "faq/");
+            Assert.Equal("entities 0-0/" + JArray.Parse(Send("GET", "FAQItem", _store.FullKey).Body).Count, page.Response.Headers["Content-Range"]);
+            Assert.Single(JArray.Parse(page.Body));
+
+            Assert.Equal("Z", (string)JObject.Parse(Send("GET", "FAQItem/" + _store.ItemId, _store.ReadOnlyKey, endpoint: "faq/").Body)["title"]);
+            var post = Send("POST", "FAQItem/new", _store.FullKey, "{}", "faq/");
+            Assert.Equal(405, post.Response.StatusCode);
+            Assert.Equal("GET", post.Response.Headers["Allow"]);
         }
     }
 }

@@ -17,12 +17,13 @@ namespace CALRIBEX.TELRARA.Boot
         }
 
         /// <summary>
-        /// After the securer: the content an entity API (Api) request addresses, authorized for the
-        /// method's level (NotAuthorizedException otherwise); EntityAPIHandler reads it.
+        /// After the securer: the content an entity API (Api, EntityStoreFormatEndpoint) request
+        /// addresses, authorized for the method's level (NotAuthorizedException otherwise);
+        /// EntityAPIHandler reads it.
         /// </summary>
         static partial void SetRequestPointer(IAPIContext context, IEndpoint handler)
         {
-            if (handler is Api && !string.IsNullOrEmpty(context.Request.RequestPath))
+            if ((handler is Api || handler is EntityStoreFormatEndpoint) && !string.IsNullOrEmpty(context.Request.RequestPath))
                 ((Security.PermissionContext)Application.SecurityContext).Pointer = ModelStore.GetPointer(context.Request.RequestPath, context.Request.Method.GetAuthorizationLevel());
         }
     }

@@ -119,7 +119,8 @@ namespace CALRIBEX.TELRARA.Boot
         static partial void StartSocketServer(ApplicationConfiguration configuration);
 
         /// <summary>
-        /// An endpoint without a securer is served without access checks.
+        /// An endpoint without a securer is served without access checks; an entity store format
+        /// handler is served through EntityStoreFormatEndpoint.
         /// </summary>
         private static IEndpointListener CreateListener(EndpointConfiguration endpoint)
         {
@@ -131,7 +132,9 @@ namespace CALRIBEX.TELRARA.Boot
                     throw new ConfigurationErrorException(String.Format("unknown securer {0} for endpoint {1}.", endpoint.Securer, endpoint.Path));
             }
 
-            return new EndpointListener((IEndpoint)Activator.CreateInstance(endpoint.Type), securer, false)
+            object handler = Activator.CreateInstance(endpoint.Type);
+            var format = handler as API.Handler.IEntityStoreFormatHandler;
+            return new EndpointListener(format != null ? new EntityStoreFormatEndpoint(format) : (IEndpoint)handler, securer, false)
                 .AddPath(endpoint.Path);
         }
 
