@@ -22,7 +22,7 @@ namespace CALRIBEX.TELRARA.Model
             var instance = EntityStore.Load<EntityHistory>(pointer.Identifier);
             // For history of a deleted entity, the old value, new value and path cannot be
             // selected; other fields stay readable.
-            if (instance.Type == EntityHistoryType.Deleted)
+            if (instance.Type == EntityHistoryType.Delete)
             {
                 profile.Deny(AuthorizationLevel.Select, i => i.OldValue);
                 profile.Deny(AuthorizationLevel.Select, i => i.NewValue);

@@ -1,6 +1,7 @@
 #region
 
 using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Model.CMS;
 using CALRIBEX.TELRARA.Model.ProductManagement;
 using CALRIBEX.TELRARA.Model.Sales;
 using CALRIBEX.TELRARA.Model.Sales.Shop;

@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
-using CALRIBEX.TELRARA.Globalization;
 using CALRIBEX.TELRARA.Model.Accounting;
 using CALRIBEX.TELRARA.Model.Accounting.Billing;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.CRM.Planning.RequestHandling;
 using CALRIBEX.TELRARA.Model.Document;
 
 namespace CALRIBEX.TELRARA.Model.CRM
@@ -57,12 +55,12 @@ namespace CALRIBEX.TELRARA.Model.CRM
 		public virtual IQueryable<OutgoingInvoice> OutgoingInvoices
 		{
 			// Invoices in which this client is the debitor.
-			get { return base.EntityStore.Query<OutgoingInvoice>().Where(i => i.Debitor == this); }
+			get { return EntityStore.Query<OutgoingInvoice>().Where(i => i.Debitor == this); }
 		}
 
 		public virtual IQueryable<IncomingInvoice> IncomingInvoices
 		{
-			get { return base.EntityStore.Query<IncomingInvoice>().Where(i => i.Creditor == this); }
+			get { return EntityStore.Query<IncomingInvoice>().Where(i => i.Creditor == this); }
 		}
 
 		#endregion

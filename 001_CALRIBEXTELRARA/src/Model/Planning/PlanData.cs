@@ -3,7 +3,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Collections.Generic;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Metadata;
 using CALRIBEX.TELRARA.Model.Scheduling;
 
 namespace CALRIBEX.TELRARA.Model.Planning

@@ -1,5 +1,4 @@
 using CALRIBEX.TELRARA.Model.Accounting;
-using CALRIBEX.TELRARA.Model.Accounting.SalesInvoice;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Planning;
 using CALRIBEX.TELRARA.Model.Sales;

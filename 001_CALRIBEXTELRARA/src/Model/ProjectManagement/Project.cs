@@ -43,7 +43,7 @@ namespace CALRIBEX.TELRARA.Model.ProjectManagement
                         Debitor = this.Debitor,
                         Name = "Aanbetaling " + percentage + "% " + this.Name,
                         SalesDaybook = this.SalesDaybook,
-                        Price = (item.Product.GetPrice() / 100) * percentage,
+                        Price = (item.Product.GetPrice(null) / 100) * percentage,
                         VatTarrif = item.Product.PriceSettings.VatTarrif
                     });
                 }

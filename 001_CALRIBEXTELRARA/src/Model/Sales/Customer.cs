@@ -1,8 +1,6 @@
 using System;
 using CALRIBEX.TELRARA.Model.Attribute;
-using CALRIBEX.TELRARA.Model.Communication.Content;
 using CALRIBEX.TELRARA.Model.GIS;
-using CALRIBEX.TELRARA.Model.LocationManagement;
 
 namespace CALRIBEX.TELRARA.Model.Sales
 {

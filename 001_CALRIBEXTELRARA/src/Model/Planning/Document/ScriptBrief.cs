@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using Ionic.Zip;
 using CALRIBEX.TELRARA.Model.FileStore;

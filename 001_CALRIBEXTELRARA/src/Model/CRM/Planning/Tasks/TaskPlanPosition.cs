@@ -2,7 +2,6 @@ using System.Net.Mail;
 using System.Collections.Generic;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Communication.Email;
-using CALRIBEX.TELRARA.Model.CRM.Planning.Partners;
 using CALRIBEX.TELRARA.Model.Planning;
 
 namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks
