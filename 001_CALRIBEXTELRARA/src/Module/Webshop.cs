@@ -23,6 +23,7 @@ namespace CALRIBEX.TELRARA.Module
 			RegisterType<Gift>();
 			RegisterType<Customer>();
 			RegisterType<Order>();
+			RegisterType<PaymentProvider>();
 
 			// register sorters
 			RegisterModelSorter<Model.Sales.Sorter>();

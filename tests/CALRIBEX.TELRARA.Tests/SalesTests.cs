@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CALRIBEX.TELRARA.Adapter;
+using CALRIBEX.TELRARA.Adapter.Hibernate;
+using CALRIBEX.TELRARA.Config;
+using CALRIBEX.TELRARA.Mapping;
+using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Model.Accounting;
+using CALRIBEX.TELRARA.Model.ProductManagement;
+using CALRIBEX.TELRARA.Model.Sales;
+using CALRIBEX.TELRARA.Model.Sales.Shop;
+using MySqlConnector;
+using Xunit;
+
+namespace CALRIBEX.TELRARA.Tests
+{
+    public class OrderTotalsTests
+    {
+        [Fact]
+        public void AnOrderSumsItsLinesWithTheDiscountTakenBeforeVat()
+        {
+            var vat = new Vat { Percentage = 21 };
+            var order = new Order
+            {
+                Items = new List<OrderItem>
+                {
+                    new OrderItem { Amount = 2, Settings = new OrderItemSettings { ItemPrice = 50, Vat = vat, Discount = new Discount { Percentage = 10 } } },
+                    new OrderItem { Amount = 1, Settings = new OrderItemSettings { ItemPrice = 20, Vat = vat } },
+                }
+            };
+
+            Assert.Equal(120m, order.Price);
+            Assert.Equal(10m, order.Discount);
+            Assert.Equal(110m, order.FinalPrice);
+            Assert.Equal(23.10m, order.Vat);
+            Assert.Equal(133.10m, order.FinalPriceIncludingVat);
+        }
+    }
+
+    /// <summary>
+    /// The webshop on MariaDB (a database of this run's own, dropped after each test).
+    /// </summary>
+    [Collection("EntityStore")]
+    public class WebshopTests : IDisposable
+    {
+        private static readonly string Database = "telrara_sales_" + System.Diagnostics.Process.GetCurrentProcess().Id;
+        private static readonly string ConnectionString = "Server=127.0.0.1;Database=" + Database + ";User ID=telrara;Password=telrara";
+
+        public WebshopTests()
+        {
+            var configuration = new ApplicationConfiguration();
+            configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-sales-" + Guid.NewGuid());
+            configuration.EntityStore.Adapter.TypeName = typeof(NHibernateStorageAdapter).AssemblyQualifiedName;
+            configuration.MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(MappingStoreValueRetriever) } };
+            Application.Initialize(configuration, "");
+            Application.Current.Mapping.Modules.RegisterModule(typeof(Module.Webshop));
+            using (var adapter = new NHibernateStorageAdapter())
+            {
+                ((IImplementableAdapter)adapter).Implement(ConnectionString, true);
+            }
+            EntityStore.Rollback();
+        }
+
+        public void Dispose()
+        {
+            EntityStore.Rollback();
+            using (var connection = new MySqlConnection(ConnectionString.Replace(Database, "information_schema")))
+            {
+                connection.Open();
+                new MySqlCommand("DROP DATABASE IF EXISTS `" + Database + "`; DROP DATABASE IF EXISTS `" + Database + "_model`", connection).ExecuteNonQuery();
+            }
+        }
+
+        private static Product NewProduct(decimal price, decimal salePercentage)
+        {
+            const string text = "-";
+            var product = new Product
+            {
+                Name = "Lamp", LongTitle = text, Description = text, HowItWorks = text, AreasApplied = text,
+                Category = new ProductCategory { Name = "Lighting", Code = "L" },
+                PriceSettings = new ProductPriceSettings { Price = price, VatTarrif = new Vat { Name = "High", Code = "H", Percentage = 21 } },
+                Sale = new Sale { Name = "Spring", LongTitle = text, Description = text, Discount = new Discount { Name = "Spring", Code = "S", Percentage = salePercentage } }
+            };
+            EntityHelper.Save(product.Category);
+            EntityHelper.Save(product.PriceSettings.VatTarrif);
+            EntityHelper.Save(product.Sale.Discount);
+            EntityHelper.Save(product.Sale);
+            EntityHelper.Save(product);
+            return product;
+        }
+
+        [Fact]
+        public void ABasketBecomesAnOrderAtItsPricesAndIsEmptied()
+        {
+            var customer = new Customer { FirstName = "Ada", LastName = "Lovelace" };
+            EntityHelper.Save(customer);
+            var basket = customer.GetShoppingBasket();
+            basket.AddProductToBasket(NewProduct(50, 10), 2);
+            EntityStore.Flush();
+
+            var order = basket.CreateOrderFromOrderQueue();
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            var stored = EntityStore.Load<Order>(order.ID);
+            Assert.Equal(OrderState.New, stored.State);
+            Assert.Equal(customer.ID, stored.Customer.ID);
+            Assert.Equal(90m, stored.FinalPrice);
+            Assert.Equal(18.90m, stored.Vat);
+            Assert.Empty(EntityStore.Query<ShoppingBasketItem>().ToList());
+            Assert.Throws<EmptyBasketException>(() => EntityStore.Load<ShoppingBasket>(basket.ID).CreateOrderFromOrderQueue());
+        }
+
+        [Fact]
+        public void APaymentThroughTheStoredProviderStartsAndIsAnsweredUnpaid()
+        {
+            new Workflow.Builtin.Webshop.CreatePaymentPoviders().Apply();
+            EntityStore.Flush();
+            var order = new Order { PaymentMethod = EntityStore.Query<PaymentProvider>().Single(p => p.Provider == typeof(Stubs.PaymentProvider)) };
+
+            var uri = order.DoPayment("http://127.0.0.1/notify", "http://127.0.0.1/paid", "http://127.0.0.1/cancelled");
+
+            Assert.Equal(OrderState.StartPayment, order.State);
+            Assert.Equal("unpaid", Stubs.PaymentProvider.GetStatus(order.TransactionID));
+            Assert.Equal("http://127.0.0.1/cancelled?transaction=" + order.TransactionID + "&status=unpaid", uri.ToString());
+        }
+    }
+}
+
+namespace CALRIBEX.TELRARA.Tests
+{
+    public class SendLimitTests
+    {
+        [Fact]
+        public void ADomainWaitsItsIntervalAfterASendAndOthersHaveNoLimit()
+        {
+            var limits = new Config.Messaging.SendLimit();
+            limits.Domains.Add(new Config.Messaging.DomainSendLimit { Domain = "example.org", Limit = 2, Interval = 60 });
+
+            Assert.True(limits.IsReadyForSend("a@example.org"));
+            limits.UpdateLastSendDate(DateTime.Now, "example.org");
+
+            Assert.False(limits.IsReadyForSend("a@EXAMPLE.org"));
+            Assert.Equal(2, limits.GetSendLimit("a@example.org"));
+            Assert.True(limits.IsReadyForSend("b@example.com"));
+            Assert.Equal(0, limits.GetSendLimit("b@example.com"));
+        }
+    }
+}
