@@ -39,7 +39,39 @@ namespace CALRIBEX.TELRARA.Tests
     }
 
     /// <summary>
-    /// The webshop on MariaDB (a database of this run's own, dropped after each test).
+    /// An application with the given module whose store is implemented in a database of the test
+    /// run's own (other runs may use the server at the same time), dropped after each test.
+    /// </summary>
+    internal static class BusinessStore
+    {
+        internal static void Implement(string connectionString, Type module)
+        {
+            var configuration = new ApplicationConfiguration();
+            configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-sales-" + Guid.NewGuid());
+            configuration.EntityStore.Adapter.TypeName = typeof(NHibernateStorageAdapter).AssemblyQualifiedName;
+            configuration.MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(MappingStoreValueRetriever) } };
+            Application.Initialize(configuration, "");
+            Application.Current.Mapping.Modules.RegisterModule(module);
+            using (var adapter = new NHibernateStorageAdapter())
+            {
+                ((IImplementableAdapter)adapter).Implement(connectionString, true);
+            }
+            EntityStore.Rollback();
+        }
+
+        internal static void Drop(string connectionString, string database)
+        {
+            EntityStore.Rollback();
+            using (var connection = new MySqlConnection(connectionString.Replace(database, "information_schema")))
+            {
+                connection.Open();
+                new MySqlCommand("DROP DATABASE IF EXISTS `" + database + "`; DROP DATABASE IF EXISTS `" + database + "_model`", connection).ExecuteNonQuery();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The webshop on MariaDB.
     /// </summary>
     [Collection("EntityStore")]
     public class WebshopTests : IDisposable
@@ -49,27 +81,12 @@ namespace CALRIBEX.TELRARA.Tests
 
         public WebshopTests()
         {
-            var configuration = new ApplicationConfiguration();
-            configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-sales-" + Guid.NewGuid());
-            configuration.EntityStore.Adapter.TypeName = typeof(NHibernateStorageAdapter).AssemblyQualifiedName;
-            configuration.MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(MappingStoreValueRetriever) } };
-            Application.Initialize(configuration, "");
-            Application.Current.Mapping.Modules.RegisterModule(typeof(Module.Webshop));
-            using (var adapter = new NHibernateStorageAdapter())
-            {
-                ((IImplementableAdapter)adapter).Implement(ConnectionString, true);
-            }
-            EntityStore.Rollback();
+            BusinessStore.Implement(ConnectionString, typeof(Module.Webshop));
         }
 
         public void Dispose()
         {
-            EntityStore.Rollback();
-            using (var connection = new MySqlConnection(ConnectionString.Replace(Database, "information_schema")))
-            {
-                connection.Open();
-                new MySqlCommand("DROP DATABASE IF EXISTS `" + Database + "`; DROP DATABASE IF EXISTS `" + Database + "_model`", connection).ExecuteNonQuery();
-            }
+            BusinessStore.Drop(ConnectionString, Database);
         }
 
         private static Product NewProduct(decimal price, decimal salePercentage)

@@ -138,7 +138,7 @@ namespace CALRIBEX.TELRARA.Model.Planning
     public abstract class ScriptItem : ScriptItemLine, IPlannableItem, IPeriodReadOnlyCalendarItem, IReadOnlyCalendarItem, IEntity, INavigatable
     {
         [PersistedState]
-        [DynamicEnumerator(QueryMethod = "Model.TaskPlanner.GetPlannableItems")]
+        [DynamicEnumerator(QueryMethod = "Model.CRM.Planning.Tasks.TaskPlanner.GetPlannableItems")]
         public virtual IPlannable Resource
         {
             get;

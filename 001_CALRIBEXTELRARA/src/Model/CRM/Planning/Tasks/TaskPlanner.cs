@@ -54,9 +54,9 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 							   .ToList();
 
 
-				// Dynamic LINQ expression; @0 is the exclusion list and outerIt is the queried
+				// Dynamic LINQ expression; @0 is the exclusion list and it is the queried
 				// entity.
-				return EntityStore.Query(plannables).Where("!@0.Contains(outerIt.ID)", exceptionIDs);
+				return EntityStore.Query(plannables).Where("!@0.Contains(it.ID)", exceptionIDs);
 			}
 
 			return EntityStore.Query(plannables);
