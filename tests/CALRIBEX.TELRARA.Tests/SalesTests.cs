@@ -89,7 +89,7 @@ namespace CALRIBEX.TELRARA.Tests
             BusinessStore.Drop(ConnectionString, Database);
         }
 
-        private static Product NewProduct(decimal price, decimal salePercentage)
+        internal static Product NewProduct(decimal price, decimal salePercentage)
         {
             const string text = "-";
             var product = new Product
@@ -162,6 +162,54 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal(2, limits.GetSendLimit("a@example.org"));
             Assert.True(limits.IsReadyForSend("b@example.com"));
             Assert.Equal(0, limits.GetSendLimit("b@example.com"));
+        }
+    }
+}
+
+namespace CALRIBEX.TELRARA.Tests
+{
+    public class ShopWithWarehouseModule : Model.Module
+    {
+        protected override void Initialize()
+        {
+            RegisterModule<Module.Webshop>();
+            RegisterModule<Module.Warehouse>();
+        }
+    }
+
+    [Collection("EntityStore")]
+    public class WarehouseTests : IDisposable
+    {
+        private static readonly string Database = "telrara_sales_stock_" + System.Diagnostics.Process.GetCurrentProcess().Id;
+        private static readonly string ConnectionString = "Server=127.0.0.1;Database=" + Database + ";User ID=telrara;Password=telrara";
+
+        public WarehouseTests()
+        {
+            BusinessStore.Implement(ConnectionString, typeof(ShopWithWarehouseModule));
+        }
+
+        public void Dispose()
+        {
+            BusinessStore.Drop(ConnectionString, Database);
+        }
+
+        [Fact]
+        public void ANewProductGetsStockAndAnOrderBooksItsLinesOut()
+        {
+            var product = WebshopTests.NewProduct(50, 0);
+            EntityStore.Flush();
+            Model.WarehouseManagement.IWarehouseItemExtensions.AddStock(product, 10);
+            var customer = new Customer { FirstName = "Ada", LastName = "Lovelace" };
+            EntityHelper.Save(customer);
+            var basket = customer.GetShoppingBasket();
+            basket.AddProductToBasket(product, 3);
+            basket.CreateOrderFromOrderQueue();
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            var stock = EntityStore.Query<Model.WarehouseManagement.StockItem>().Single();
+            Assert.Equal(7m, stock.AvailableAmount);
+            Assert.Equal(new[] { "In 10", "Out 3" }, stock.Items.Select(i => i.Direction + " " + i.Amount.ToString("0")).OrderBy(s => s));
         }
     }
 }
