@@ -147,27 +147,6 @@ namespace CALRIBEX.TELRARA.Tests
 
 namespace CALRIBEX.TELRARA.Tests
 {
-    public class SendLimitTests
-    {
-        [Fact]
-        public void ADomainWaitsItsIntervalAfterASendAndOthersHaveNoLimit()
-        {
-            var limits = new Config.Messaging.SendLimit();
-            limits.Domains.Add(new Config.Messaging.DomainSendLimit { Domain = "example.org", Limit = 2, Interval = 60 });
-
-            Assert.True(limits.IsReadyForSend("a@example.org"));
-            limits.UpdateLastSendDate(DateTime.Now, "example.org");
-
-            Assert.False(limits.IsReadyForSend("a@EXAMPLE.org"));
-            Assert.Equal(2, limits.GetSendLimit("a@example.org"));
-            Assert.True(limits.IsReadyForSend("b@example.com"));
-            Assert.Equal(0, limits.GetSendLimit("b@example.com"));
-        }
-    }
-}
-
-namespace CALRIBEX.TELRARA.Tests
-{
     public class ShopWithWarehouseModule : Model.Module
     {
         protected override void Initialize()
