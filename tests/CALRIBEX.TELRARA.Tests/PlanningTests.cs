@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
@@ -57,6 +58,35 @@ namespace CALRIBEX.TELRARA.Tests
 
             Assert.Equal(new[] { "Here" }, free);
             Assert.Equal(new[] { "Away", "Here" }, all);
+        }
+
+        [Fact]
+        public void ARunSheetClonedToANewDateKeepsItsItemsTimesWithoutResources()
+        {
+            var resource = new PlanningResource { Name = "Crew" };
+            EntityHelper.Save(resource);
+            var script = new Script { Schedule = new ScriptSchedule { Name = "Opening", StartDate = new DateTime(2026, 5, 4, 9, 0, 0) } };
+            script.Items = new List<ScriptItemLine>
+            {
+                new ScriptItemHeader { Script = script, Name = "Welcome", Duration = 30, Notes = new Dictionary<TaskCategory, string>() },
+                new GeneralScriptItem { Script = script, Name = "Tour", Duration = 45, Resource = resource, Notes = new Dictionary<TaskCategory, string>() }
+            };
+            EntityHelper.Save(script);
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            var clone = EntityStore.Load<Script>(script.ID).Schedule.Clone(new DateTime(2026, 6, 1, 14, 0, 0), false);
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            var stored = EntityStore.Load<Script>(clone.ID);
+            Assert.Equal(new[] { "Welcome", "Tour" }, stored.Items.Select(i => i.Name));
+            var tours = EntityStore.Query<GeneralScriptItem>().ToList();
+            var tour = tours.Single(i => i.Script.ID == clone.ID);
+            Assert.Equal(new DateTime(2026, 6, 1, 14, 30, 0), tour.StartDate);
+            Assert.Equal(new DateTime(2026, 6, 1, 15, 15, 0), stored.EndDate);
+            Assert.Null(tour.Resource);
+            Assert.Equal(resource.ID, tours.Single(i => i.Script.ID == script.ID).Resource.ID);
         }
     }
 }

@@ -13,6 +13,8 @@ namespace CALRIBEX.TELRARA.Module
 		protected override void Initialize()
 		{
 			RegisterType<Script>();
+			RegisterType<ScriptItemHeader>();
+			RegisterType<GeneralScriptItem>();
 			RegisterType<PlanData>();
 
             RegisterVirtualEntity(typeof(IPlannableExtensions));

@@ -16,6 +16,8 @@ namespace CALRIBEX.TELRARA.Module
 		protected override void Initialize()
 		{
 			RegisterType<TaskPlanner>();
+			RegisterType<CalendarBasedTaskPlanPosition>();
+			RegisterType<PeriodBasedTaskPlanPosition>();
 			RegisterType<TaskCategory>();
 		}
 	}
