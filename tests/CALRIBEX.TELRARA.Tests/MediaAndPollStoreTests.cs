@@ -7,6 +7,8 @@ using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.FileStore;
+using CALRIBEX.TELRARA.Model.Statistics;
+using CALRIBEX.TELRARA.Model.Summary;
 using Xunit;
 
 namespace CALRIBEX.TELRARA.Tests
@@ -15,10 +17,16 @@ namespace CALRIBEX.TELRARA.Tests
     [AvailableAttachment(0, "Files", 0)]
     [AvailableAttachment(1, "Contract", 1)]
     [AvailableImage(2, "Photo", 1, DestinationWidth = 200, DestinationHeight = 100, IsDefaultImage = true, ForceRatioOnAdd = true)]
-    public class FileOwner : StorableObject
+    public class FileOwner : StorableObject, CALRIBEX.TELRARA.Model.Statistics.IStatisticable
     {
         [PersistedState]
         public virtual string Name { get; set; }
+
+        [PersistedState]
+        public virtual bool Agrees { get; set; }
+
+        [PersistedState]
+        public virtual DayOfWeek Day { get; set; }
     }
 
     public class FileOwnerModule : CALRIBEX.TELRARA.Model.Module
@@ -28,19 +36,38 @@ namespace CALRIBEX.TELRARA.Tests
             RegisterType<FileOwner>();
             RegisterType<FileInformation>();
             RegisterType<MediaInformation>();
+            RegisterModule<CALRIBEX.TELRARA.Module.Statistics>();
         }
     }
 
     /// <summary>
-    /// Attachments: FileInformation rows in MariaDB (as EntityStoreTests) and their files in the
+    /// Attachments, artwork and polls on entities in MariaDB (as EntityStoreTests); the files in the
     /// file store.
     /// </summary>
     [Collection("MappingStore")]
-    public class AttachmentStoreTests
+    public class MediaAndPollStoreTests : IDisposable
     {
-        private const string ConnectionString = "Server=127.0.0.1;Database=telrara_files;User ID=telrara;Password=telrara";
+        /// <summary>
+        /// A database of its own per test, so runs beside each other don't meet.
+        /// </summary>
+        private readonly string _database = "telrara_files_" + Guid.NewGuid().ToString("N").Substring(0, 12);
 
-        public AttachmentStoreTests()
+        private string ConnectionString
+        {
+            get { return "Server=127.0.0.1;Database=" + _database + ";User ID=telrara;Password=telrara"; }
+        }
+
+        public void Dispose()
+        {
+            EntityStore.Rollback();
+            using (var connection = new MySqlConnector.MySqlConnection(ConnectionString.Replace(_database, "telrara")))
+            {
+                connection.Open();
+                new MySqlConnector.MySqlCommand("DROP DATABASE IF EXISTS " + _database, connection).ExecuteNonQuery();
+            }
+        }
+
+        public MediaAndPollStoreTests()
         {
             var configuration = new ApplicationConfiguration();
             configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-attachments-" + Guid.NewGuid());
@@ -81,6 +108,23 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
+        public void CleaningTheFileStoreRemovesTheRecordsWhoseFileIsGone()
+        {
+            var owner = new FileOwner { Name = "Jansen" };
+            EntityHelper.SaveEager(owner);
+            var kept = EntityHelper.AddAttachment(owner, "kept.txt", "Files", new byte[] { 1 });
+            var gone = EntityHelper.AddAttachment(owner, "gone.txt", "Files", new byte[] { 2 });
+            EntityStore.Flush();
+            FileStore.Delete(gone.FileLocation);
+
+            FileStore.Clean();
+            EntityStore.Flush();
+
+            Assert.True(EntityStore.Exists<FileInformation>(kept.ID));
+            Assert.False(EntityStore.Exists<FileInformation>(gone.ID));
+        }
+
+        [Fact]
         public void ArtworkMustFitTheGroupAndIsOptimizedToItsSize()
         {
             var owner = new FileOwner { Name = "Jansen" };
@@ -96,6 +140,33 @@ namespace CALRIBEX.TELRARA.Tests
             {
                 Assert.Equal(new System.Drawing.Size(200, 100), optimized.Size);
             }
+        }
+
+        [Fact]
+        public void APollOffersYesAndNoForABoolAndTheValuesOfAnEnum()
+        {
+            var poll = new CALRIBEX.TELRARA.Model.Poll.Poll { EntityType = typeof(FileOwner), AnswerPath = "Agrees", Question = "Agreed?" };
+            Assert.Equal(new object[] { true, false }, poll.GetAnswers().Select(a => a.Value));
+            Assert.False(poll.IsMultipleChoice);
+
+            poll.AnswerPath = "Day";
+            Assert.Equal(7, poll.GetAnswers().Count);
+        }
+
+        [Fact]
+        public void HitsAreCountedPerDayAndRolledUpWithTheGapsFilled()
+        {
+            var owner = new FileOwner { Name = "Jansen" };
+            EntityHelper.SaveEager(owner);
+
+            owner.Hit("visits", new DateTime(2014, 3, 3, 10, 0, 0));
+            owner.Hit("visits", new DateTime(2014, 3, 3, 16, 0, 0), 2);
+            owner.Hit("visits", new DateTime(2014, 3, 5));
+            EntityStore.Flush();
+
+            var days = StatisticGroup.GetByName("visits", false).GetStatistics<FileOwner>(SummaryZoomLevel.Daily, new DateTime(2014, 3, 2), new DateTime(2014, 3, 6)).ToList();
+            Assert.Equal(new[] { 0, 3, 0, 1 }, days.Select(d => d.Value));
+            Assert.Equal(4, owner.GetStatisticsCount("visits", new DateTime(2014, 3, 1), new DateTime(2014, 4, 1)));
         }
 
         [Fact]
