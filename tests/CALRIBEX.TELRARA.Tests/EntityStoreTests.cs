@@ -8,6 +8,7 @@ using CALRIBEX.TELRARA.Config;
 using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
+using CALRIBEX.TELRARA.Security.Claim;
 using MySqlConnector;
 using Xunit;
 
@@ -269,6 +270,37 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Contains("delete Jansen BV", StoreCustomerListener.Events);
             Assert.False(EntityStore.Exists<StoreCustomer>(customer.ID));
             Assert.Throws<ObjectNotFoundException>(() => EntityStore.Load(customer.ID));
+        }
+
+        [Fact]
+        public void CreateChangeAndDeleteLeaveHistoryRowsWhoseDeleteValuesTheClaimHides()
+        {
+            Implement(ConnectionString, typeof(StoreTestModule), typeof(Module.EntityHistoryModule));
+            var group = new StoreGroup { Name = "Retail" };
+            EntityHelper.Save(group);
+            EntityStore.Flush();
+            var loaded = EntityStore.Load<StoreGroup>(group.ID);
+            loaded.Name = "Wholesale";
+            EntityHelper.Save(loaded);
+            EntityStore.Flush();
+            EntityHelper.Delete(EntityStore.Load<StoreGroup>(group.ID));
+            EntityStore.Flush();
+
+            var rows = EntityHistory.GetChanges(group).ToList();
+            Assert.Equal("Create,Change,Delete", String.Join(",", rows.OrderBy(r => r.Type).Select(r => r.Type)));
+            var change = EntityHistory.GetChanges(group, i => i.Name).Single();
+            Assert.Equal("Retail", change.OldValue);
+            Assert.Equal("Wholesale", change.NewValue);
+            Assert.Empty(EntityStore.Query<EntityHistory>().Where(r => r.Identifier != group.ID).ToList());
+
+            IClaim claim = new EntityHistoryClaim();
+            var permission = new Security.EnvironmentPermission();
+            claim.Apply(ContentPointer.Parse("EntityHistory/" + rows.Single(r => r.Type == EntityHistoryType.Delete).ID), permission);
+            Assert.True(permission.IsDenied("OldValue", Security.AuthorizationLevel.Select));
+            Assert.False(permission.IsDenied("AccountName", Security.AuthorizationLevel.Select));
+            permission = new Security.EnvironmentPermission();
+            claim.Apply(ContentPointer.Parse("EntityHistory/" + change.ID), permission);
+            Assert.False(permission.IsDenied("NewValue", Security.AuthorizationLevel.Select));
         }
 
         [Fact]

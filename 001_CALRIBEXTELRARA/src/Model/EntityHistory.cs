@@ -22,10 +22,8 @@ namespace CALRIBEX.TELRARA.Model
         /// <returns></returns>
         public static IQueryable<EntityHistory> GetChanges(IEntity entity)
         {
-           // Compares each history row with the entity itself. The mapping LINQ provider has to
-           // translate this into a match on the entity; shown code does not do it in memory.
            return EntityStore.Query<EntityHistory>().
-                    Where(i => i == entity);
+                    Where(i => i.Identifier == entity.ID);
         }
 
         /// <summary>
@@ -37,7 +35,7 @@ namespace CALRIBEX.TELRARA.Model
         public static IQueryable<EntityHistory> GetChanges(IEntity entity, string path)
         {
             return EntityStore.Query<EntityHistory>().
-                    Where(i => i == entity
+                    Where(i => i.Identifier == entity.ID
                         && i.Path == path);
         }
         /// <summary>

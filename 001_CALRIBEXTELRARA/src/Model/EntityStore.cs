@@ -234,7 +234,7 @@ namespace CALRIBEX.TELRARA.Model
 
         /// <summary>
         /// Called by the adapter when a new entity is saved: before-create hook, insert
-        /// validation, create hook, then the OnInsert of the entity event listeners.
+        /// validation, create hook, the OnInsert of the entity event listeners, then the history row.
         /// </summary>
         public static void RaiseOnCreate(object entity)
         {
@@ -249,11 +249,13 @@ namespace CALRIBEX.TELRARA.Model
             {
                 listener.OnInsert(entity);
             }
+            EntityHistory.LogCreate(entity as IEntity);
         }
 
         /// <summary>
         /// Called by the adapter when a changed entity is written: before-update hook, update
-        /// validation, update hook, then the OnUpdate of the entity event listeners.
+        /// validation, update hook, the OnUpdate of the entity event listeners, then a history row
+        /// per changed property.
         /// </summary>
         public static void RaiseOnUpdate(object entity, UpdateChangeContext context)
         {
@@ -268,11 +270,15 @@ namespace CALRIBEX.TELRARA.Model
             {
                 listener.OnUpdate(entity, context);
             }
+            foreach (var change in context.Changes)
+            {
+                EntityHistory.LogChange(entity as IEntity, change.PropertyName, change.OldValue, change.NewValue);
+            }
         }
 
         /// <summary>
         /// Called by the adapter when an entity is deleted (after its delete validation):
-        /// before-delete hooks of the entity and the listeners, then the delete hooks.
+        /// before-delete hooks of the entity and the listeners, the delete hooks, then the history row.
         /// </summary>
         public static void RaiseOnDelete(object entity)
         {
@@ -290,6 +296,7 @@ namespace CALRIBEX.TELRARA.Model
             {
                 listener.OnDelete(entity);
             }
+            EntityHistory.LogDelete(entity as IEntity);
         }
 
         private static Guid ToGuid(object id)
