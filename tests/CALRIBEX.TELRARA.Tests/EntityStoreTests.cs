@@ -304,6 +304,18 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
+        public void QuickSearchFiltersOnTheSearchableMembersInTheStore()
+        {
+            Implement(ConnectionString, typeof(Module.FAQ));
+            EntityHelper.Save(new Model.CMS.FAQItem { Title = "Shipping costs", Question = "Returns?", Answer = "-" });
+            EntityHelper.Save(new Model.CMS.FAQItem { Title = "Returns", Question = "Shipping?", Answer = "-" });
+            EntityStore.Flush();
+
+            Assert.Equal("Shipping costs", EntityStore.Query<Model.CMS.FAQItem>().QuickSearch("Ship", QuickSearchMode.StartsWith).Single().Title);
+            Assert.Equal("Returns", ((Model.CMS.FAQItem)EntityStore.Query(typeof(Model.CMS.FAQItem)).QuickSearch("turn", QuickSearchMode.Contains).ToArrayList()[0]).Title);
+        }
+
+        [Fact]
         public void AValidationErrorStopsTheSave()
         {
             Implement(ConnectionString, typeof(StoreTestModule));
