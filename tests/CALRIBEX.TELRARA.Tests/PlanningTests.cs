@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Model.Attribute;
+using CALRIBEX.TELRARA.Model.CRM.Planning.Tasks;
+using CALRIBEX.TELRARA.Model.Planning;
+using Xunit;
+
+namespace CALRIBEX.TELRARA.Tests
+{
+    [PersistedEntity]
+    public class PlanningResource : StorableObject, IPlannable
+    {
+        [PersistedState]
+        public virtual string Name { get; set; }
+    }
+
+    public class PlanningTestModule : Model.Module
+    {
+        protected override void Initialize()
+        {
+            RegisterType<PlanningResource>();
+            RegisterModule<Module.Planning>();
+        }
+    }
+
+    [Collection("EntityStore")]
+    public class PlanningTests : IDisposable
+    {
+        private static readonly string Database = "telrara_sales_plan_" + System.Diagnostics.Process.GetCurrentProcess().Id;
+        private static readonly string ConnectionString = "Server=127.0.0.1;Database=" + Database + ";User ID=telrara;Password=telrara";
+
+        public PlanningTests()
+        {
+            BusinessStore.Implement(ConnectionString, typeof(PlanningTestModule));
+        }
+
+        public void Dispose()
+        {
+            BusinessStore.Drop(ConnectionString, Database);
+        }
+
+        [Fact]
+        public void AResourceNotAvailableOnADateIsLeftOutOfThatDaysPlannableItems()
+        {
+            var away = new PlanningResource { Name = "Away" };
+            var here = new PlanningResource { Name = "Here" };
+            EntityHelper.Save(away);
+            EntityHelper.Save(here);
+            var plan = away.GetPlan();
+            plan.NotAvailableDates.Add(new DateTime(2026, 5, 4));
+            EntityHelper.Save(plan);
+            EntityStore.Flush();
+
+            var free = Enumerable.Cast<PlanningResource>(TaskPlanner.GetPlannableItems(new DateTime(2026, 5, 4, 15, 30, 0))).Select(r => r.Name).ToList();
+            var all = Enumerable.Cast<PlanningResource>(TaskPlanner.GetPlannableItems(new DateTime(2026, 5, 5))).Select(r => r.Name).OrderBy(n => n).ToList();
+
+            Assert.Equal(new[] { "Here" }, free);
+            Assert.Equal(new[] { "Away", "Here" }, all);
+        }
+
+        [Fact]
+        public void ARunSheetClonedToANewDateKeepsItsItemsTimesWithoutResources()
+        {
+            var resource = new PlanningResource { Name = "Crew" };
+            EntityHelper.Save(resource);
+            var script = new Script { Schedule = new ScriptSchedule { Name = "Opening", StartDate = new DateTime(2026, 5, 4, 9, 0, 0) } };
+            script.Items = new List<ScriptItemLine>
+            {
+                new ScriptItemHeader { Script = script, Name = "Welcome", Duration = 30, Notes = new Dictionary<TaskCategory, string>() },
+                new GeneralScriptItem { Script = script, Name = "Tour", Duration = 45, Resource = resource, Notes = new Dictionary<TaskCategory, string>() }
+            };
+            EntityHelper.Save(script);
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            var clone = EntityStore.Load<Script>(script.ID).Schedule.Clone(new DateTime(2026, 6, 1, 14, 0, 0), false);
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            var stored = EntityStore.Load<Script>(clone.ID);
+            Assert.Equal(new[] { "Welcome", "Tour" }, stored.Items.Select(i => i.Name));
+            var tours = EntityStore.Query<GeneralScriptItem>().ToList();
+            var tour = tours.Single(i => i.Script.ID == clone.ID);
+            Assert.Equal(new DateTime(2026, 6, 1, 14, 30, 0), tour.StartDate);
+            Assert.Equal(new DateTime(2026, 6, 1, 15, 15, 0), stored.EndDate);
+            Assert.Null(tour.Resource);
+            Assert.Equal(resource.ID, tours.Single(i => i.Script.ID == script.ID).Resource.ID);
+        }
+    }
+}
