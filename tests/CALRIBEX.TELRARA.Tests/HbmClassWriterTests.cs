@@ -30,7 +30,7 @@ namespace CALRIBEX.TELRARA.Tests
     [Collection("MappingStore")]
     public class HbmClassWriterTests
     {
-        private const string ConnectionString = "Server=127.0.0.1;Database=telrara_writer;User ID=telrara;Password=telrara";
+        private static readonly string ConnectionString = "Server=127.0.0.1;Database=telrara_writer_" + System.Diagnostics.Process.GetCurrentProcess().Id + ";User ID=telrara;Password=telrara";
 
         /// <summary>
         /// Maps the registered types the way NHibernateConfigurationProvider does: the platform's
