@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using CALRIBEX.TELRARA.Mapping;
+using CALRIBEX.TELRARA.Model;
 
 namespace CALRIBEX.TELRARA
 {
@@ -12,7 +13,7 @@ namespace CALRIBEX.TELRARA
     /// ("{Type}/{id}/Items" points at a collection, "{Type}/{id}/Items/{itemId}/Amount" at a value).
     /// The type is a registered type's full name or short name.
     /// </summary>
-    public partial class ContentPointer : IContentPointer
+    public class ContentPointer : IContentPointer
     {
         public const string NewIdentifier = "new";
 
@@ -136,7 +137,7 @@ namespace CALRIBEX.TELRARA
                 object root = null;
                 if (IsStored)
                 {
-                    LoadEntity(Identifier, ref root);
+                    root = EntityStore.Load(Identifier);
                 }
                 else
                 {
@@ -146,11 +147,6 @@ namespace CALRIBEX.TELRARA
             }
             return _workingObject;
         }
-
-        /// <summary>
-        /// Loads a stored entity (ContentPointer.EntityStore.cs, with the entity store).
-        /// </summary>
-        partial void LoadEntity(Guid id, ref object entity);
 
         private static bool IsIdentifier(string part)
         {

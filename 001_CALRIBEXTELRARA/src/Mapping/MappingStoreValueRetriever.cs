@@ -15,7 +15,7 @@ namespace CALRIBEX.TELRARA.Mapping
     /// The model store adapter over the mapping store and what the modules registered with
     /// Application.Current.Mapping (configure it as the mapping store's valueRetriever).
     /// </summary>
-    public partial class MappingStoreValueRetriever : IDynamicValue
+    public class MappingStoreValueRetriever : IDynamicValue
     {
         private static ApplicationMappingConfiguration Configuration
         {
@@ -105,7 +105,7 @@ namespace CALRIBEX.TELRARA.Mapping
             IQueryable result = null;
             if (!pointer.HasIdentifier)
             {
-                QueryEntities(pointer.Mapping.ContentType, ref result);
+                result = EntityStore.Query(pointer.Mapping.ContentType);
             }
             else
             {
@@ -114,22 +114,6 @@ namespace CALRIBEX.TELRARA.Mapping
             }
             return result;
         }
-
-        /// <summary>
-        /// All stored entities of a type (MappingStoreValueRetriever.EntityStore.cs).
-        /// </summary>
-        partial void QueryEntities(Type type, ref IQueryable result);
-
-        /// <summary>
-        /// Loads a stored entity (MappingStoreValueRetriever.EntityStore.cs).
-        /// </summary>
-        partial void LoadEntity(object id, ref object entity);
-
-        /// <summary>
-        /// Clears the references stored entities hold to an entity
-        /// (MappingStoreValueRetriever.EntityStore.cs).
-        /// </summary>
-        partial void RemoveEntityAssociations(IEntity instance);
 
         /// <summary>
         /// Two entities are equal by ID; other values by Equals.
@@ -159,7 +143,7 @@ namespace CALRIBEX.TELRARA.Mapping
                 object entity = null;
                 if (!String.IsNullOrEmpty(value))
                 {
-                    LoadEntity(Guid.Parse(value), ref entity);
+                    entity = EntityStore.Load(Guid.Parse(value));
                 }
                 return entity;
             }
@@ -234,9 +218,35 @@ namespace CALRIBEX.TELRARA.Mapping
             return pointer;
         }
 
+        /// <summary>
+        /// Every stored entity that references the instance (directly or in a collection) has the
+        /// reference removed and is saved.
+        /// </summary>
         public void RemoveAssociations(IEntity instance)
         {
-            RemoveEntityAssociations(instance);
+            foreach (var mapping in MappingStore.GetModel().Mappings.Where(m => m.IsPersistent))
+            {
+                foreach (var relation in mapping.Relations.Where(r => r.IsPersistent && instance.GetType().Inherits(r.ContentType)))
+                {
+                    foreach (IEntity owner in EntityStore.Query(mapping.ContentType))
+                    {
+                        if (relation is RelatedCollection)
+                        {
+                            var list = relation.GetValue(owner) as System.Collections.IList;
+                            if (list != null && list.Contains(instance))
+                            {
+                                list.Remove(instance);
+                                EntityHelper.Save(owner);
+                            }
+                        }
+                        else if (!(relation is RelatedCollectionBase) && Object.Equals(relation.GetValue(owner), instance))
+                        {
+                            relation.SetValue(owner, null);
+                            EntityHelper.Save(owner);
+                        }
+                    }
+                }
+            }
         }
 
         /// <summary>
