@@ -5,13 +5,14 @@ using System.Linq;
 using System.Web;
 using CALRIBEX.TELRARA.API;
 using CALRIBEX.TELRARA.API.Request;
+using CALRIBEX.TELRARA.Model;
 
 namespace CALRIBEX.TELRARA.Boot
 {
     /// <summary>
     /// The IAPIRequest over an HTTP request; values are the query string parameters.
     /// </summary>
-    public partial class HttpAPIRequest : IAPIRequest
+    public class HttpAPIRequest : IAPIRequest
     {
         private readonly HttpRequestBase _request;
 
@@ -89,6 +90,18 @@ namespace CALRIBEX.TELRARA.Boot
                 throw new APIException(StatusCode.INVALID_REQUEST, String.Format("Content type {0} is not supported.", contentType));
 
             return serializer.Read(Context, type, InputStream);
+        }
+
+        /// <summary>
+        /// Paging from the query string: "start" (first index) and "amount".
+        /// </summary>
+        public QuerySettings GetQuery()
+        {
+            var query = new QuerySettings();
+            int value;
+            if (int.TryParse(GetValue("start"), out value)) query.StartIndex = value;
+            if (int.TryParse(GetValue("amount"), out value)) query.Amount = value;
+            return query;
         }
     }
 }

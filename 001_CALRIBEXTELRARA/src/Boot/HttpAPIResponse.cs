@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Web;
 using CALRIBEX.TELRARA.API;
 using CALRIBEX.TELRARA.API.Response;
+using CALRIBEX.TELRARA.Model;
 
 namespace CALRIBEX.TELRARA.Boot
 {
@@ -10,7 +12,7 @@ namespace CALRIBEX.TELRARA.Boot
     /// The IAPIResponse over an HTTP response. Headers and body are kept until Send, so a status
     /// set after the body was written (an error handler's) still reaches the client.
     /// </summary>
-    public partial class HttpAPIResponse : IAPIResponse
+    public class HttpAPIResponse : IAPIResponse
     {
         private readonly HttpResponseBase _response;
         private readonly NameValueCollection _headers = new NameValueCollection();
@@ -71,6 +73,15 @@ namespace CALRIBEX.TELRARA.Boot
                 _response.ContentType = ContentType;
             if (_body.Length > 0)
                 _body.WriteTo(_response.OutputStream);
+        }
+
+        /// <summary>
+        /// Content-Range in the unit the collection endpoints accept ("entities first-last/total").
+        /// </summary>
+        public void SetPagingInformation(QuerySettings query, int total)
+        {
+            int last = query.Amount > 0 ? Math.Min(query.StartIndex + query.Amount, total) - 1 : total - 1;
+            Headers["Content-Range"] = String.Format("entities {0}-{1}/{2}", query.StartIndex, last, total);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.IO;
+using CALRIBEX.TELRARA.Model;
 
 namespace CALRIBEX.TELRARA.API.Request {
     /// <summary>
@@ -18,7 +19,7 @@ namespace CALRIBEX.TELRARA.API.Request {
         Options = 0b0010_0000
     }
 
-    public partial interface IAPIRequest : IValueContainer {
+    public interface IAPIRequest : IValueContainer {
         APIMethod Method { get; }
 
         string RequestPath { get; }
@@ -38,5 +39,7 @@ namespace CALRIBEX.TELRARA.API.Request {
         string GetHeader(string name);
 
         object Read(Type type);
+
+        QuerySettings GetQuery();
     }
 }

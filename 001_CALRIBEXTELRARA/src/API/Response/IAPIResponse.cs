@@ -1,8 +1,9 @@
 using System.Collections.Specialized;
 using System.IO;
+using CALRIBEX.TELRARA.Model;
 
 namespace CALRIBEX.TELRARA.API.Response {
-    public partial interface IAPIResponse {
+    public interface IAPIResponse {
         /// <summary>
         /// There is no setter, so headers are changed by editing this collection in place.
         /// </summary>
@@ -17,5 +18,7 @@ namespace CALRIBEX.TELRARA.API.Response {
         Stream OutputStream { get; }
 
         void WriteObject(object instance, bool applySecurity);
+
+        void SetPagingInformation(QuerySettings query, int total);
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CALRIBEX.TELRARA.Model.Sales.Payment.Provider;
+using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Model.Sales.Shop;
 
 namespace CALRIBEX.TELRARA.Workflow.Builtin.Webshop
 {
@@ -9,7 +11,7 @@ namespace CALRIBEX.TELRARA.Workflow.Builtin.Webshop
     /// Implement script of the webshop: stores a PaymentProvider for every payment provider class
     /// in the loaded assemblies that has none yet.
     /// </summary>
-    public partial class CreatePaymentPoviders : IPackage
+    public class CreatePaymentPoviders : IPackage
     {
         public void Apply()
         {
@@ -28,8 +30,14 @@ namespace CALRIBEX.TELRARA.Workflow.Builtin.Webshop
         }
 
         /// <summary>
-        /// Saves the provider record (CreatePaymentPoviders.EntityStore.cs, with the entity store).
+        /// Saves the provider record unless the provider type has one.
         /// </summary>
-        partial void Store(Type providerType);
+        private void Store(Type providerType)
+        {
+            if (!EntityStore.Query<PaymentProvider>().Any(p => p.Provider == providerType))
+            {
+                EntityHelper.Save(new PaymentProvider() { Name = providerType.Name, Provider = providerType });
+            }
+        }
     }
 }

@@ -1,8 +1,0 @@
-using CALRIBEX.TELRARA.Mapping;
-using CALRIBEX.TELRARA.Model;
-
-namespace CALRIBEX.TELRARA.API.Request {
-    public partial interface IAPIRequest {
-        QuerySettings GetQuery();
-    }
-}

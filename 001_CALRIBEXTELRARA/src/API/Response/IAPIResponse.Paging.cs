@@ -1,8 +1,0 @@
-using CALRIBEX.TELRARA.Mapping;
-using CALRIBEX.TELRARA.Model;
-
-namespace CALRIBEX.TELRARA.API.Response {
-    public partial interface IAPIResponse {
-        void SetPagingInformation(QuerySettings query, int total);
-    }
-}
