@@ -15,7 +15,7 @@ namespace CALRIBEX.TELRARA.Boot
         /// modules that the application's assemblies require ([assembly: RequiredModule]) and runs
         /// each module's Validate; a failing module stops the start with its message.
         /// </summary>
-        static partial void BuildMapping()
+        private static void BuildMapping()
         {
             ApplicationMappingConfiguration mapping = Application.Current.Mapping;
             mapping.Security.RegisterKeyIssuer<Security.KeyIssuer.ApiKeyIssuer>("apikey");

@@ -11,7 +11,7 @@ namespace CALRIBEX.TELRARA.Boot
         /// The permission context of the request: the endpoint's token resolved by the key
         /// issuers of the mapping, before the securer runs.
         /// </summary>
-        static partial void SetSecurityContext(IAPIContext context, IEndpoint handler)
+        private static void SetSecurityContext(IAPIContext context, IEndpoint handler)
         {
             Application.SecurityContext = Security.PermissionContext.Create(Application.Current.Mapping.Security, handler.GetAuthenticationToken(context));
         }
@@ -21,7 +21,7 @@ namespace CALRIBEX.TELRARA.Boot
         /// addresses, authorized for the method's level (NotAuthorizedException otherwise);
         /// EntityAPIHandler reads it.
         /// </summary>
-        static partial void SetRequestPointer(IAPIContext context, IEndpoint handler)
+        private static void SetRequestPointer(IAPIContext context, IEndpoint handler)
         {
             if ((handler is Api || handler is EntityStoreFormatEndpoint) && !string.IsNullOrEmpty(context.Request.RequestPath))
                 ((Security.PermissionContext)Application.SecurityContext).Pointer = ModelStore.GetPointer(context.Request.RequestPath, context.Request.Method.GetAuthorizationLevel());

@@ -12,7 +12,7 @@ namespace CALRIBEX.TELRARA.Boot
         /// Mono's System.ServiceModel.Activation has no ServiceRoute, so Start calls this only when
         /// services are configured.
         /// </summary>
-        static partial void AddServiceRoutes(ApplicationConfiguration configuration)
+        private static void AddServiceRoutes(ApplicationConfiguration configuration)
         {
             foreach (ServiceEndpointConfiguration service in configuration.Services)
             {

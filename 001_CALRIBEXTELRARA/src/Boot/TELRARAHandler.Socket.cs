@@ -9,7 +9,7 @@ namespace CALRIBEX.TELRARA.Boot
         /// With a socket configured, starts the socket server (the CALRIBEX.MXMS stand-in in stubs/);
         /// each connection is registered as a JSON-RPC channel with the application's SocketManager.
         /// </summary>
-        static partial void StartSocketServer(ApplicationConfiguration configuration)
+        private static void StartSocketServer(ApplicationConfiguration configuration)
         {
             if (configuration.Socket == null) return;
             var server = new SocketServer(configuration.Socket.Port);

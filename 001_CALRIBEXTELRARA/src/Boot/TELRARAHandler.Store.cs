@@ -15,7 +15,7 @@ namespace CALRIBEX.TELRARA.Boot
         /// application version differs from the stored one. Without one the store stays
         /// unconfigured (Application.IsConfigured is false).
         /// </summary>
-        static partial void ImplementStore()
+        private static void ImplementStore()
         {
             if (!Config.Configuration.Exists<StorageAdapterConfiguration>()) return;
             var storage = Config.Configuration.Load<StorageAdapterConfiguration>();
@@ -48,7 +48,7 @@ namespace CALRIBEX.TELRARA.Boot
         /// Ends the request's unit of work in the entity store: flushed after the endpoint
         /// answered, rolled back when it failed.
         /// </summary>
-        static partial void EndUnitOfWork(bool success)
+        private static void EndUnitOfWork(bool success)
         {
             EntityStore.EndUnitOfWork(success);
         }

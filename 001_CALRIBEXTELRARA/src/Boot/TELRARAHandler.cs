@@ -101,24 +101,6 @@ namespace CALRIBEX.TELRARA.Boot
         }
 
         /// <summary>
-        /// Builds the application's mapping (Application.Current.Mapping) once, before the
-        /// initializers run; written in TELRARAHandler.Mapping.cs.
-        /// </summary>
-        static partial void BuildMapping();
-
-        /// <summary>
-        /// Implements or upgrades the entity store (TELRARAHandler.Store.cs).
-        /// </summary>
-        static partial void ImplementStore();
-        static partial void EndUnitOfWork(bool success);
-
-        /// <summary>
-        /// TELRARAHandler.Services.cs and TELRARAHandler.Socket.cs.
-        /// </summary>
-        static partial void AddServiceRoutes(ApplicationConfiguration configuration);
-        static partial void StartSocketServer(ApplicationConfiguration configuration);
-
-        /// <summary>
         /// An endpoint without a securer is served without access checks; an entity store format
         /// handler is served through EntityStoreFormatEndpoint.
         /// </summary>
@@ -127,7 +109,7 @@ namespace CALRIBEX.TELRARA.Boot
             IEndpointSecurer securer = null;
             if (!String.IsNullOrEmpty(endpoint.Securer))
             {
-                GetSecurer(endpoint.Securer, ref securer);
+                securer = GetSecurer(endpoint.Securer);
                 if (securer == null)
                     throw new ConfigurationErrorException(String.Format("unknown securer {0} for endpoint {1}.", endpoint.Securer, endpoint.Path));
             }
@@ -139,16 +121,13 @@ namespace CALRIBEX.TELRARA.Boot
         }
 
         /// <summary>
-        /// The shared securer of that name on EndpointSecurer; written in TELRARAHandler.Securer.cs.
+        /// The shared securer of that name on EndpointSecurer; null when there is none.
         /// </summary>
-        static partial void GetSecurer(string name, ref IEndpointSecurer securer);
-
-        /// <summary>
-        /// Sets Application.SecurityContext from the endpoint's token; written in
-        /// TELRARAHandler.Security.cs.
-        /// </summary>
-        static partial void SetSecurityContext(IAPIContext context, IEndpoint handler);
-        static partial void SetRequestPointer(IAPIContext context, IEndpoint handler);
+        private static IEndpointSecurer GetSecurer(string name)
+        {
+            var field = typeof(EndpointSecurer).GetField(name);
+            return field == null ? null : (IEndpointSecurer)field.GetValue(null);
+        }
 
         /// <summary>
         /// Handles one request: finds the endpoint, secures it, checks the method and
