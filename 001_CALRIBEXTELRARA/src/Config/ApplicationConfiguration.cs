@@ -4,6 +4,7 @@ using System.IO;
 using System.Net.Mail;
 using System.Xml.Serialization;
 using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Module.Endpoint;
 
 namespace CALRIBEX.TELRARA.Config
 {
@@ -12,7 +13,7 @@ namespace CALRIBEX.TELRARA.Config
     /// "application"). Sections left out of the file keep their defaults; FileStore stays null.
     /// </summary>
     [XmlRoot("application")]
-    public partial class ApplicationConfiguration
+    public class ApplicationConfiguration
     {
         public ApplicationConfiguration()
         {
@@ -61,6 +62,31 @@ namespace CALRIBEX.TELRARA.Config
         /// </summary>
         [XmlArray("initializers"), XmlArrayItem("initializer")]
         public List<NameTypeConfiguration> Initializers { get; set; }
+
+        [XmlElement("mappingStore")]
+        public MappingStoreConfiguration MappingStore { get; set; }
+
+        [XmlElement("mediaStore")]
+        public MediaStoreConfiguration MediaStore { get; set; }
+
+        /// <summary>
+        /// The Nominatim geocoding service; left out, the public service is used.
+        /// </summary>
+        [XmlElement("nominatim")]
+        public NominatimConfiguration Nominatim { get; set; }
+
+        /// <summary>
+        /// The WCF services the start adds as routes.
+        /// </summary>
+        [XmlArray("services"), XmlArrayItem("service")]
+        public List<ServiceEndpointConfiguration> Services { get; set; } = new List<ServiceEndpointConfiguration>();
+
+        /// <summary>
+        /// The socket server whose connections become JSON-RPC channels; null when the site serves
+        /// none.
+        /// </summary>
+        [XmlElement("socket")]
+        public SocketConfiguration Socket { get; set; }
 
         public static ApplicationConfiguration Load(string fileName)
         {
@@ -236,5 +262,44 @@ namespace CALRIBEX.TELRARA.Config
     {
         [XmlAttribute("email")]
         public string Email { get; set; }
+    }
+
+    public class MappingStoreConfiguration
+    {
+        [XmlElement("adapter")]
+        public MappingStoreAdapterConfiguration Adapter { get; set; }
+    }
+
+    public class MediaStoreConfiguration
+    {
+        /// <summary>
+        /// The IMediaStore implementation.
+        /// </summary>
+        [XmlAttribute("type")]
+        public string TypeName { get; set; }
+
+        public IMediaStore CreateMediaStoreAdapter()
+        {
+            if (String.IsNullOrEmpty(TypeName)) throw new ConfigurationErrorException("mediaStore type is not set.");
+            return (IMediaStore)Activator.CreateInstance(ApplicationConfiguration.GetType(TypeName));
+        }
+    }
+
+    public class NominatimConfiguration
+    {
+        /// <summary>
+        /// The service's base address, ending in "/" (e.g. "http://127.0.0.1:8085/").
+        /// </summary>
+        [XmlAttribute("url")]
+        public string Url { get; set; }
+    }
+
+    public class SocketConfiguration
+    {
+        /// <summary>
+        /// The port on 127.0.0.1.
+        /// </summary>
+        [XmlAttribute("port")]
+        public int Port { get; set; }
     }
 }
