@@ -1,6 +1,7 @@
 using System;
 using System.Web;
 using CALRIBEX.TELRARA.Config;
+using CALRIBEX.TELRARA.Adapter;
 
 namespace CALRIBEX.TELRARA
 {
@@ -67,6 +68,23 @@ namespace CALRIBEX.TELRARA
         public static string GetSigninUrl(string returnPath)
         {
             return String.Format("{0}?returnUrl={1}", GetUrl("signin"), HttpUtility.UrlEncode(returnPath));
+        }
+
+        /// <summary>
+        /// True once the configuration is loaded and the configured storage adapter reports that
+        /// its store is set up (connection string stored, database present).
+        /// </summary>
+        public static bool IsConfigured
+        {
+            get
+            {
+                if (Configuration == null || Configuration.EntityStore.Adapter.Type == null) return false;
+                using (var adapter = (IAdapter)Activator.CreateInstance(Configuration.EntityStore.Adapter.Type))
+                {
+                    var implementable = adapter as IImplementableAdapter;
+                    return implementable != null && implementable.IsConfigured;
+                }
+            }
         }
     }
 }

@@ -1,5 +1,7 @@
 using CALRIBEX.TELRARA.Cache;
 using CALRIBEX.TELRARA.Config;
+using CALRIBEX.TELRARA.Mapping;
+using CALRIBEX.TELRARA.API.Socket;
 
 namespace CALRIBEX.TELRARA
 {
@@ -9,6 +11,8 @@ namespace CALRIBEX.TELRARA
     public partial class ApplicationContext
     {
         private readonly ASPNETCacheProvider _cacheProvider = new ASPNETCacheProvider();
+        private readonly ApplicationMappingConfiguration _mapping = new ApplicationMappingConfiguration();
+        private readonly ChannelManager _socketManager = new ChannelManager();
 
         public ApplicationContext(ApplicationConfiguration configuration)
         {
@@ -23,6 +27,16 @@ namespace CALRIBEX.TELRARA
         public ICacheAccessor Cache
         {
             get { return _cacheProvider.Request; }
+        }
+
+        public ApplicationMappingConfiguration Mapping
+        {
+            get { return _mapping; }
+        }
+
+        public ChannelManager SocketManager
+        {
+            get { return _socketManager; }
         }
     }
 }
