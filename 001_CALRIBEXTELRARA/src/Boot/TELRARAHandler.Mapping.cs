@@ -21,6 +21,7 @@ namespace CALRIBEX.TELRARA.Boot
             mapping.Security.RegisterKeyIssuer<Security.KeyIssuer.ApiKeyIssuer>("apikey");
             mapping.Security.RegisterKeyIssuer<Security.KeyIssuer.BasicKeyIssuer>("basic");
             mapping.RegisterType(typeof(Security.Client.ApiKeyClient));
+            mapping.RegisterType(typeof(Security.Client.BasicApiClient));
             mapping.RegisterModules(GetApplicationAssemblies());
         }
 

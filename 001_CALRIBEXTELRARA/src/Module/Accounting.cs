@@ -18,6 +18,11 @@ namespace CALRIBEX.TELRARA.Module
 			RegisterType<CALRIBEX.TELRARA.Model.Accounting.LedgerAccount.TussenRekening>();
 			RegisterType<CALRIBEX.TELRARA.Model.Accounting.LedgerAccount.BookingLine.CreditLedgerBookingLine>();
 			RegisterType<CALRIBEX.TELRARA.Model.Accounting.LedgerAccount.BookingLine.DebitLedgerBookingLine>();
+			RegisterType<CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine.DebitBankBookingLine>();
+			RegisterType<CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine.CreditBankBookingLine>();
+			RegisterType<CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine.BankPaymentBookingLine>();
+			RegisterType<CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine.DebitCashBookingLine>();
+			RegisterType<CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine.CreditCashBookingLine>();
 			// Project comes from the project management namespace and is registered here alongside
 			// the ledger types.
 			RegisterType<CALRIBEX.TELRARA.Model.ProjectManagement.Project>();
