@@ -19,17 +19,7 @@ namespace CALRIBEX.TELRARA.Model
 
         public static void SaveEager(IEntity entity)
         {
-            var adapter = EntityStore.Adapter;
-            bool eager = adapter.IsEager;
-            adapter.IsEager = true;
-            try
-            {
-                adapter.Save(entity);
-            }
-            finally
-            {
-                adapter.IsEager = eager;
-            }
+            Eagerly(adapter => adapter.Save(entity));
         }
 
         public static void Delete(IEntity entity)
@@ -39,12 +29,20 @@ namespace CALRIBEX.TELRARA.Model
 
         public static void DeleteEager(IEntity entity)
         {
+            Eagerly(adapter => adapter.Delete(entity));
+        }
+
+        /// <summary>
+        /// Runs the write on the current adapter in eager mode, then restores its mode.
+        /// </summary>
+        private static void Eagerly(Action<Adapter.IAdapter> write)
+        {
             var adapter = EntityStore.Adapter;
             bool eager = adapter.IsEager;
             adapter.IsEager = true;
             try
             {
-                adapter.Delete(entity);
+                write(adapter);
             }
             finally
             {
