@@ -33,20 +33,22 @@ namespace CALRIBEX.TELRARA.Model
         }
 
         /// <summary>
-        /// Runs the write on the current adapter in eager mode, then restores its mode.
+        /// Writes at once: the write, then the flush of the current unit of work. Inside the
+        /// notifications of another store call that unit is being written and can't be flushed, so
+        /// the write gets a unit of work of its own, flushed at once.
         /// </summary>
         private static void Eagerly(Action<Adapter.IAdapter> write)
         {
-            var adapter = EntityStore.Adapter;
-            bool eager = adapter.IsEager;
-            adapter.IsEager = true;
-            try
+            if (!EntityStore.IsNotifying)
+            {
+                write(EntityStore.Adapter);
+                EntityStore.Flush();
+                return;
+            }
+            using (var adapter = EntityStore.CreateAdapter())
             {
                 write(adapter);
-            }
-            finally
-            {
-                adapter.IsEager = eager;
+                adapter.Flush();
             }
         }
 

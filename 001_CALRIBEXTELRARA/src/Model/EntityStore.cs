@@ -46,7 +46,7 @@ namespace CALRIBEX.TELRARA.Model
                 {
                     throw new ConfigurationException(ExceptionMessage.StorageAdapterTypeNotConfigured);
                 }
-                adapter = (IAdapter)Activator.CreateInstance(type);
+                adapter = CreateAdapter();
                 if (context != null) context.Items[typeof(IAdapter)] = adapter;
                 else _threadAdapter = adapter;
             }
@@ -238,18 +238,21 @@ namespace CALRIBEX.TELRARA.Model
         /// </summary>
         public static void RaiseOnCreate(object entity)
         {
-            var notify = entity as ICRUDCreateOperationNotify;
-            if (notify != null) notify.NotifyBeforeCreate();
-
-            ValidateAndThrow(entity, ValidationMode.Insert, EntityStoreValidationMode.Default);
-
-            if (notify != null) notify.NotifyCreate();
-
-            foreach (var listener in ModelStore.GetEventListeners(GetStoreType(entity)))
+            Notify(() =>
             {
-                listener.OnInsert(entity);
-            }
-            EntityHistory.LogCreate(entity as IEntity);
+                var notify = entity as ICRUDCreateOperationNotify;
+                if (notify != null) notify.NotifyBeforeCreate();
+
+                ValidateAndThrow(entity, ValidationMode.Insert, EntityStoreValidationMode.Default);
+
+                if (notify != null) notify.NotifyCreate();
+
+                foreach (var listener in ModelStore.GetEventListeners(GetStoreType(entity)))
+                {
+                    listener.OnInsert(entity);
+                }
+                EntityHistory.LogCreate(entity as IEntity);
+            });
         }
 
         /// <summary>
@@ -259,21 +262,24 @@ namespace CALRIBEX.TELRARA.Model
         /// </summary>
         public static void RaiseOnUpdate(object entity, UpdateChangeContext context)
         {
-            var notify = entity as ICRUDUpdateOperationNotify;
-            if (notify != null) notify.NotifyBeforeUpdate();
-
-            ValidateAndThrow(entity, ValidationMode.Update, EntityStoreValidationMode.Default);
-
-            if (notify != null) notify.NotifyUpdate(context);
-
-            foreach (var listener in ModelStore.GetEventListeners(GetStoreType(entity)))
+            Notify(() =>
             {
-                listener.OnUpdate(entity, context);
-            }
-            foreach (var change in context.Changes)
-            {
-                EntityHistory.LogChange(entity as IEntity, change.PropertyName, change.OldValue, change.NewValue);
-            }
+                var notify = entity as ICRUDUpdateOperationNotify;
+                if (notify != null) notify.NotifyBeforeUpdate();
+
+                ValidateAndThrow(entity, ValidationMode.Update, EntityStoreValidationMode.Default);
+
+                if (notify != null) notify.NotifyUpdate(context);
+
+                foreach (var listener in ModelStore.GetEventListeners(GetStoreType(entity)))
+                {
+                    listener.OnUpdate(entity, context);
+                }
+                foreach (var change in context.Changes)
+                {
+                    EntityHistory.LogChange(entity as IEntity, change.PropertyName, change.OldValue, change.NewValue);
+                }
+            });
         }
 
         /// <summary>
@@ -282,21 +288,57 @@ namespace CALRIBEX.TELRARA.Model
         /// </summary>
         public static void RaiseOnDelete(object entity)
         {
-            var notify = entity as ICRUDDeleteOperationNotify;
-            var listeners = ModelStore.GetEventListeners(GetStoreType(entity)).ToList();
-
-            if (notify != null) notify.NotifyBeforeDelete();
-            foreach (var listener in listeners)
+            Notify(() =>
             {
-                listener.OnBeforeDelete(entity);
-            }
+                var notify = entity as ICRUDDeleteOperationNotify;
+                var listeners = ModelStore.GetEventListeners(GetStoreType(entity)).ToList();
 
-            if (notify != null) notify.NotifyDelete();
-            foreach (var listener in listeners)
+                if (notify != null) notify.NotifyBeforeDelete();
+                foreach (var listener in listeners)
+                {
+                    listener.OnBeforeDelete(entity);
+                }
+
+                if (notify != null) notify.NotifyDelete();
+                foreach (var listener in listeners)
+                {
+                    listener.OnDelete(entity);
+                }
+                EntityHistory.LogDelete(entity as IEntity);
+            });
+        }
+
+        [ThreadStatic]
+        static int _notifying;
+
+        /// <summary>
+        /// True while the adapter runs the notifications of one of its operations (RaiseOnCreate,
+        /// RaiseOnUpdate, RaiseOnDelete): the unit of work is being written and can't be flushed.
+        /// </summary>
+        internal static bool IsNotifying
+        {
+            get { return _notifying > 0; }
+        }
+
+        private static void Notify(Action raise)
+        {
+            _notifying++;
+            try
             {
-                listener.OnDelete(entity);
+                raise();
             }
-            EntityHistory.LogDelete(entity as IEntity);
+            finally
+            {
+                _notifying--;
+            }
+        }
+
+        /// <summary>
+        /// A new adapter of the configured type: a unit of work apart from the request's.
+        /// </summary>
+        internal static IAdapter CreateAdapter()
+        {
+            return (IAdapter)Activator.CreateInstance(Application.Configuration.EntityStore.Adapter.Type);
         }
 
         private static Guid ToGuid(object id)
