@@ -33,5 +33,19 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal(new byte[] { 1, 2, 3 }, FileStore.Read(attachment.FileLocation));
             Assert.Equal(EntityHistoryType.Create, EntityHistory.GetChanges(attachment).Single().Type);
         }
+
+        [Fact]
+        public void ACrmClientIsStoredBesideAnApiClientInATableOfItsOwn()
+        {
+            var apiClient = new Security.Client.ApiKeyClient { Name = "shop", Profile = "full", IsEnabled = true };
+            apiClient.GenerateKey();
+            var client = new Model.CRM.Client { Naam = "Acme" };
+            client.Save();
+            EntityStore.Flush();
+
+            Assert.Equal("Acme", EntityStore.Query<Model.CRM.Client>().Single(i => i.ID == client.ID).Naam);
+            Assert.DoesNotContain(EntityStore.Query<Model.CRM.Client>().ToList(), i => i.ID == apiClient.ID);
+            Assert.Equal("shop", EntityStore.Load<Security.Client.ApiKeyClient>(apiClient.ID).Name);
+        }
     }
 }

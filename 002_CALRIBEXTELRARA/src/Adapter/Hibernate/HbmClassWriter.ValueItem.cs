@@ -4,6 +4,7 @@ using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Model.Attribute;
 using NHibernate.Dialect;
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -71,6 +72,22 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                 }
                 return _isMySqlDialect.Value;
             }
+        }
+
+        /// <summary>
+        /// The name a class's table, key column and keys are made of: the class name, or, where
+        /// another persistent class of the model has that name too (Security.Client.Client and
+        /// Model.CRM.Client), the last part of its namespace before it (Client_Client, CRM_Client),
+        /// so that each gets a table of its own.
+        /// </summary>
+        internal static string GetStoreName(Mapping.Class clazz)
+        {
+            if (!MappingStore.GetModel().Mappings.Any(m => m.IsPersistent && m.Name == clazz.Name && m.Type != clazz.Type))
+            {
+                return clazz.Name;
+            }
+            string space = clazz.Type.Namespace ?? "";
+            return space.Substring(space.LastIndexOf('.') + 1) + "_" + clazz.Name;
         }
 
         /// <summary>

@@ -370,8 +370,8 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             mapping.extends = GetClassString(extends.ContentType);
             mapping.key = new key();
 
-            string columnName = entity.Name;
-            string refColumnName = extends.Name;
+            string columnName = GetStoreName(entity);
+            string refColumnName = GetStoreName(extends);
 
             if (entity.IsPersistent)
             {
@@ -726,7 +726,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             }
             if (String.IsNullOrEmpty(hbmFile.table))
             {
-                hbmFile.table = GetColumnName(entityType.Name);
+                hbmFile.table = GetColumnName(GetStoreName(entityType));
             }
         }
 
@@ -1887,7 +1887,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                     return s.Name;
                 }
             }
-            return clazz.Name.Replace("`", "_");
+            return GetStoreName(clazz).Replace("`", "_");
         }
 
         /// <summary>
