@@ -1,6 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using CALRIBEX.TELRARA.Adapter.Hibernate;
 using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Model.Accounting;
+using CALRIBEX.TELRARA.Model.Accounting.Billing;
+using CALRIBEX.TELRARA.Model.Accounting.Billing.BookingLine;
+using CALRIBEX.TELRARA.Model.Accounting.Daybook;
+using CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine;
+using CALRIBEX.TELRARA.Model.CRM;
+using CALRIBEX.TELRARA.Model.Sales;
+using CALRIBEX.TELRARA.Model.Sales.Shop;
 using CALRIBEX.TELRARA.Model.CMS;
 using CALRIBEX.TELRARA.Model.FileStore;
 using Xunit;
@@ -46,6 +57,99 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal("Acme", EntityStore.Query<Model.CRM.Client>().Single(i => i.ID == client.ID).Naam);
             Assert.DoesNotContain(EntityStore.Query<Model.CRM.Client>().ToList(), i => i.ID == apiClient.ID);
             Assert.Equal("shop", EntityStore.Load<Security.Client.ApiKeyClient>(apiClient.ID).Name);
+        }
+    
+        [Fact]
+        public void AnArticleSavedWithoutPublishSettingsGetsDefaultsAndIsFoundByItsPublishId()
+        {
+            var article = new Article { Title = "News", Content = "<p>Hi</p>" };
+            article.Save();
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            string url = EntityStore.Load<Article>(article.ID).PublishSettings.GetUrl();
+            int publishId = int.Parse(url.Substring(2, url.Length - 6));
+            Assert.True(publishId >= 10000, url);
+            Assert.Equal(article.ID, ContentManager.GetContentByID<Article>(publishId).ID);
+            Assert.Equal(article.ID, ContentManager.GetContentByID(publishId).ID);
+        }
+
+        [Fact]
+        public void TheTestProductsAreStored()
+        {
+            Model.ProductManagement.Product.AddTestProducts();
+            EntityStore.Flush();
+
+            Assert.Equal(200, EntityStore.Query<Model.ProductManagement.Product>().Count(i => i.Name.StartsWith("Product ")));
+        }
+
+        [Fact]
+        public void ACustomersFirstBasketIsStoredAtOnce()
+        {
+            var customer = new Customer { FirstName = "Ada", LastName = "Lovelace" };
+            customer.Save();
+            EntityStore.Flush();
+
+            var basket = EntityStore.Load<Customer>(customer.ID).GetShoppingBasket();
+            EntityStore.Rollback();
+
+            Assert.Equal(customer.ID, EntityStore.Load<ShoppingBasket>(basket.ID).Customer.ID);
+        }
+
+        [Fact]
+        public void AnOutgoingInvoiceBooksItsLinesAndCarriesItsPdfFromItsFirstSave()
+        {
+            Administration.CreateAdministration("Invoicing", "NL01BANK0123456789");
+            EntityStore.Flush();
+            EntityStore.Rollback();
+            var vat = EntityStore.Query<Vat>().First(i => i.Percentage == 21);
+            var invoice = new OutgoingInvoice
+            {
+                Debitor = EntityStore.Query<Model.CRM.Client>().First(i => i.Naam == "Jan Voorbeeld"),
+                InvoiceNumber = "2026-001",
+                InvoiceLines = new List<OutgoingInvoiceLine>
+                {
+                    new OutgoingInvoiceLine { Description = "Advice", Amount = 2, Price = 50, VatTarrif = vat, SalesDaybook = EntityStore.Query<SalesDaybook>().First() }
+                }
+            };
+            invoice.InvoiceLines[0].Invoice = invoice;
+
+            invoice.Save();
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            Assert.True(EntityStore.Load<OutgoingInvoice>(invoice.ID).IsSent);
+            Assert.Equal(new[] { 100m }, EntityStore.Query<InvoiceBookingLine>().Where(i => i.Description == "Advice").Select(i => i.Amount).ToList());
+            Assert.Equal("invoice.pdf", FileStore.AttachmentStore.Get(invoice.ID, "Invoices").Single().FileName);
+        }
+
+        [Fact]
+        public void HistoryIsLoggedByTheFirstStoreCallOfAProcess()
+        {
+            // The adapter as a process finds it before any session was opened.
+            const BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic;
+            ((System.Collections.IList)typeof(NHibernateStorageAdapter).GetField("_knownTypes", flags).GetValue(null)).Clear();
+            typeof(NHibernateStorageAdapter).GetField("_sessionFactory", flags).SetValue(null, null);
+            var item = new FAQItem { Title = "Logged", Question = "q", Answer = "a" };
+
+            EntityHistory.LogCustom(item, "Checked");
+            EntityStore.Flush();
+
+            Assert.Single(EntityStore.Query<EntityHistory>().Where(i => i.Description == "Checked").ToList());
+        }
+
+        [Fact]
+        public void AFailedFlushLeavesNothingOfItsUnitOfWork()
+        {
+            new Country { Name = "Nederland", Code = "NL" }.Save();
+            EntityStore.Flush();
+
+            new FAQItem { Title = "Kept out", Question = "q", Answer = "a" }.Save();
+            new Country { Name = "Netherlands", Code = "NL" }.Save();
+            Assert.ThrowsAny<Exception>(() => EntityStore.Flush());
+            EntityStore.Rollback();
+
+            Assert.Empty(EntityStore.Query<FAQItem>().Where(i => i.Title == "Kept out").ToList());
         }
     }
 }

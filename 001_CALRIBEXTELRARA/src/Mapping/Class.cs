@@ -197,7 +197,10 @@ namespace CALRIBEX.TELRARA.Mapping
             {
                 if (_items == null)
                 {
-                    _items = Type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                    // Besides the public properties, the non-public ones that are persisted (such as
+                    // PublishSettings.PublishID, a generated identifier).
+                    _items = Type.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Where(p => p.GetGetMethod() != null || p.IsDefinedInChain<PersistedStateAttribute>())
                         .Concat(Type.IsInterface ? Type.GetInterfaces().SelectMany(i => i.GetProperties()) : new PropertyInfo[0])
                         .Where(p => p.GetIndexParameters().Length == 0)
                         .GroupBy(p => p.Name).Select(g => g.First())

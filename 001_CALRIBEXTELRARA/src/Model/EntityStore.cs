@@ -217,7 +217,8 @@ namespace CALRIBEX.TELRARA.Model
             }
             if (validationMode != EntityStoreValidationMode.DisableGlobalChildValidation)
             {
-                foreach (var property in entity.GetType().GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0))
+                // A member typed as an entity holds no component, so it is not read (which could load it).
+                foreach (var property in entity.GetType().GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0 && !typeof(IEntity).IsAssignableFrom(p.PropertyType)))
                 {
                     var child = property.GetValue(entity, null) as IValidatable;
                     if (child != null && !(child is IEntity))

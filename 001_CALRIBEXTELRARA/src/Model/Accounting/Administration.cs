@@ -63,10 +63,11 @@ namespace CALRIBEX.TELRARA.Model.Accounting {
         public static void CreateAdministration(string name, string accountNumber)
         {
             // The VAT rates and the tax client are saved before the administration; calling this
-            // again saves a second copy of each, because nothing checks for existing records.
+            // again fails on the unique codes, because nothing checks for existing records.
             EntityHelper.Save(new Vat
             {
                 Name = "Laag",
+                Code = "Laag",
                 Percentage = 6
             });
             
@@ -74,6 +75,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting {
             EntityHelper.Save(new Vat
             {
                 Name = "Hoog",
+                Code = "Hoog",
                 Percentage = 21
             });
 
@@ -86,6 +88,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting {
             // together by the single Save call below.
             Administration administration = new Administration();
             administration.Name = name;
+            administration.Code = name;
 
             administration.LedgerAccounts = new LedgerAccountInformation();
             administration.LedgerAccounts.Creditors = new CreditorLedgerAccount();
@@ -140,19 +143,20 @@ namespace CALRIBEX.TELRARA.Model.Accounting {
 
             // Only the sales, cash and bank daybooks get a ledger account here; the purchase
             // daybook is saved without one.
-            EntityHelper.Save(new PurchaseDaybook { Name = "Purchase" });
-            EntityHelper.Save(new SalesDaybook { Name = "Sales", LedgerAccount = new ProfitLossAccount { Name = "Sales" } });
-            EntityHelper.Save(new CashDaybook { Name = "Cash", LedgerAccount = new BalanceSheetAccount { Name = "Cash" } });
+            EntityHelper.Save(new PurchaseDaybook { Name = "Purchase", Code = "Purchase" });
+            EntityHelper.Save(new SalesDaybook { Name = "Sales", Code = "Sales", LedgerAccount = new ProfitLossAccount { Name = "Sales" } });
+            EntityHelper.Save(new CashDaybook { Name = "Cash", Code = "Cash", LedgerAccount = new BalanceSheetAccount { Name = "Cash" } });
 
             // The same steps as CreateBankAccount, except that a new Bank is created here instead
             // of being passed in.
             var bankaccount = new BankDaybook();
             bankaccount.Bankaccount = new BankAccount();
-            bankaccount.Bankaccount.Bank = new Bank() { Name = "Permata" };
+            bankaccount.Bankaccount.Bank = new Bank() { Name = "Permata", Code = "Permata" };
             bankaccount.Bankaccount.Number = accountNumber;
             // The daybook and its ledger account share the name, for example "Bank account: 123"
             // when accountNumber is 123.
             bankaccount.Name = string.Format("Bank account: {0}", accountNumber);
+            bankaccount.Code = accountNumber;
             bankaccount.LedgerAccount = new BalanceSheetAccount();
             bankaccount.LedgerAccount.Name = string.Format("Bank account: {0}", accountNumber);
             EntityHelper.Save(bankaccount);
@@ -173,6 +177,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting {
             bankaccount.Bankaccount.Bank = bank;
             bankaccount.Bankaccount.Number = accountnumber;
             bankaccount.Name = string.Format("Bank account: {0}", accountnumber);
+            bankaccount.Code = accountnumber;
             bankaccount.LedgerAccount = new BalanceSheetAccount();
             bankaccount.LedgerAccount.Name = string.Format("Bank account: {0}", accountnumber);
             EntityHelper.Save(bankaccount);

@@ -17,6 +17,7 @@ namespace CALRIBEX.TELRARA.Model.CMS
             if (entity.PublishSettings == null)
             {
                 entity.PublishSettings = new ItemPublishSettings();
+                entity.PublishSettings.Teaser = String.Empty;
                 entity.PublishSettings.Period = new DatePublishSettings();
                 entity.PublishSettings.Period.StartDate = DateTime.Now;
                 entity.PublishSettings.Period.Enabled = true;

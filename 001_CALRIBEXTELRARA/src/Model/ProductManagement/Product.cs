@@ -16,7 +16,7 @@ namespace CALRIBEX.TELRARA.Model.ProductManagement
 		{
 			for(int i = 0; i < 200; i++)
 			{
-				EntityHelper.Save(new Product{Name = "Product " + i});
+				EntityHelper.Save(new Product{Name = "Product " + i, LongTitle = "Product " + i, Description = "", HowItWorks = "", AreasApplied = ""});
 			}
 		}
 

@@ -75,10 +75,10 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         }
 
         /// <summary>
-        /// The name a class's table, key column and keys are made of: the class name, or, where
-        /// another persistent class of the model has that name too (Security.Client.Client and
-        /// Model.CRM.Client), the last part of its namespace before it (Client_Client, CRM_Client),
-        /// so that each gets a table of its own.
+        /// The name a class's table, key column and keys are made of: the class name, or, where a
+        /// registered persistent class of another namespace has that name too (Model.CRM.Client
+        /// beside Security.Client.Client), the last part of its namespace before it
+        /// (Client_Client), so that each gets a table of its own.
         /// </summary>
         internal static string GetStoreName(Mapping.Class clazz)
         {

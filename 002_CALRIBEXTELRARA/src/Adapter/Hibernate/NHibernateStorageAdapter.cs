@@ -458,7 +458,12 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             if ( session == null ) return;
             try
             {
-                session.Flush();
+                // One database transaction: a flush that fails leaves nothing of the unit of work.
+                using ( var transaction = session.BeginTransaction() )
+                {
+                    session.Flush();
+                    transaction.Commit();
+                }
             }
             catch ( ADOException hex )
             {
@@ -645,7 +650,9 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
 
         public bool IsPersistent(Type t)
         {
-            return IsKnownType(t);
+            // The known types are read when the session factory is built; without one (no
+            // connection string) nothing is persistent.
+            return SessionFactory != null && IsKnownType(t);
         } 
 
         /// <summary>
