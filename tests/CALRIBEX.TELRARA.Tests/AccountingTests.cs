@@ -12,16 +12,15 @@ namespace CALRIBEX.TELRARA.Tests
     public class AccountingTests : IDisposable
     {
         private static readonly string Database = "telrara_accounting_" + System.Diagnostics.Process.GetCurrentProcess().Id;
-        private static readonly string ConnectionString = "Server=127.0.0.1;Database=" + Database + ";User ID=telrara;Password=telrara";
 
         public AccountingTests()
         {
-            BusinessStore.Implement(ConnectionString, typeof(Module.Accounting));
+            SiteStore.Start(Database);
         }
 
         public void Dispose()
         {
-            BusinessStore.Drop(ConnectionString, Database);
+            SiteStore.Drop(Database);
         }
 
         [Fact]

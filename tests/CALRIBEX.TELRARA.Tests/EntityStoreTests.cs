@@ -12,6 +12,10 @@ using CALRIBEX.TELRARA.Security.Claim;
 using MySqlConnector;
 using Xunit;
 
+// The test assembly is an application on the platform too: the start registers the store tests'
+// own types beside the example's modules.
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Tests.StoreTestModule))]
+
 namespace CALRIBEX.TELRARA.Tests
 {
     [PersistedEntity]
@@ -164,6 +168,15 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         /// <summary>
+        /// The application as the site starts it, with the store tests' types.
+        /// </summary>
+        private static void StartSite()
+        {
+            SiteStore.Start(Database);
+            StoreCustomerListener.Events.Clear();
+        }
+
+        /// <summary>
         /// The start's store step (TELRARAHandler.ImplementStore).
         /// </summary>
         private static void StartStore()
@@ -229,7 +242,7 @@ namespace CALRIBEX.TELRARA.Tests
         [Fact]
         public void AnEntityIsSavedLoadedQueriedUpdatedAndDeleted()
         {
-            Implement(ConnectionString, typeof(StoreTestModule));
+            StartSite();
 
             var customer = new StoreCustomer
             {
@@ -275,7 +288,7 @@ namespace CALRIBEX.TELRARA.Tests
         [Fact]
         public void CreateChangeAndDeleteLeaveHistoryRowsWhoseDeleteValuesTheClaimHides()
         {
-            Implement(ConnectionString, typeof(StoreTestModule), typeof(Module.EntityHistoryModule));
+            StartSite();
             var group = new StoreGroup { Name = "Retail" };
             EntityHelper.Save(group);
             EntityStore.Flush();
@@ -291,7 +304,8 @@ namespace CALRIBEX.TELRARA.Tests
             var change = EntityHistory.GetChanges(group, i => i.Name).Single();
             Assert.Equal("Retail", change.OldValue);
             Assert.Equal("Wholesale", change.NewValue);
-            Assert.Empty(EntityStore.Query<EntityHistory>().Where(r => r.Identifier != group.ID).ToList());
+            var historyIds = EntityStore.Query<EntityHistory>().Select(r => r.ID).ToList();
+            Assert.Empty(EntityStore.Query<EntityHistory>().ToList().Where(r => historyIds.Contains(r.Identifier)));
 
             IClaim claim = new EntityHistoryClaim();
             var permission = new Security.EnvironmentPermission();
@@ -306,7 +320,7 @@ namespace CALRIBEX.TELRARA.Tests
         [Fact]
         public void QuickSearchFiltersOnTheSearchableMembersInTheStore()
         {
-            Implement(ConnectionString, typeof(Module.FAQ));
+            StartSite();
             EntityHelper.Save(new Model.CMS.FAQItem { Title = "Shipping costs", Question = "Returns?", Answer = "-" });
             EntityHelper.Save(new Model.CMS.FAQItem { Title = "Returns", Question = "Shipping?", Answer = "-" });
             EntityStore.Flush();
@@ -318,7 +332,7 @@ namespace CALRIBEX.TELRARA.Tests
         [Fact]
         public void AValidationErrorStopsTheSave()
         {
-            Implement(ConnectionString, typeof(StoreTestModule));
+            StartSite();
 
             var error = Assert.Throws<ValidationErrorsException>(() => EntityHelper.Save(new StoreCustomer()));
             Assert.True(error.Result.Errors.ContainsKey("Name"));
@@ -331,7 +345,7 @@ namespace CALRIBEX.TELRARA.Tests
         [Fact]
         public void DeletingAReferencedEntityIsAForeignKeyViolation()
         {
-            Implement(ConnectionString, typeof(StoreTestModule));
+            StartSite();
             var group = new StoreGroup { Name = "Retail" };
             EntityHelper.Save(group);
             EntityHelper.Save(new StoreCustomer { Name = "Jansen", Group = group });

@@ -9,43 +9,26 @@ using Xunit;
 
 namespace CALRIBEX.TELRARA.Tests
 {
-    [PersistedEntity]
-    public class PlanningResource : StorableObject, IPlannable
-    {
-        [PersistedState]
-        public virtual string Name { get; set; }
-    }
-
-    public class PlanningTestModule : Model.Module
-    {
-        protected override void Initialize()
-        {
-            RegisterType<PlanningResource>();
-            RegisterModule<Module.Planning>();
-        }
-    }
-
     [Collection("EntityStore")]
     public class PlanningTests : IDisposable
     {
         private static readonly string Database = "telrara_sales_plan_" + System.Diagnostics.Process.GetCurrentProcess().Id;
-        private static readonly string ConnectionString = "Server=127.0.0.1;Database=" + Database + ";User ID=telrara;Password=telrara";
 
         public PlanningTests()
         {
-            BusinessStore.Implement(ConnectionString, typeof(PlanningTestModule));
+            SiteStore.Start(Database);
         }
 
         public void Dispose()
         {
-            BusinessStore.Drop(ConnectionString, Database);
+            SiteStore.Drop(Database);
         }
 
         [Fact]
         public void AResourceNotAvailableOnADateIsLeftOutOfThatDaysPlannableItems()
         {
-            var away = new PlanningResource { Name = "Away" };
-            var here = new PlanningResource { Name = "Here" };
+            var away = new Example.Appointment { Subject = "Away" };
+            var here = new Example.Appointment { Subject = "Here" };
             EntityHelper.Save(away);
             EntityHelper.Save(here);
             var plan = away.GetPlan();
@@ -53,8 +36,8 @@ namespace CALRIBEX.TELRARA.Tests
             EntityHelper.Save(plan);
             EntityStore.Flush();
 
-            var free = Enumerable.Cast<PlanningResource>(TaskPlanner.GetPlannableItems(new DateTime(2026, 5, 4, 15, 30, 0))).Select(r => r.Name).ToList();
-            var all = Enumerable.Cast<PlanningResource>(TaskPlanner.GetPlannableItems(new DateTime(2026, 5, 5))).Select(r => r.Name).OrderBy(n => n).ToList();
+            var free = Enumerable.Cast<Example.Appointment>(TaskPlanner.GetPlannableItems(new DateTime(2026, 5, 4, 15, 30, 0))).Select(r => r.Subject).ToList();
+            var all = Enumerable.Cast<Example.Appointment>(TaskPlanner.GetPlannableItems(new DateTime(2026, 5, 5))).Select(r => r.Subject).OrderBy(n => n).ToList();
 
             Assert.Equal(new[] { "Here" }, free);
             Assert.Equal(new[] { "Away", "Here" }, all);
@@ -63,7 +46,7 @@ namespace CALRIBEX.TELRARA.Tests
         [Fact]
         public void ARunSheetClonedToANewDateKeepsItsItemsTimesWithoutResources()
         {
-            var resource = new PlanningResource { Name = "Crew" };
+            var resource = new Example.Appointment { Subject = "Crew" };
             EntityHelper.Save(resource);
             var script = new Script { Schedule = new ScriptSchedule { Name = "Opening", StartDate = new DateTime(2026, 5, 4, 9, 0, 0) } };
             script.Items = new List<ScriptItemLine>

@@ -39,54 +39,21 @@ namespace CALRIBEX.TELRARA.Tests
     }
 
     /// <summary>
-    /// An application with the given module whose store is implemented in a database of the test
-    /// run's own (other runs may use the server at the same time), dropped after each test.
-    /// </summary>
-    internal static class BusinessStore
-    {
-        internal static void Implement(string connectionString, Type module)
-        {
-            var configuration = new ApplicationConfiguration();
-            configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-sales-" + Guid.NewGuid());
-            configuration.EntityStore.Adapter.TypeName = typeof(NHibernateStorageAdapter).AssemblyQualifiedName;
-            configuration.MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(MappingStoreValueRetriever) } };
-            Application.Initialize(configuration, "");
-            Application.Current.Mapping.Modules.RegisterModule(module);
-            using (var adapter = new NHibernateStorageAdapter())
-            {
-                ((IImplementableAdapter)adapter).Implement(connectionString, true);
-            }
-            EntityStore.Rollback();
-        }
-
-        internal static void Drop(string connectionString, string database)
-        {
-            EntityStore.Rollback();
-            using (var connection = new MySqlConnection(connectionString.Replace(database, "information_schema")))
-            {
-                connection.Open();
-                new MySqlCommand("DROP DATABASE IF EXISTS `" + database + "`; DROP DATABASE IF EXISTS `" + database + "_model`", connection).ExecuteNonQuery();
-            }
-        }
-    }
-
-    /// <summary>
     /// The webshop on MariaDB.
     /// </summary>
     [Collection("EntityStore")]
     public class WebshopTests : IDisposable
     {
         private static readonly string Database = "telrara_sales_" + System.Diagnostics.Process.GetCurrentProcess().Id;
-        private static readonly string ConnectionString = "Server=127.0.0.1;Database=" + Database + ";User ID=telrara;Password=telrara";
 
         public WebshopTests()
         {
-            BusinessStore.Implement(ConnectionString, typeof(Module.Webshop));
+            SiteStore.Start(Database);
         }
 
         public void Dispose()
         {
-            BusinessStore.Drop(ConnectionString, Database);
+            SiteStore.Drop(Database);
         }
 
         internal static Product NewProduct(decimal price, decimal salePercentage)
@@ -147,29 +114,19 @@ namespace CALRIBEX.TELRARA.Tests
 
 namespace CALRIBEX.TELRARA.Tests
 {
-    public class ShopWithWarehouseModule : Model.Module
-    {
-        protected override void Initialize()
-        {
-            RegisterModule<Module.Webshop>();
-            RegisterModule<Module.Warehouse>();
-        }
-    }
-
     [Collection("EntityStore")]
     public class WarehouseTests : IDisposable
     {
         private static readonly string Database = "telrara_sales_stock_" + System.Diagnostics.Process.GetCurrentProcess().Id;
-        private static readonly string ConnectionString = "Server=127.0.0.1;Database=" + Database + ";User ID=telrara;Password=telrara";
 
         public WarehouseTests()
         {
-            BusinessStore.Implement(ConnectionString, typeof(ShopWithWarehouseModule));
+            SiteStore.Start(Database);
         }
 
         public void Dispose()
         {
-            BusinessStore.Drop(ConnectionString, Database);
+            SiteStore.Drop(Database);
         }
 
         [Fact]
