@@ -71,6 +71,15 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.True(FileStore.Exists(location.Replace("photo.png", "crops/photo_100x100_crop.png")));
         }
 
+        [Fact]
+        public void AMediaUrlCarriesTheListenPathOnce()
+        {
+            var media = new MediaInformation { FileName = "photo.png" };
+            FileStore.Write(media.FileLocation, Picture(40, 20));
+
+            Assert.Equal("/api/mediastore/media/0?v=" + FileStore.GetLastModifiedDate(media.FileLocation).Value.Ticks + "&size=20x10", media.GetAlternateSize(20, 10));
+        }
+
         internal static byte[] Picture(int width, int height)
         {
             using (var bitmap = new Bitmap(width, height))

@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.CMS;
@@ -32,6 +34,35 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal("notes.txt", attachment.FileName);
             Assert.Equal(new byte[] { 1, 2, 3 }, FileStore.Read(attachment.FileLocation));
             Assert.Equal(EntityHistoryType.Create, EntityHistory.GetChanges(attachment).Single().Type);
+        }
+
+        [Fact]
+        public void TheSiteServesAnAttachmentAResizedMediaImageAndTheZipOfTheAttachments()
+        {
+            var item = new FAQItem { Title = "Served", Question = "q", Answer = "a" };
+            item.Save();
+            EntityStore.Flush();
+            var notes = EntityHelper.AddAttachment(item, "notes.txt", null, new byte[] { 1, 2, 3 });
+            EntityHelper.AddAttachment(item, "notes.txt", null, new byte[] { 4 });
+            var photo = FileStore.ArtworkStore.AddArtwork(item, "photo.png", FileStoreTests.Picture(800, 400));
+            EntityStore.Flush();
+
+            var attachment = PipelineTests.Send("GET", notes.Url);
+            Assert.Equal(200, attachment.Response.StatusCode);
+            Assert.Equal(new byte[] { 1, 2, 3 }, ((FakeResponse)attachment.Response).Body.ToArray());
+            Assert.Equal("attachment; filename=\"notes.txt\"", attachment.Response.Headers["Content-Disposition"]);
+            Assert.NotNull(attachment.Response.Headers["Last-Modified"]);
+
+            var media = PipelineTests.Send("GET", photo.GetAlternateSize(200, 100));
+            Assert.Equal("image/png", media.Response.ContentType);
+            using (var image = Image.FromStream(new MemoryStream(((FakeResponse)media.Response).Body.ToArray())))
+                Assert.Equal(new Size(200, 100), image.Size);
+
+            var package = PipelineTests.Send("GET", "/api/" + FileStore.AttachmentStore.GetDownloadAllLink(item.ID, null));
+            Assert.Equal("application/zip", package.Response.ContentType);
+            using (var zip = Ionic.Zip.ZipFile.Read(new MemoryStream(((FakeResponse)package.Response).Body.ToArray())))
+                Assert.Equal(new[] { "notes (1).txt", "notes.txt" }, zip.EntryFileNames.OrderBy(n => n));
+            Assert.Equal(404, PipelineTests.Send("GET", "/api/package/attachment/" + Guid.NewGuid()).Response.StatusCode);
         }
 
         [Fact]

@@ -111,44 +111,6 @@ namespace CALRIBEX.TELRARA.Model
 
         }
 
-        /// <summary>
-        /// Duplicate names get a " (n)" suffix before the extension. For example, a.txt, a.txt and
-        /// a.txt become a.txt, a (1).txt and a (2).txt.
-        /// </summary>
-        private void AddFile(string filename, ZipFile zipFile, byte[] data)
-        {
-            string newFileName = filename;
-            int i = 1;
-            while (zipFile.Entries.Where(entry => entry.FileName == newFileName).Count() > 0)
-            {
-                string extension = System.IO.Path.GetExtension(filename);
-                // Replace swaps every occurrence of the extension text, not just the final one. A
-                // name with no extension would replace an empty string.
-                newFileName = filename.Replace(extension, string.Format(" ({0}){1}", i, extension));
-                ++i;
-            }
-
-            zipFile.AddEntry(newFileName, data);
-        }
-
-        public byte[] GetFiles(Guid id)
-        {
-            var files = Get(id);
-
-            using (MemoryStream ms = new MemoryStream())
-            {
-                var zipFile = new ZipFile();
-                foreach (AttachmentInfo fileInfo in files)
-                {
-                    byte[] data = FileStore.Read(fileInfo.RelativeLocation);
-                    AddFile(fileInfo.Name, zipFile, data);
-                }
-
-                zipFile.Save(ms);
-                return ms.ToArray();
-            }
-        }
-
         public bool Exists(Guid id, string name)
         {
             if (id == Guid.Empty)

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Ionic.Zip;
 
 namespace CALRIBEX.TELRARA.Model.FileStore {
     /// <summary>
@@ -195,6 +197,42 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
                     where i.Owner == id && i.MediaGroupName == mediaGroupName
                     orderby i.LastSavedDate
                     select i);
+        }
+
+        /// <summary>
+        /// Duplicate names get a " (n)" suffix before the extension. For example, a.txt, a.txt and
+        /// a.txt become a.txt, a (1).txt and a (2).txt.
+        /// </summary>
+        private void AddFile(string filename, ZipFile zipFile, byte[] data) {
+            string newFileName = filename;
+            int i = 1;
+            while (zipFile.Entries.Where(entry => entry.FileName == newFileName).Count() > 0) {
+                string extension = System.IO.Path.GetExtension(filename);
+                // Replace swaps every occurrence of the extension text, not just the final one. A
+                // name with no extension would replace an empty string.
+                newFileName = filename.Replace(extension, string.Format(" ({0}){1}", i, extension));
+                ++i;
+            }
+
+            zipFile.AddEntry(newFileName, data);
+        }
+
+        /// <summary>
+        /// A zip of all attachments of an <see cref="IEntity"/> instance (the download all link).
+        /// </summary>
+        public byte[] GetFiles(Guid id) {
+            var files = Get(id);
+
+            using (MemoryStream ms = new MemoryStream()) {
+                var zipFile = new ZipFile();
+                foreach (FileInformation fileInfo in files) {
+                    byte[] data = FileStore.Read(fileInfo.FileLocation);
+                    AddFile(fileInfo.FileName, zipFile, data);
+                }
+
+                zipFile.Save(ms);
+                return ms.ToArray();
+            }
         }
         #endregion
 

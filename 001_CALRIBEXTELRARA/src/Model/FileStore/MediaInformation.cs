@@ -199,9 +199,8 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
         /// </summary>
         /// <value>The URI path.</value>
         protected virtual string UriPath {
-            // The application URL is applied here and again when the original URL is built from
-            // this path.
-            get { return Application.GetUrl(string.Format("mediastore/media/{0}", this.Index)); }
+            // Relative to the listen path; the original URL applies the application URL.
+            get { return string.Format(ArtworkStore.URL_FORMAT_STRING, this.Index); }
         }
 
         /// <summary>
