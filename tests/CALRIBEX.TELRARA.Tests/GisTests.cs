@@ -21,6 +21,14 @@ namespace CALRIBEX.TELRARA.Tests
         public GisTests()
         {
             TestApplication.EnsureStarted();
+            _stub = StartNominatim();
+        }
+
+        /// <summary>
+        /// Starts the stand-in on a free port and points the application's configuration at it.
+        /// </summary>
+        internal static Process StartNominatim()
+        {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -29,7 +37,7 @@ namespace CALRIBEX.TELRARA.Tests
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(System.IO.Path.Combine(dir, "stubs", "nominatim.py")))
                 dir = Directory.GetParent(dir).FullName;
-            _stub = Process.Start(new ProcessStartInfo("python3", String.Format("\"{0}\" {1}", System.IO.Path.Combine(dir, "stubs", "nominatim.py"), port)) { UseShellExecute = false });
+            var stub = Process.Start(new ProcessStartInfo("python3", String.Format("\"{0}\" {1}", System.IO.Path.Combine(dir, "stubs", "nominatim.py"), port)) { UseShellExecute = false });
             string url = String.Format("http://127.0.0.1:{0}/", port);
             Application.Configuration.Nominatim = new NominatimConfiguration { Url = url };
 
@@ -38,6 +46,7 @@ namespace CALRIBEX.TELRARA.Tests
                 try { using (new WebClient().OpenRead(url + "search/x?format=json")) { } break; }
                 catch (WebException) { System.Threading.Thread.Sleep(100); }
             }
+            return stub;
         }
 
         public void Dispose()
@@ -66,7 +75,17 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal("Domplein", address.Street);
             Assert.Equal("29", address.HouseNumber);
             Assert.Equal("Utrecht", address.City);
+            Assert.Equal("Nederland", address.Country);
             Assert.Null(Nominatim.GetAddress(new Coordinate(CoordinateFormat.Degree, 0.5, 0.5)));
+        }
+
+        [Fact]
+        public void ABearingIsMeasuredClockwiseFromNorth()
+        {
+            var dam = new Coordinate(CoordinateFormat.Degree, 52, 4);
+
+            Assert.Equal(90, dam.GetDirection(new Coordinate(CoordinateFormat.Degree, 52, 5)));
+            Assert.Equal(270, dam.GetDirection(new Coordinate(CoordinateFormat.Degree, 52, 3)));
         }
     }
 }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.CMS;
+using CALRIBEX.TELRARA.Model.CRM;
 using CALRIBEX.TELRARA.Model.FileStore;
 using Xunit;
 
@@ -63,6 +64,26 @@ namespace CALRIBEX.TELRARA.Tests
             using (var zip = Ionic.Zip.ZipFile.Read(new MemoryStream(((FakeResponse)package.Response).Body.ToArray())))
                 Assert.Equal(new[] { "notes (1).txt", "notes.txt" }, zip.EntryFileNames.OrderBy(n => n));
             Assert.Equal(404, PipelineTests.Send("GET", "/api/package/attachment/" + Guid.NewGuid()).Response.StatusCode);
+        }
+
+        [Fact]
+        public void AnAddressSavedWithoutALocationIsGeocoded()
+        {
+            var stub = GisTests.StartNominatim();
+            try
+            {
+                var address = new Address { Street = "Dam", Number = "1", ZipCode = "1012 JS", City = "Amsterdam", Country = new Country { Code = "NL", Name = "Nederland" } };
+                EntityHelper.Save(address.Country);
+                EntityHelper.Save(address);
+                EntityStore.Flush();
+                EntityStore.Rollback();
+
+                Assert.Equal(52.373, EntityStore.Query<Address>().Single(i => i.ID == address.ID).Location.Latitude, 3);
+            }
+            finally
+            {
+                stub.Kill();
+            }
         }
 
         [Fact]

@@ -11,10 +11,13 @@ namespace CALRIBEX.TELRARA.Module
 	{
 		protected override void Initialize()
 		{
-			// Registers no entity types, only a sorter and title translations. Webshop pulls this
-			// module in.
+			// Registers no entity types, only a sorter and title translations, and the geocoding
+			// of its addresses (IGISCoordinateProvider) when they are stored without a location.
+			// Webshop pulls this module in.
 			RegisterModelSorter<Sorter>();
 			RegisterTitleTranslation<ModelTranslation>();
+			RegisterEntityEventListener<Model.GIS.GISCoordinateProviderEventListener>();
+			RegisterVirtualEntity(typeof(Model.GIS.GISCoordinateProviderExtensions));
 		}
 	}
 }

@@ -179,7 +179,7 @@ namespace CALRIBEX.TELRARA.Model.GIS
             double lon1 = Coordinate.Degree2Radiant(this.Longitude);
             double lon2 = Coordinate.Degree2Radiant(coordinate.Longitude);
 
-            double dLon = lon1 - lon2;
+            double dLon = lon2 - lon1;
 
             double dist = Math.Sin(dLon) * Math.Cos(lat2);
             double dist2 = (Math.Cos(Coordinate.Degree2Radiant(this.Latitude))

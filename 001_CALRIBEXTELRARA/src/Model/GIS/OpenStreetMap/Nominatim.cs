@@ -30,7 +30,7 @@ namespace CALRIBEX.TELRARA.Model.GIS.OpenStreetMap
         public string road { get; set; }
         public string city { get; set; }
         public string postcode { get; set; }
-        public string state { get; set; }
+        public string country { get; set; }
     }
 
     internal class GeocodeResponse
@@ -121,11 +121,10 @@ namespace CALRIBEX.TELRARA.Model.GIS.OpenStreetMap
                             var response_data = JsonConvert.DeserializeObject<ReverseGeocodeResponse>(responseText);
                             if (response_data != null)
                             {
-                                // The response's state field is what fills Country.
                                 return new ReverseGeoCodeAddress
                                 {
                                     City = response_data.address.city,
-                                    Country = response_data.address.state,
+                                    Country = response_data.address.country,
                                     HouseNumber = response_data.address.house_number,
                                     PostalCode = response_data.address.postcode,
                                     Street = response_data.address.road
