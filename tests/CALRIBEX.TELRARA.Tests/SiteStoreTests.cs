@@ -6,6 +6,7 @@ using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.CMS;
 using CALRIBEX.TELRARA.Model.CRM;
 using CALRIBEX.TELRARA.Model.FileStore;
+using CALRIBEX.TELRARA.Model.Statistics;
 using Xunit;
 
 namespace CALRIBEX.TELRARA.Tests
@@ -84,6 +85,17 @@ namespace CALRIBEX.TELRARA.Tests
             {
                 stub.Kill();
             }
+        }
+
+        [Fact]
+        public void AHitAtMidnightCountsInTheDayItStartsAndARangeWithoutHitsCountsNone()
+        {
+            StatisticGroup.Hit("midnight", new DateTime(2014, 3, 3, 12, 0, 0));
+            StatisticGroup.Hit("midnight", new DateTime(2014, 3, 4));
+            EntityStore.Flush();
+
+            Assert.Equal(1, StatisticGroup.GetStatisticsCount("midnight", new DateTime(2014, 3, 4), new DateTime(2014, 3, 5)));
+            Assert.Equal(0, StatisticGroup.GetStatisticsCount("midnight", new DateTime(2015, 1, 1), new DateTime(2015, 2, 1)));
         }
 
         [Fact]

@@ -285,10 +285,10 @@ namespace CALRIBEX.TELRARA.Model.Statistics
         /// <param name="amount"></param>
         public virtual void Hit(DateTime date, int amount)
         {
-            // Finds the counter whose [Start, End] contains date, comparing both bounds
-            // inclusively.
+            // Finds the counter whose [Start, End) contains date: a hit at midnight counts in the
+            // day that starts then.
             var statistic = EntityStore.Query<StatisticCounter>()
-                .Where(i => i.Owner == this && i.Start <= date && i.End >= date)
+                .Where(i => i.Owner == this && i.Start <= date && i.End > date)
                 .FirstOrDefault();
 
             if (statistic == null)

@@ -158,7 +158,7 @@ namespace CALRIBEX.TELRARA.Model.Statistics
             // Unlike Reset, this counts a counter only when both its Start and End fall inside
             // [start, end].
             return EntityStore.Query<StatisticCounter>().Where(i => i.Owner.Group.Name == groupName && i.Start >= start && i.End <= end)
-                    .Sum(i => i.Value);
+                    .Sum(i => (int?)i.Value) ?? 0;
         }
 
         public static int GetStatisticsCount<T>(string groupName, DateTime start, DateTime end) where T : IStatisticable
