@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.CMS;
+using CALRIBEX.TELRARA.Model.Communication.Email;
 using CALRIBEX.TELRARA.Model.CRM;
 using CALRIBEX.TELRARA.Model.FileStore;
+using CALRIBEX.TELRARA.Model.ProductManagement;
+using CALRIBEX.TELRARA.Model.Sales;
 using CALRIBEX.TELRARA.Model.Statistics;
 using Xunit;
 
@@ -96,6 +100,29 @@ namespace CALRIBEX.TELRARA.Tests
 
             Assert.Equal(1, StatisticGroup.GetStatisticsCount("midnight", new DateTime(2014, 3, 4), new DateTime(2014, 3, 5)));
             Assert.Equal(0, StatisticGroup.GetStatisticsCount("midnight", new DateTime(2015, 1, 1), new DateTime(2015, 2, 1)));
+        }
+
+        [Fact]
+        public void APollOffersACollectionsElementsLoadsAnswersOfUnregisteredTypesAndCountsAVoterOnce()
+        {
+            var sender = new AuthorizedSender { EmailAddress = "jan@telrara.example", FriendlyName = "Jan" };
+            var discount = new Discount { Code = "D10", Name = "Ten", Percentage = 10 };
+            EntityHelper.Save(sender);
+            EntityHelper.Save(discount);
+            EntityStore.Flush();
+            var list = new Example.Newsletter { Name = "News" };
+            var type = new CustomerType { Code = "C", Name = "Regular" };
+            var senders = new Model.Poll.Poll { EntityType = typeof(Example.Newsletter), AnswerPath = "AuthorizedSenders", Question = "Who?", VotedEntities = new List<IEntity>() };
+            var discounts = new Model.Poll.Poll { EntityType = typeof(CustomerType), AnswerPath = "Discount", Question = "Which?", VotedEntities = new List<IEntity>() };
+
+            Assert.Contains(senders.GetAnswers(), a => (Guid)a.Value == sender.ID);
+            senders.UpdateValues(list, new List<Guid> { sender.ID });
+            senders.UpdateValues(list, new List<Guid> { sender.ID });
+            discounts.UpdateValue(type, discount.ID);
+
+            Assert.Equal(new[] { sender.ID }, list.AuthorizedSenders.Select(i => i.ID));
+            Assert.Equal(new IEntity[] { list }, senders.VotedEntities);
+            Assert.Equal(discount.ID, type.Discount.ID);
         }
 
         [Fact]

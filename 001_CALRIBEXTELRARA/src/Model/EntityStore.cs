@@ -142,12 +142,22 @@ namespace CALRIBEX.TELRARA.Model
         /// <exception cref="ObjectNotFoundException">No entity of type T has the id.</exception>
         public static T Load<T>(Guid id) where T : IEntity
         {
-            IEntity result = Adapter.Load(typeof(T), id);
+            return (T)Load(typeof(T), id);
+        }
+
+        /// <summary>
+        /// Loads the stored entity of the type (or a type below it) with the id; the type need not
+        /// be registered by a module, only stored.
+        /// </summary>
+        /// <exception cref="ObjectNotFoundException">No entity of the type has the id.</exception>
+        public static IEntity Load(Type type, object id)
+        {
+            IEntity result = Adapter.Load(type, ToGuid(id));
             if (result == null)
             {
                 throw new ObjectNotFoundException(id);
             }
-            return (T)result;
+            return result;
         }
 
         public static bool Exists<T>(object id) where T : IEntity

@@ -60,25 +60,27 @@ namespace CALRIBEX.TELRARA.Model.Poll
         public virtual String Question { get; set; }
 
         /// <summary>
-        /// Loads each chosen entity and adds it to the answer collection when the containment check
-        /// fails, then records the voter and saves.
+        /// Loads each chosen entity as the collection's element type and adds it to the answer
+        /// collection when the containment check fails, then records the voter once and saves.
         /// </summary>
         public virtual void UpdateValues(IEntity instance, List<Guid> value)
         {            
+            var type = ModelStore.GetPropertyType(instance.GetType(), this.AnswerPath).GetContentType();
             foreach (var v in value)
             {
-                var targetInstance = EntityStore.Load(v);
+                var targetInstance = EntityStore.Load(type, v);
                 if (!ValueRetriever.ContainsValue(instance, this.AnswerPath, targetInstance))
                     ValueRetriever.AddValue(instance, this.AnswerPath, targetInstance);
             }
-            this.VotedEntities.Add(instance);
+            if (!this.VotedEntities.Contains(instance))
+                this.VotedEntities.Add(instance);
 
             EntityHelper.Save(instance);
         }      
 
         /// <summary>
-        /// A dynamic enumerator answer arrives as an identifier and is loaded into the entity
-        /// before it is set.
+        /// A dynamic enumerator answer arrives as an identifier and is loaded as the property's type
+        /// before it is set; the voter is recorded once.
         /// </summary>
         public virtual void UpdateValue(IEntity instance, object value)
         {
@@ -86,11 +88,12 @@ namespace CALRIBEX.TELRARA.Model.Poll
             // The mapping is read from the instance's own type, not from EntityType.
             if (propertyType == MappingType.DynamicEnumerator)
             {
-                value = EntityStore.Load(value);
+                value = EntityStore.Load(ModelStore.GetPropertyType(instance.GetType(), this.AnswerPath), value);
             }
 
             ValueRetriever.SetValue(instance, this.AnswerPath, value);
-            VotedEntities.Add(instance);
+            if (!VotedEntities.Contains(instance))
+                VotedEntities.Add(instance);
 
             EntityHelper.Save(instance);                      
         }
@@ -116,7 +119,7 @@ namespace CALRIBEX.TELRARA.Model.Poll
                     }
                     break;
                 case MappingType.DynamicEnumerator: return GetDynamicEnumAnswers(type);
-                case MappingType.RelatedCollection: return GetIListAnswers(type);
+                case MappingType.RelatedCollection: return GetIListAnswers(type.GetContentType());
             }
 
             throw new NotSupportedException();
