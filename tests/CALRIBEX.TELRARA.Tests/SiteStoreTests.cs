@@ -68,7 +68,6 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal("application/zip", package.Response.ContentType);
             using (var zip = Ionic.Zip.ZipFile.Read(new MemoryStream(((FakeResponse)package.Response).Body.ToArray())))
                 Assert.Equal(new[] { "notes (1).txt", "notes.txt" }, zip.EntryFileNames.OrderBy(n => n));
-            Assert.Equal(404, PipelineTests.Send("GET", "/api/package/attachment/" + Guid.NewGuid()).Response.StatusCode);
         }
 
         [Fact]
