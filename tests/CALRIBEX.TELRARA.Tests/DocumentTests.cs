@@ -134,7 +134,7 @@ namespace CALRIBEX.TELRARA.Tests
         public void RssFeedWritesEachItemOnceWithEnclosureOnlyWhenItHasAUrl()
         {
             var writer = new RssWriter().WriteTitle("News").WriteLink("http://127.0.0.1/").WriteDescription("d");
-            writer.WriteItem("1", DateTime.Today, "First", "one", "http://127.0.0.1/1");
+            writer.WriteItem("1", new DateTime(2014, 3, 3, 9, 0, 0, DateTimeKind.Utc), "First", "one", "http://127.0.0.1/1");
             writer.WriteItem("1", DateTime.Today, "First again", "one", "http://127.0.0.1/1");
             writer.WriteItem(new RssItem { ID = "2", Title = "Second", Enclosure = new RssItemEnclosure { Url = "http://127.0.0.1/a.mp3", Size = 10, MimeType = "audio/mpeg" } });
             writer.WriteItem(new RssItem { ID = "3", Title = "Third", Enclosure = new RssItemEnclosure() });
@@ -147,6 +147,7 @@ namespace CALRIBEX.TELRARA.Tests
             var items = feed.Root.Element("channel").Elements("item").ToList();
             Assert.Equal(new[] { "1", "2", "3" }, items.Select(i => i.Element("guid").Value));
             Assert.Equal("First", items[0].Element("title").Value);
+            Assert.Equal("Mon, 03 Mar 2014 09:00:00 GMT", items[0].Element("pubDate").Value);
             Assert.Equal("10", (string)items[1].Element("enclosure").Attribute("length"));
             Assert.Null(items[2].Element("enclosure"));
         }

@@ -88,6 +88,8 @@ namespace CALRIBEX.TELRARA.Serialization.Rss
             writer.WriteElementString("title", item.Title);
             writer.WriteElementString("link", item.Url);
             writer.WriteElementString("description", item.Description);
+            // RFC 822 date, as RSS 2.0 asks: "Mon, 03 Mar 2014 09:00:00 GMT".
+            writer.WriteElementString("pubDate", item.PublishDate.ToUniversalTime().ToString("r", System.Globalization.CultureInfo.InvariantCulture));
             // The enclosure element is written only when an enclosure with a non-empty Url is set.
             if (item.Enclosure != null && !string.IsNullOrEmpty(item.Enclosure.Url))
             {
