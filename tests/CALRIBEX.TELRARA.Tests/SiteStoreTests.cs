@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using CALRIBEX.TELRARA.Adapter.Hibernate;
@@ -13,7 +15,10 @@ using CALRIBEX.TELRARA.Model.CRM;
 using CALRIBEX.TELRARA.Model.Sales;
 using CALRIBEX.TELRARA.Model.Sales.Shop;
 using CALRIBEX.TELRARA.Model.CMS;
+using CALRIBEX.TELRARA.Model.Communication.Email;
 using CALRIBEX.TELRARA.Model.FileStore;
+using CALRIBEX.TELRARA.Model.ProductManagement;
+using CALRIBEX.TELRARA.Model.Statistics;
 using Xunit;
 
 namespace CALRIBEX.TELRARA.Tests
@@ -43,6 +48,88 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal("notes.txt", attachment.FileName);
             Assert.Equal(new byte[] { 1, 2, 3 }, FileStore.Read(attachment.FileLocation));
             Assert.Equal(EntityHistoryType.Create, EntityHistory.GetChanges(attachment).Single().Type);
+        }
+
+        [Fact]
+        public void TheSiteServesAnAttachmentAResizedMediaImageAndTheZipOfTheAttachments()
+        {
+            var item = new FAQItem { Title = "Served", Question = "q", Answer = "a" };
+            item.Save();
+            EntityStore.Flush();
+            var notes = EntityHelper.AddAttachment(item, "notes.txt", null, new byte[] { 1, 2, 3 });
+            EntityHelper.AddAttachment(item, "notes.txt", null, new byte[] { 4 });
+            var photo = FileStore.ArtworkStore.AddArtwork(item, "photo.png", FileStoreTests.Picture(800, 400));
+            EntityStore.Flush();
+
+            var attachment = PipelineTests.Send("GET", notes.Url);
+            Assert.Equal(200, attachment.Response.StatusCode);
+            Assert.Equal(new byte[] { 1, 2, 3 }, ((FakeResponse)attachment.Response).Body.ToArray());
+            Assert.Equal("attachment; filename=\"notes.txt\"", attachment.Response.Headers["Content-Disposition"]);
+            Assert.NotNull(attachment.Response.Headers["Last-Modified"]);
+
+            var media = PipelineTests.Send("GET", photo.GetAlternateSize(200, 100));
+            Assert.Equal("image/png", media.Response.ContentType);
+            using (var image = Image.FromStream(new MemoryStream(((FakeResponse)media.Response).Body.ToArray())))
+                Assert.Equal(new Size(200, 100), image.Size);
+
+            var package = PipelineTests.Send("GET", "/api/" + FileStore.AttachmentStore.GetDownloadAllLink(item.ID, null));
+            Assert.Equal("application/zip", package.Response.ContentType);
+            using (var zip = Ionic.Zip.ZipFile.Read(new MemoryStream(((FakeResponse)package.Response).Body.ToArray())))
+                Assert.Equal(new[] { "notes (1).txt", "notes.txt" }, zip.EntryFileNames.OrderBy(n => n));
+        }
+
+        [Fact]
+        public void AnAddressSavedWithoutALocationIsGeocoded()
+        {
+            var stub = GisTests.StartNominatim();
+            try
+            {
+                var address = new Address { Street = "Dam", Number = "1", ZipCode = "1012 JS", City = "Amsterdam", Country = new Country { Code = "NL", Name = "Nederland" } };
+                EntityHelper.Save(address.Country);
+                EntityHelper.Save(address);
+                EntityStore.Flush();
+                EntityStore.Rollback();
+
+                Assert.Equal(52.373, EntityStore.Query<Address>().Single(i => i.ID == address.ID).Location.Latitude, 3);
+            }
+            finally
+            {
+                stub.Kill();
+            }
+        }
+
+        [Fact]
+        public void AHitAtMidnightCountsInTheDayItStartsAndARangeWithoutHitsCountsNone()
+        {
+            StatisticGroup.Hit("midnight", new DateTime(2014, 3, 3, 12, 0, 0));
+            StatisticGroup.Hit("midnight", new DateTime(2014, 3, 4));
+            EntityStore.Flush();
+
+            Assert.Equal(1, StatisticGroup.GetStatisticsCount("midnight", new DateTime(2014, 3, 4), new DateTime(2014, 3, 5)));
+            Assert.Equal(0, StatisticGroup.GetStatisticsCount("midnight", new DateTime(2015, 1, 1), new DateTime(2015, 2, 1)));
+        }
+
+        [Fact]
+        public void APollOffersACollectionsElementsLoadsAnswersOfUnregisteredTypesAndCountsAVoterOnce()
+        {
+            var sender = new AuthorizedSender { EmailAddress = "jan@telrara.example", FriendlyName = "Jan" };
+            var discount = new Discount { Code = "D10", Name = "Ten", Percentage = 10 };
+            EntityHelper.Save(sender);
+            EntityHelper.Save(discount);
+            EntityStore.Flush();
+            var list = new Example.Newsletter { Name = "News" };
+            var type = new CustomerType { Code = "C", Name = "Regular" };
+            var senders = new Model.Poll.Poll { EntityType = typeof(Example.Newsletter), AnswerPath = "AuthorizedSenders", Question = "Who?", VotedEntities = new List<IEntity>() };
+            var discounts = new Model.Poll.Poll { EntityType = typeof(CustomerType), AnswerPath = "Discount", Question = "Which?", VotedEntities = new List<IEntity>() };
+
+            Assert.Contains(senders.GetAnswers(), a => (Guid)a.Value == sender.ID);
+            senders.UpdateValues(list, new List<Guid> { sender.ID });
+            senders.UpdateValues(list, new List<Guid> { sender.ID });
+            discounts.UpdateValue(type, discount.ID);
+
+            Assert.Equal(new[] { sender.ID }, list.AuthorizedSenders.Select(i => i.ID));
+            Assert.Equal(new IEntity[] { list }, senders.VotedEntities);
+            Assert.Equal(discount.ID, type.Discount.ID);
         }
 
         [Fact]
@@ -141,11 +228,11 @@ namespace CALRIBEX.TELRARA.Tests
         [Fact]
         public void AFailedFlushLeavesNothingOfItsUnitOfWork()
         {
-            new Country { Name = "Nederland", Code = "NL" }.Save();
+            new Country { Name = "Nowhere", Code = "ZZ" }.Save();
             EntityStore.Flush();
 
             new FAQItem { Title = "Kept out", Question = "q", Answer = "a" }.Save();
-            new Country { Name = "Netherlands", Code = "NL" }.Save();
+            new Country { Name = "Nowhere else", Code = "ZZ" }.Save();
             Assert.ThrowsAny<Exception>(() => EntityStore.Flush());
             EntityStore.Rollback();
 
