@@ -8,7 +8,7 @@ using Xunit;
 
 namespace CALRIBEX.TELRARA.Tests
 {
-    public class DiagnosticsTests
+    public class DiagnosticsTests : IDisposable
     {
         private readonly MemoryAppender appender = new MemoryAppender();
 
@@ -18,6 +18,14 @@ namespace CALRIBEX.TELRARA.Tests
             repository.ResetConfiguration();
             BasicConfigurator.Configure(repository, appender);
             Logging.Adapter = new Log4NetAdapter();
+        }
+
+        /// <summary>
+        /// The memory appender would keep every later event of the run (NHibernate's debug log among them).
+        /// </summary>
+        public void Dispose()
+        {
+            LogManager.GetRepository(typeof(Log4NetAdapter).Assembly).ResetConfiguration();
         }
 
         [Fact]

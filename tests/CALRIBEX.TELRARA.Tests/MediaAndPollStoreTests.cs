@@ -1,15 +1,13 @@
 using System;
 using System.Linq;
-using CALRIBEX.TELRARA.Adapter;
-using CALRIBEX.TELRARA.Adapter.Hibernate;
-using CALRIBEX.TELRARA.Config;
-using CALRIBEX.TELRARA.Mapping;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.FileStore;
 using CALRIBEX.TELRARA.Model.Statistics;
 using CALRIBEX.TELRARA.Model.Summary;
 using Xunit;
+
+[assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Tests.FileOwnerModule))]
 
 namespace CALRIBEX.TELRARA.Tests
 {
@@ -34,52 +32,18 @@ namespace CALRIBEX.TELRARA.Tests
         protected override void Initialize()
         {
             RegisterType<FileOwner>();
-            RegisterType<FileInformation>();
-            RegisterType<MediaInformation>();
-            RegisterModule<CALRIBEX.TELRARA.Module.Statistics>();
         }
     }
 
     /// <summary>
-    /// Attachments, artwork and polls on entities in MariaDB (as EntityStoreTests); the files in the
-    /// file store.
+    /// Attachments, artwork and polls on entities in the site's store (with the test assembly's
+    /// FileOwner); the files in the file store.
     /// </summary>
-    [Collection("MappingStore")]
-    public class MediaAndPollStoreTests : IDisposable
+    [Collection("EntityStore")]
+    public class MediaAndPollStoreTests : IClassFixture<SiteStoreFixture>, IDisposable
     {
-        /// <summary>
-        /// A database of its own per test, so runs beside each other don't meet.
-        /// </summary>
-        private readonly string _database = "telrara_files_" + Guid.NewGuid().ToString("N").Substring(0, 12);
-
-        private string ConnectionString
-        {
-            get { return "Server=127.0.0.1;Database=" + _database + ";User ID=telrara;Password=telrara"; }
-        }
-
         public void Dispose()
         {
-            EntityStore.Rollback();
-            using (var connection = new MySqlConnector.MySqlConnection(ConnectionString.Replace(_database, "telrara")))
-            {
-                connection.Open();
-                new MySqlConnector.MySqlCommand("DROP DATABASE IF EXISTS " + _database, connection).ExecuteNonQuery();
-            }
-        }
-
-        public MediaAndPollStoreTests()
-        {
-            var configuration = new ApplicationConfiguration();
-            configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-attachments-" + Guid.NewGuid());
-            configuration.EntityStore.Adapter.TypeName = typeof(NHibernateStorageAdapter).AssemblyQualifiedName;
-            configuration.MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(MappingStoreValueRetriever) } };
-            configuration.MediaStore = new MediaStoreConfiguration { TypeName = typeof(AttributeMediaStore).AssemblyQualifiedName };
-            Application.Initialize(configuration, "");
-            Application.Current.Mapping.Modules.RegisterModule(typeof(FileOwnerModule));
-            using (var adapter = new NHibernateStorageAdapter())
-            {
-                ((IImplementableAdapter)adapter).Implement(ConnectionString, true);
-            }
             EntityStore.Rollback();
         }
 
@@ -118,7 +82,7 @@ namespace CALRIBEX.TELRARA.Tests
 
             Assert.Equal(2, new[] { first.Index, second.Index }.Distinct().Count(i => i > 0));
             Assert.Equal(new byte[] { 1 }, first.GetData());
-            Assert.Equal(2, EntityStore.Query<FileInformation>().OrderBy(f => f.LastSavedDate).Count());
+            Assert.Equal(2, EntityStore.Query<FileInformation>().Where(f => f.Owner == owner.ID).OrderBy(f => f.LastSavedDate).Count());
             Assert.Equal(new[] { first.ID, second.ID }.OrderBy(i => i), EntityHelper.GetAllAttachmentInfo(owner).Select(f => f.ID).ToList().OrderBy(i => i));
         }
 
