@@ -86,6 +86,7 @@ namespace CALRIBEX.TELRARA.Tests
         [Theory]
         [InlineData("/api/nowhere", 404, "pathNotFound")]
         [InlineData("/api/rpc/missing", 404, "pathNotFound")]
+        [InlineData("/api/rpc/eeting", 404, "pathNotFound")]
         [InlineData("/api/rpc/unfinished", 501, "notImplemented")]
         [InlineData("/api/rpc/invalid", 422, "invalidState")]
         [InlineData("/api/rpc/broken", 500, "serverError")]

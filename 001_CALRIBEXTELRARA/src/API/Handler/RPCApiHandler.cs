@@ -28,12 +28,12 @@ namespace CALRIBEX.TELRARA.API.Handler
 
             if (activeMethod == null)
             {
-                // If some public method ends with the path, the path exists under another verb, so
-                // 405 is returned instead of 404.
+                // If some public method ends with "_" and the path, the path exists under another
+                // verb, so 405 is returned instead of 404.
                 int methodCount =
                     GetType()
                         .GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                        .Where(i => i.Name.EndsWith(context.Request.RequestPath, StringComparison.InvariantCultureIgnoreCase))
+                        .Where(i => i.Name.EndsWith("_" + context.Request.RequestPath, StringComparison.InvariantCultureIgnoreCase))
                         .Count();
 
                 if (methodCount > 0)
