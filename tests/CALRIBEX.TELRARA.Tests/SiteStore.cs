@@ -28,16 +28,25 @@ namespace CALRIBEX.TELRARA.Tests
                 connection.Open();
                 new MySqlCommand("CREATE DATABASE `" + database + "`", connection).ExecuteNonQuery();
             }
-            var configuration = ApplicationConfiguration.Load(System.IO.Path.Combine(SiteDirectory, TELRARAHandler.ConfigurationFileName));
-            configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-site-" + Guid.NewGuid());
-            configuration.Socket = null;
-            // The example application is one of the assemblies the start looks in for required modules.
-            GC.KeepAlive(typeof(Example.ExampleModule));
+            var configuration = LoadConfiguration();
             Application.Initialize(configuration, configuration.ListenPath);
             Config.Configuration.Save(new StorageAdapterConfiguration { ConnectionString = ConnectionString(database) });
             EntityStore.Rollback();
             TELRARAHandler.Start(configuration);
             EntityStore.Rollback();
+            return configuration;
+        }
+
+        /// <summary>
+        /// site/telrara.config with the working directory in a temporary folder and no socket.
+        /// </summary>
+        internal static ApplicationConfiguration LoadConfiguration()
+        {
+            var configuration = ApplicationConfiguration.Load(System.IO.Path.Combine(SiteDirectory, TELRARAHandler.ConfigurationFileName));
+            configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-site-" + Guid.NewGuid());
+            configuration.Socket = null;
+            // The example application is one of the assemblies the start looks in for required modules.
+            GC.KeepAlive(typeof(Example.ExampleModule));
             return configuration;
         }
 

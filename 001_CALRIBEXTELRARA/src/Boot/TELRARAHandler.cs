@@ -101,8 +101,9 @@ namespace CALRIBEX.TELRARA.Boot
         }
 
         /// <summary>
-        /// An endpoint without a securer is served without access checks; an entity store format
-        /// handler is served through EntityStoreFormatEndpoint.
+        /// An endpoint without a securer is served without access checks; a page handler is made
+        /// with the endpoint's page; an entity store format handler is served through
+        /// EntityStoreFormatEndpoint.
         /// </summary>
         private static IEndpointListener CreateListener(EndpointConfiguration endpoint)
         {
@@ -114,7 +115,7 @@ namespace CALRIBEX.TELRARA.Boot
                     throw new ConfigurationErrorException(String.Format("unknown securer {0} for endpoint {1}.", endpoint.Securer, endpoint.Path));
             }
 
-            object handler = Activator.CreateInstance(endpoint.Type);
+            object handler = endpoint.Page != null ? Activator.CreateInstance(endpoint.Type, endpoint.Page) : Activator.CreateInstance(endpoint.Type);
             var format = handler as API.Handler.IEntityStoreFormatHandler;
             return new EndpointListener(format != null ? new EntityStoreFormatEndpoint(format) : (IEndpoint)handler, securer, false)
                 .AddPath(endpoint.Path);

@@ -143,6 +143,12 @@ namespace CALRIBEX.TELRARA.Config
 
         [XmlAttribute("securer")]
         public string Securer { get; set; }
+
+        /// <summary>
+        /// The virtual path of the page that a page handler (AspxPathHandler) serves ("~/hello.aspx").
+        /// </summary>
+        [XmlAttribute("page")]
+        public string Page { get; set; }
     }
 
     public class SecurityConfiguration
