@@ -4,6 +4,7 @@ using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Communication.Email;
 using CALRIBEX.TELRARA.Model.Planning;
+using CALRIBEX.TELRARA.Security.AccessPolicy.BuiltIn;
 
 // The modules this application uses; the start registers them and runs their Validate.
 [assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.Accounting))]
@@ -26,7 +27,8 @@ using CALRIBEX.TELRARA.Model.Planning;
 namespace CALRIBEX.TELRARA.Example
 {
     /// <summary>
-    /// Registers what the modules' Validate asks of an application.
+    /// Registers what the modules' Validate asks of an application and the access policies that
+    /// the profiles of clients and users name.
     /// </summary>
     public class ExampleModule : Model.Module
     {
@@ -34,6 +36,8 @@ namespace CALRIBEX.TELRARA.Example
         {
             RegisterType<Newsletter>();
             RegisterType<Appointment>();
+            Application.Current.Mapping.Security.RegisterAccessPolicy<FullAccessPolicy>("full", "Full access");
+            Application.Current.Mapping.Security.RegisterAccessPolicy<ReadOnlyAccessPolicy>("readonly", "Read only");
         }
     }
 

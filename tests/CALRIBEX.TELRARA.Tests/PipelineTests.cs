@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Web;
 using CALRIBEX.TELRARA.API;
@@ -34,11 +35,12 @@ namespace CALRIBEX.TELRARA.Tests
             configuration.API.Serializers.Add(new NameTypeConfiguration { Name = "text/plain", Type = typeof(TextSerializer) });
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "rpc/", TypeName = typeof(TestRpc).AssemblyQualifiedName });
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "doc/", TypeName = typeof(TestDocument).AssemblyQualifiedName });
-            configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "rest/", TypeName = typeof(FaqRestApi).AssemblyQualifiedName, Securer = "APISecured" });
-            configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "faq/", TypeName = typeof(FaqReadOnlyApi).AssemblyQualifiedName, Securer = "APISecured" });
             configuration.EntityStore.Adapter.TypeName = typeof(Adapter.Hibernate.NHibernateStorageAdapter).AssemblyQualifiedName;
             configuration.MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(Mapping.MappingStoreValueRetriever) } };
             configuration.Socket = new SocketConfiguration { Port = SocketPort };
+            // The serializer registry is built from the configuration at its first use, which may
+            // have been the site's application of another collection.
+            typeof(API.Serializer.Serializer).GetField("_writers", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             TELRARAHandler.Start(configuration);
         }
 

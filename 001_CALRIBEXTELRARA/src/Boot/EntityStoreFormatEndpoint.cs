@@ -8,26 +8,33 @@ using CALRIBEX.TELRARA.Security;
 namespace CALRIBEX.TELRARA.Boot
 {
     /// <summary>
-    /// An entity store format handler (EntityAPIHandler) as an endpoint: the token is the
+    /// An entity store format (an EntityAPIHandler under its name) as an endpoint: the token is the
     /// Authorization header, the methods are the handler's for the client and the request pointer,
-    /// and a path to a type the handler does not serve is not found.
+    /// the request's policy must allow the format, and a path to a type the handler does not serve
+    /// is not found.
     /// </summary>
     public class EntityStoreFormatEndpoint : IHTTPEndpoint
     {
+        private readonly EntityStoreFormat _format;
         private readonly IEntityStoreFormatHandler _handler;
 
-        public EntityStoreFormatEndpoint(IEntityStoreFormatHandler handler)
+        public EntityStoreFormatEndpoint(EntityStoreFormat format)
         {
-            _handler = handler;
+            _format = format;
+            _handler = format.Handler;
         }
 
         public void ProcessRequest(IAPIContext context)
         {
+            var handler = Application.SecurityContext.GetEntityStoreFormat(_format.Name);
+            if (handler == null)
+                throw new NotAuthorizedException(Resources.ExceptionMessage.NotAuthorizedException);
+
             var pointer = GetRequestPointer(context) as ContentPointer;
-            if (pointer != null && !_handler.IsServed(pointer.ContentType))
+            if (pointer != null && !handler.IsServed(pointer.ContentType))
                 throw new APIException(context, StatusCode.PATH_NOT_FOUND);
 
-            _handler.ProcessRequest(context);
+            handler.ProcessRequest(context);
         }
 
         public RawToken GetAuthenticationToken(IAPIContext context)

@@ -78,12 +78,14 @@ namespace CALRIBEX.TELRARA.Boot
         }
 
         /// <summary>
-        /// Initializes Application, builds the mapping, runs the initializers and sets up the
-        /// endpoints the configuration names.
+        /// Initializes Application, sets up the endpoints the configuration names (first: the
+        /// access policies that the modules register look up the entity store formats they allow),
+        /// builds the mapping and runs the initializers.
         /// </summary>
         public static void Start(ApplicationConfiguration configuration)
         {
             Application.Initialize(configuration, configuration.ListenPath);
+            var listeners = configuration.API.Endpoints.Select(CreateListener).ToList();
 
             BuildMapping();
             ImplementStore();
@@ -91,7 +93,7 @@ namespace CALRIBEX.TELRARA.Boot
             foreach (NameTypeConfiguration initializer in configuration.Initializers)
                 ((IApplicationInitializer)Activator.CreateInstance(initializer.Type)).Initialize();
 
-            _listeners = configuration.API.Endpoints.Select(CreateListener).ToList();
+            _listeners = listeners;
             if (configuration.Services.Count > 0) AddServiceRoutes(configuration);
             StartSocketServer(configuration);
             StartProcesses();
@@ -102,7 +104,8 @@ namespace CALRIBEX.TELRARA.Boot
 
         /// <summary>
         /// An endpoint without a securer is served without access checks; a page handler is made
-        /// with the endpoint's page; an entity store format handler is served through
+        /// with the endpoint's page; an entity store format handler is registered as the format
+        /// named by the endpoint's path (without its slashes) and served through
         /// EntityStoreFormatEndpoint.
         /// </summary>
         private static IEndpointListener CreateListener(EndpointConfiguration endpoint)
@@ -116,9 +119,13 @@ namespace CALRIBEX.TELRARA.Boot
             }
 
             object handler = endpoint.Page != null ? Activator.CreateInstance(endpoint.Type, endpoint.Page) : Activator.CreateInstance(endpoint.Type);
-            var format = handler as API.Handler.IEntityStoreFormatHandler;
-            return new EndpointListener(format != null ? new EntityStoreFormatEndpoint(format) : (IEndpoint)handler, securer, false)
-                .AddPath(endpoint.Path);
+            if (handler is API.Handler.IEntityStoreFormatHandler)
+            {
+                var format = new EntityStoreFormat(endpoint.Path.Trim('/'), (API.Handler.IEntityStoreFormatHandler)handler);
+                Application.Current.Mapping.API.RegisterEntityStoreFormat(format);
+                handler = new EntityStoreFormatEndpoint(format);
+            }
+            return new EndpointListener((IEndpoint)handler, securer, false).AddPath(endpoint.Path);
         }
 
         /// <summary>

@@ -189,12 +189,32 @@ namespace CALRIBEX.TELRARA.Mapping
     }
 
     /// <summary>
-    /// The APIs served over the socket channel, by name.
+    /// The APIs served over the socket channel, by name, and the entity store formats that the
+    /// endpoints serve.
     /// </summary>
     public class ApiMapping
     {
         private readonly Dictionary<string, Type> _socketApis = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
         private readonly List<string> _anonymous = new List<string>();
+        private readonly List<API.EntityStoreFormat> _entityStoreFormats = new List<API.EntityStoreFormat>();
+
+        public void RegisterEntityStoreFormat(API.EntityStoreFormat format)
+        {
+            _entityStoreFormats.Add(format);
+        }
+
+        /// <summary>
+        /// The format of that name; null when there is none.
+        /// </summary>
+        public API.EntityStoreFormat GetEntityStoreFormat(string name)
+        {
+            return _entityStoreFormats.FirstOrDefault(f => f.Name == name);
+        }
+
+        public IEnumerable<API.EntityStoreFormat> EntityStoreFormats
+        {
+            get { return _entityStoreFormats.AsReadOnly(); }
+        }
 
         public void RegisterSocketApi<T>(string name, bool isAnonymous)
         {

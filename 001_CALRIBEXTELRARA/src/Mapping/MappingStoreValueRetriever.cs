@@ -179,11 +179,11 @@ namespace CALRIBEX.TELRARA.Mapping
         }
 
         /// <summary>
-        /// No entity store format handler is registered by the modules.
+        /// The names of the entity store formats that the configured endpoints serve.
         /// </summary>
         public IEnumerable<string> GetEntityStoreFormatHandlers()
         {
-            return new string[0];
+            return Configuration.API.EntityStoreFormats.Select(f => f.Name).ToList();
         }
 
         /// <summary>

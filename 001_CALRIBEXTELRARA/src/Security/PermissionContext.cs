@@ -234,12 +234,13 @@ namespace CALRIBEX.TELRARA.Security
         }
 
         /// <summary>
-        /// No entity store format handler is registered (see ModelStore.GetEntityStoreFormatHandlers),
-        /// so there is none to give.
+        /// The handler of the entity store format of that name when the policy allows the format;
+        /// null otherwise.
         /// </summary>
         public IEntityStoreFormatHandler GetEntityStoreFormat(string name)
         {
-            return null;
+            var format = IsEntityFormatAllowed(name) ? Application.Current.Mapping.API.GetEntityStoreFormat(name) : null;
+            return format == null ? null : format.Handler;
         }
 
         #region ISecurityProfile (the current pointer)
