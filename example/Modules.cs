@@ -27,8 +27,8 @@ using CALRIBEX.TELRARA.Security.AccessPolicy.BuiltIn;
 namespace CALRIBEX.TELRARA.Example
 {
     /// <summary>
-    /// Registers what the modules' Validate asks of an application and the access policies that
-    /// the profiles of clients and users name.
+    /// Registers what the modules' Validate asks of an application, the access policies that the
+    /// profiles of clients and users name, and the socket API.
     /// </summary>
     public class ExampleModule : Model.Module
     {
@@ -38,6 +38,8 @@ namespace CALRIBEX.TELRARA.Example
             RegisterType<Appointment>();
             Application.Current.Mapping.Security.RegisterAccessPolicy<FullAccessPolicy>("full", "Full access");
             Application.Current.Mapping.Security.RegisterAccessPolicy<ReadOnlyAccessPolicy>("readonly", "Read only");
+            // Over the socket: "greeting.get_greeting", also before setAccessToken.
+            Application.Current.Mapping.API.RegisterSocketApi<GreetingApi>("greeting", true);
         }
     }
 

@@ -37,17 +37,11 @@ namespace CALRIBEX.TELRARA.Tests
             configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "doc/", TypeName = typeof(TestDocument).AssemblyQualifiedName });
             configuration.EntityStore.Adapter.TypeName = typeof(Adapter.Hibernate.NHibernateStorageAdapter).AssemblyQualifiedName;
             configuration.MappingStore = new MappingStoreConfiguration { Adapter = new MappingStoreAdapterConfiguration { ValueRetrieverType = typeof(Mapping.MappingStoreValueRetriever) } };
-            configuration.Socket = new SocketConfiguration { Port = SocketPort };
             // The serializer registry is built from the configuration at its first use, which may
             // have been the site's application of another collection.
             typeof(API.Serializer.Serializer).GetField("_writers", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             TELRARAHandler.Start(configuration);
         }
-
-        /// <summary>
-        /// A free port on 127.0.0.1 for the socket server the start opens.
-        /// </summary>
-        public static readonly int SocketPort = SocketTests.GetFreePort();
 
         public static readonly ApplicationConfiguration Configuration;
 

@@ -20,7 +20,10 @@ namespace CALRIBEX.TELRARA.Tests
             return "Server=127.0.0.1;Database=" + database + ";User ID=telrara;Password=telrara";
         }
 
-        internal static ApplicationConfiguration Start(string database)
+        /// <summary>
+        /// With a socket port, the start opens the socket server there.
+        /// </summary>
+        internal static ApplicationConfiguration Start(string database, int socketPort = 0)
         {
             Drop(database);
             using (var connection = new MySqlConnection(ConnectionString("information_schema")))
@@ -29,6 +32,7 @@ namespace CALRIBEX.TELRARA.Tests
                 new MySqlCommand("CREATE DATABASE `" + database + "`", connection).ExecuteNonQuery();
             }
             var configuration = LoadConfiguration();
+            if (socketPort > 0) configuration.Socket = new SocketConfiguration { Port = socketPort };
             Application.Initialize(configuration, configuration.ListenPath);
             Config.Configuration.Save(new StorageAdapterConfiguration { ConnectionString = ConnectionString(database) });
             EntityStore.Rollback();
@@ -83,10 +87,20 @@ namespace CALRIBEX.TELRARA.Tests
     {
         internal static readonly string Database = "telrara_site_" + System.Diagnostics.Process.GetCurrentProcess().Id;
 
-        public SiteStoreFixture()
+        public SiteStoreFixture() : this(0)
         {
-            SiteStore.Start(Database);
         }
+
+        protected SiteStoreFixture(int socketPort)
+        {
+            SocketPort = socketPort;
+            SiteStore.Start(Database, socketPort);
+        }
+
+        /// <summary>
+        /// The port of the socket server; 0 when the start opened none.
+        /// </summary>
+        public int SocketPort { get; private set; }
 
         public void Dispose()
         {
