@@ -107,5 +107,11 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal(200, Send("GET", "rest/FAQItem", restOnly).Response.StatusCode);
             Assert.Equal(403, Send("GET", "faq/FAQItem", restOnly).Response.StatusCode);
         }
+
+        [Fact]
+        public void OptionsOnTheStoreFormatNeedsNoLevelOnTheContent()
+        {
+            Assert.Equal(200, Send("OPTIONS", "faq/FAQItem", Key("readonly")).Response.StatusCode);
+        }
     }
 }

@@ -188,7 +188,7 @@ namespace CALRIBEX.TELRARA.Mapping
 
         /// <summary>
         /// The pointer for the path; throws NotAuthorizedException when the current security
-        /// context does not allow the level on it.
+        /// context does not allow the level on it. Level None (OPTIONS) needs no authorization.
         /// </summary>
         public IContentPointer GetPointer(string path, AuthorizationLevel method)
         {
@@ -211,7 +211,7 @@ namespace CALRIBEX.TELRARA.Mapping
         private static IContentPointer Authorize(IContentPointer pointer, AuthorizationLevel level)
         {
             var context = Application.SecurityContext;
-            if (context != null && !context.IsAuthorized(pointer, level))
+            if (context != null && level != AuthorizationLevel.None && !context.IsAuthorized(pointer, level))
             {
                 throw new NotAuthorizedException(String.Format("Not authorized to {0} on '{1}'.", level, pointer));
             }
