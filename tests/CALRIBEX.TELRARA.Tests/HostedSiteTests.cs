@@ -4,16 +4,17 @@ using System.IO;
 using System.Web;
 using System.Web.Hosting;
 using CALRIBEX.TELRARA.Boot;
+using CALRIBEX.TELRARA.Config;
 using Xunit;
 
 namespace CALRIBEX.TELRARA.Tests
 {
     /// <summary>
     /// The site's application in an ASP.NET domain of its own, as fastcgi-mono-server4 hosts it, so
-    /// that requests go through site/web.config and System.Web (page compilation),
+    /// that requests go through site/web.config and System.Web (Response.Redirect, page compilation),
     /// which a fake context can't stand in for. The domain's directory holds the site's web.config
     /// and page, with the tests' assemblies as its bin; the application is started on the site's
-    /// configuration without a store (not configured).
+    /// configuration without a store (not configured), with one more endpoint that redirects to sign in.
     /// </summary>
     public class HostedSite : MarshalByRefObject
     {
@@ -32,7 +33,9 @@ namespace CALRIBEX.TELRARA.Tests
 
         private void Start()
         {
-            TELRARAHandler.Start(SiteStore.LoadConfiguration());
+            var configuration = SiteStore.LoadConfiguration();
+            configuration.API.Endpoints.Add(new EndpointConfiguration { Path = "secured/", TypeName = typeof(Example.GreetingApi).AssemblyQualifiedName, Securer = "SecuredWithRedirectToLogin" });
+            TELRARAHandler.Start(configuration);
         }
 
         /// <summary>
@@ -43,12 +46,13 @@ namespace CALRIBEX.TELRARA.Tests
             var output = new StringWriter();
             var request = new Request(path, output);
             HttpRuntime.ProcessRequest(request);
-            return new Answer { Status = request.Status, Body = output.ToString() };
+            return new Answer { Status = request.Status, Location = request.Location, Body = output.ToString() };
         }
 
         private class Request : SimpleWorkerRequest
         {
             public int Status;
+            public string Location;
 
             public Request(string path, TextWriter output) : base(path, "", output)
             {
@@ -58,6 +62,11 @@ namespace CALRIBEX.TELRARA.Tests
             {
                 Status = statusCode;
             }
+
+            public override void SendKnownResponseHeader(int index, string value)
+            {
+                if (index == HeaderLocation) Location = value;
+            }
         }
     }
 
@@ -65,6 +74,7 @@ namespace CALRIBEX.TELRARA.Tests
     public class Answer
     {
         public int Status;
+        public string Location;
         public string Body;
     }
 
@@ -79,6 +89,16 @@ namespace CALRIBEX.TELRARA.Tests
 
             Assert.Equal(200, answer.Status);
             Assert.Contains("<h1>Hello from CALRIBEX.TELRARA.Example</h1>", answer.Body);
+        }
+
+        [Fact]
+        public void ARedirectingSecurerAnswersWithItsRedirectAloneAndTheInstallRedirectStands()
+        {
+            var answer = Site.Get("api/secured/greeting");
+
+            Assert.Equal(302, answer.Status);
+            Assert.Equal("/api/administration/install", answer.Location);
+            Assert.DoesNotContain("Hello", answer.Body);
         }
     }
 }

@@ -273,6 +273,7 @@ namespace CALRIBEX.TELRARA.Tests
         public override NameValueCollection Headers => _headers;
         public override Stream OutputStream => Body;
         public override bool IsRequestBeingRedirected => false;
+        public override string RedirectLocation { get; set; }
 
         public override void AppendHeader(string name, string value)
         {

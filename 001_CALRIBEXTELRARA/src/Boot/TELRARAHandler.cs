@@ -161,8 +161,9 @@ namespace CALRIBEX.TELRARA.Boot
                 if (match.Listener.Securer != null)
                 {
                     match.Listener.Securer.ApplyAccessPolicy(context);
-                    // A securer that redirected has answered the request.
-                    if (httpContext.Response.IsRequestBeingRedirected)
+                    // A securer that redirected has answered the request (Mono's Redirect(url, false)
+                    // leaves IsRequestBeingRedirected false; the location stays set).
+                    if (httpContext.Response.RedirectLocation != null)
                         return;
                 }
                 SetRequestPointer(context, match.Listener.Handler);

@@ -76,6 +76,7 @@ namespace CALRIBEX.TELRARA.Module.Endpoint
 				string url = Application.GetUrl("administration/install");
 				HttpContext.Current.Response.Redirect(url,false);
 				HttpContext.Current.ApplicationInstance.CompleteRequest();
+				return;
 			}
 
 			if (!Application.SecurityContext.IsAllowedLogin())
