@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Text;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Security;
+using CALRIBEX.TELRARA.Security.Client;
+using CALRIBEX.TELRARA.Security.Principal;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -112,6 +116,22 @@ namespace CALRIBEX.TELRARA.Tests
         public void OptionsOnTheStoreFormatNeedsNoLevelOnTheContent()
         {
             Assert.Equal(200, Send("OPTIONS", "faq/FAQItem", Key("readonly")).Response.StatusCode);
+        }
+
+        [Fact]
+        public void WrongBasicPasswordsAreCountedTillTheUserIsLockedOut()
+        {
+            var user = new User { UserName = "ann " + Guid.NewGuid(), EmailAddress = "ann@telrara.example", IsApproved = true, Profile = "full" };
+            user.ChangePassword("correct horse", false);
+            user.Save();
+            new BasicApiClient { Name = "basic " + Guid.NewGuid(), IsEnabled = true, Users = new List<User> { user } }.Save();
+            EntityStore.Flush();
+            Func<string, string> basic = password => "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user.UserName + ":" + password));
+
+            Assert.Equal(200, Send("GET", "rest/FAQItem", basic("correct horse")).Response.StatusCode);
+            for (int i = 0; i < 5; i++)
+                Assert.Equal(403, Send("GET", "rest/FAQItem", basic("wrong")).Response.StatusCode);
+            Assert.Equal(403, Send("GET", "rest/FAQItem", basic("correct horse")).Response.StatusCode);
         }
     }
 }

@@ -120,7 +120,8 @@ namespace CALRIBEX.TELRARA.Security.Principal
         }
 
         /// <summary>
-        /// Counts the failure; the fifth failure in a row locks the account out.
+        /// Counts the failure; the fifth failure in a row locks the account out. Written at once:
+        /// the request that failed to sign in rolls its own unit of work back.
         /// </summary>
         public virtual void OnLoginFailed()
         {
@@ -129,7 +130,7 @@ namespace CALRIBEX.TELRARA.Security.Principal
             if (FailedPasswordAttempts >= MaxFailedPasswordAttempts)
                 IsLockedOut = true;
 
-            EntityHelper.Save(this);
+            EntityHelper.SaveEager(this);
         }
 
         public virtual void OnLoginSuccess()
