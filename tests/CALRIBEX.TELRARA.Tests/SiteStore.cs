@@ -20,7 +20,10 @@ namespace CALRIBEX.TELRARA.Tests
             return "Server=127.0.0.1;Database=" + database + ";User ID=telrara;Password=telrara";
         }
 
-        internal static ApplicationConfiguration Start(string database)
+        /// <summary>
+        /// With a socket port, the start opens the socket server there.
+        /// </summary>
+        internal static ApplicationConfiguration Start(string database, int socketPort = 0)
         {
             Drop(database);
             using (var connection = new MySqlConnection(ConnectionString("information_schema")))
@@ -28,16 +31,26 @@ namespace CALRIBEX.TELRARA.Tests
                 connection.Open();
                 new MySqlCommand("CREATE DATABASE `" + database + "`", connection).ExecuteNonQuery();
             }
-            var configuration = ApplicationConfiguration.Load(System.IO.Path.Combine(SiteDirectory, TELRARAHandler.ConfigurationFileName));
-            configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-site-" + Guid.NewGuid());
-            configuration.Socket = null;
-            // The example application is one of the assemblies the start looks in for required modules.
-            GC.KeepAlive(typeof(Example.ExampleModule));
+            var configuration = LoadConfiguration();
+            if (socketPort > 0) configuration.Socket = new SocketConfiguration { Port = socketPort };
             Application.Initialize(configuration, configuration.ListenPath);
             Config.Configuration.Save(new StorageAdapterConfiguration { ConnectionString = ConnectionString(database) });
             EntityStore.Rollback();
             TELRARAHandler.Start(configuration);
             EntityStore.Rollback();
+            return configuration;
+        }
+
+        /// <summary>
+        /// site/telrara.config with the working directory in a temporary folder and no socket.
+        /// </summary>
+        internal static ApplicationConfiguration LoadConfiguration()
+        {
+            var configuration = ApplicationConfiguration.Load(System.IO.Path.Combine(SiteDirectory, TELRARAHandler.ConfigurationFileName));
+            configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-site-" + Guid.NewGuid());
+            configuration.Socket = null;
+            // The example application is one of the assemblies the start looks in for required modules.
+            GC.KeepAlive(typeof(Example.ExampleModule));
             return configuration;
         }
 
@@ -74,10 +87,20 @@ namespace CALRIBEX.TELRARA.Tests
     {
         internal static readonly string Database = "telrara_site_" + System.Diagnostics.Process.GetCurrentProcess().Id;
 
-        public SiteStoreFixture()
+        public SiteStoreFixture() : this(0)
         {
-            SiteStore.Start(Database);
         }
+
+        protected SiteStoreFixture(int socketPort)
+        {
+            SocketPort = socketPort;
+            SiteStore.Start(Database, socketPort);
+        }
+
+        /// <summary>
+        /// The port of the socket server; 0 when the start opened none.
+        /// </summary>
+        public int SocketPort { get; private set; }
 
         public void Dispose()
         {
