@@ -128,22 +128,14 @@ namespace CALRIBEX.TELRARA
 
         /// <summary>
         /// The addressed content: for a stored pointer it is loaded from the entity store, for a
-        /// new pointer it is a new instance of the root type, then the navigation path is followed.
+        /// new pointer it is a new instance of the root type with its default values
+        /// (EntityApiHelper.GetRootEntity), then the navigation path is followed.
         /// </summary>
         public object GetWorkingObject()
         {
             if (_workingObject == null && HasIdentifier)
             {
-                object root = null;
-                if (IsStored)
-                {
-                    root = EntityStore.Load(Identifier);
-                }
-                else
-                {
-                    root = Activator.CreateInstance(Mapping.ContentType);
-                }
-                _workingObject = Mapping.GetValue(root, NavigationPath, true);
+                _workingObject = Mapping.GetValue(API.Rest.EntityApiHelper.GetRootEntity(this), NavigationPath, true);
             }
             return _workingObject;
         }

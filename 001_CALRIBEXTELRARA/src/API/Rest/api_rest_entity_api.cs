@@ -19,7 +19,9 @@ namespace CALRIBEX.TELRARA.API.Rest
                 }
                 else
                 {
-                    return (IEntity)Activator.CreateInstance(pointer.Mapping.ContentType);
+                    var entity = (IEntity)Activator.CreateInstance(pointer.Mapping.ContentType);
+                    (entity as StorableObject)?.SetDefaultValues();
+                    return entity;
                 }
             }
             return null;
