@@ -4,6 +4,7 @@ using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.Attribute;
 using CALRIBEX.TELRARA.Model.Communication.Email;
 using CALRIBEX.TELRARA.Model.Planning;
+using CALRIBEX.TELRARA.Model.Sales;
 
 // The modules this application uses; the start registers them and runs their Validate.
 [assembly: RequiredModule(typeof(CALRIBEX.TELRARA.Module.Accounting))]
@@ -38,14 +39,15 @@ namespace CALRIBEX.TELRARA.Example
     }
 
     /// <summary>
-    /// The MailingList module needs at least one mailing list class; this one has no receivers.
+    /// The MailingList module needs at least one mailing list class; this one goes to the stored
+    /// customers (the Webshop module's Customer).
     /// </summary>
     [PersistedEntity]
     public class Newsletter : MailingList
     {
         public override IEnumerable<IMailable> GetReceipients()
         {
-            return new IMailable[0];
+            return EntityStore.Query<Customer>();
         }
     }
 

@@ -30,31 +30,23 @@ namespace CALRIBEX.TELRARA.Tests
     }
 
     /// <summary>
-    /// Mail over SMTP to python3's aiosmtpd (Debian package python3-aiosmtpd), which writes each
-    /// message it receives into a maildir.
+    /// python3's aiosmtpd (Debian package python3-aiosmtpd) on a free port of 127.0.0.1, which writes
+    /// each message it receives into a maildir.
     /// </summary>
-    [Collection("Application")]
-    public class MailServiceTests : IDisposable
+    internal sealed class SmtpSink : IDisposable
     {
-        private readonly string _workingDirectory;
-        private readonly string _root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-mail-" + Guid.NewGuid().ToString("N"));
+        private readonly string _maildir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-smtp-" + Guid.NewGuid().ToString("N"));
         private readonly Process _sink;
+        internal readonly int Port;
 
-        public MailServiceTests()
+        internal SmtpSink()
         {
-            int port;
             var listener = new TcpListener(System.Net.IPAddress.Loopback, 0);
             listener.Start();
-            port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            Port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            Directory.CreateDirectory(System.IO.Path.Combine(_root, "Templates", "Mail"));
-            _sink = Process.Start(new ProcessStartInfo("/usr/bin/python3", String.Format("-m aiosmtpd -n -l 127.0.0.1:{0} -c aiosmtpd.handlers.Mailbox {1}", port, System.IO.Path.Combine(_root, "maildir"))) { UseShellExecute = false });
-            for (int i = 0; i < 100 && !CanConnect(port); i++) Thread.Sleep(100);
-            TestApplication.EnsureStarted();
-            Application.Configuration.MailServer.Port = port;
-            Application.Configuration.MailServer.From = "site@telrara.example";
-            _workingDirectory = Application.Configuration.Environment.WorkingDirectoryPath;
-            Application.Configuration.Environment.WorkingDirectoryPath = _root;
+            _sink = Process.Start(new ProcessStartInfo("/usr/bin/python3", String.Format("-m aiosmtpd -n -l 127.0.0.1:{0} -c aiosmtpd.handlers.Mailbox {1}", Port, _maildir)) { UseShellExecute = false });
+            for (int i = 0; i < 100 && !CanConnect(Port); i++) Thread.Sleep(100);
         }
 
         private static bool CanConnect(int port)
@@ -63,10 +55,38 @@ namespace CALRIBEX.TELRARA.Tests
             catch (SocketException) { return false; }
         }
 
-        private string[] Received()
+        internal MimeKit.MimeMessage[] Received()
         {
-            var dir = System.IO.Path.Combine(_root, "maildir", "new");
-            return Directory.Exists(dir) ? Directory.GetFiles(dir).Select(File.ReadAllText).ToArray() : new string[0];
+            var dir = System.IO.Path.Combine(_maildir, "new");
+            return Directory.Exists(dir) ? Directory.GetFiles(dir).Select(f => MimeKit.MimeMessage.Load(f)).ToArray() : new MimeKit.MimeMessage[0];
+        }
+
+        public void Dispose()
+        {
+            _sink.Kill();
+            _sink.WaitForExit();
+            if (Directory.Exists(_maildir)) Directory.Delete(_maildir, true);
+        }
+    }
+
+    /// <summary>
+    /// Mail over SMTP to the sink.
+    /// </summary>
+    [Collection("Application")]
+    public class MailServiceTests : IDisposable
+    {
+        private readonly string _workingDirectory;
+        private readonly string _root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-mail-" + Guid.NewGuid().ToString("N"));
+        private readonly SmtpSink _sink = new SmtpSink();
+
+        public MailServiceTests()
+        {
+            Directory.CreateDirectory(System.IO.Path.Combine(_root, "Templates", "Mail"));
+            TestApplication.EnsureStarted();
+            Application.Configuration.MailServer.Port = _sink.Port;
+            Application.Configuration.MailServer.From = "site@telrara.example";
+            _workingDirectory = Application.Configuration.Environment.WorkingDirectoryPath;
+            Application.Configuration.Environment.WorkingDirectoryPath = _root;
         }
 
         [Fact]
@@ -74,9 +94,9 @@ namespace CALRIBEX.TELRARA.Tests
         {
             MailService.Send("someone@telrara.example", "Hello", "Body text");
 
-            var mail = Assert.Single(Received());
-            Assert.Contains("From: site@telrara.example", mail);
-            Assert.Contains("Subject: Hello", mail);
+            var mail = Assert.Single(_sink.Received());
+            Assert.Equal("site@telrara.example", mail.From.Mailboxes.Single().Address);
+            Assert.Equal("Hello", mail.Subject);
         }
 
         [Fact]
@@ -88,16 +108,15 @@ namespace CALRIBEX.TELRARA.Tests
             MailService.SendTemplate(@"Mail\Reply.html", "someone@telrara.example", new TemplateTag("Reason", "Complaint"));
             MailService.SendTemplate(@"Mail\Missing.html", "someone@telrara.example");
 
-            var mail = Assert.Single(Received());
-            Assert.Contains("Subject: Re: Complaint", mail);
-            Assert.Contains("Complaint noted", mail);
+            var mail = Assert.Single(_sink.Received());
+            Assert.Equal("Re: Complaint", mail.Subject);
+            Assert.Contains("Complaint noted", mail.HtmlBody);
         }
 
         public void Dispose()
         {
             Application.Configuration.Environment.WorkingDirectoryPath = _workingDirectory;
-            _sink.Kill();
-            _sink.WaitForExit();
+            _sink.Dispose();
             Directory.Delete(_root, true);
         }
     }

@@ -1,24 +1,47 @@
 using System;
+using System.Linq;
 using CALRIBEX.TELRARA.API.Rest;
 using CALRIBEX.TELRARA.Example;
 using CALRIBEX.TELRARA.Model;
+using CALRIBEX.TELRARA.Model.CMS;
+using CALRIBEX.TELRARA.Model.Communication.Email;
+using CALRIBEX.TELRARA.Model.CRM;
+using CALRIBEX.TELRARA.Model.Sales;
+using CALRIBEX.TELRARA.Model.Scheduling;
 using Xunit;
 
 namespace CALRIBEX.TELRARA.Tests
 {
     /// <summary>
-    /// Mailing lists in the application as the site starts it.
+    /// Mailing lists in the application as the site starts it: the example's Newsletter goes to the
+    /// stored customers, mail goes out to the SMTP sink.
     /// </summary>
     [Collection("EntityStore")]
     public class MailingListTests : IClassFixture<SiteStoreFixture>, IDisposable
     {
+        private readonly SmtpSink _sink = new SmtpSink();
+
+        public MailingListTests()
+        {
+            Application.Configuration.MailServer.Port = _sink.Port;
+            if (!EntityStore.Query<Customer>().Any())
+            {
+                foreach (string name in new[] { "ada", "grace" })
+                {
+                    new Customer { FirstName = name, LastName = "Test", Communication = new Communication { EmailAddress = name + "@telrara.example" } }.Save();
+                }
+                EntityStore.Flush();
+            }
+        }
+
         /// <summary>
-        /// A new list as the platform creates one (a "new" pointer).
+        /// A new list as the platform creates one (a "new" pointer), written to at {name}@lists.telrara.example.
         /// </summary>
-        private static Newsletter NewList(string name)
+        private static Newsletter NewList(string name, params string[] senders)
         {
             var list = (Newsletter)EntityApiHelper.GetRootEntity(ContentPointer.Parse(typeof(Newsletter).FullName + "/new"));
             list.Name = name;
+            list.AuthorizedSenders = senders.Select(i => new AuthorizedSender { EmailAddress = i }).ToList();
             list.Save();
             return list;
         }
@@ -32,9 +55,41 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.NotNull(list.NextRunDate);
         }
 
+        [Fact]
+        public void AListsQueueHoldsTheQueuedMessagesOfItsOwnMailings()
+        {
+            // Sent in two days: the messages stay queued.
+            var list = NewList("later");
+            list.Settings = new ScheduleSettings(DaysOfWeek.All, DateTime.Today.AddDays(2), null, 0);
+            var other = NewList("other");
+            other.Settings = new ScheduleSettings(DaysOfWeek.All, DateTime.Today.AddDays(2), null, 0);
+            EntityStore.Flush();
+            new Mailing { MailingList = list, Subject = "Later", Body = "Text", From = "jan@telrara.example" }.Save();
+            new Mailing { MailingList = other, Subject = "Other", Body = "Text", From = "jan@telrara.example" }.Save();
+            EntityStore.Flush();
+
+            Assert.Equal(new[] { "ada@telrara.example", "grace@telrara.example" }, list.Queue.ToList().Select(i => i.To).OrderBy(i => i));
+        }
+
+        [Fact]
+        public void AttachmentsSentAsLinksStandInAClosedTable()
+        {
+            var item = new FAQItem { Title = "Agenda", Question = "q", Answer = "a" };
+            item.Save();
+            EntityStore.Flush();
+            EntityHelper.AddAttachment(item, "agenda.txt", null, new byte[] { 1, 2, 3 });
+            new MailMessage { To = "ada@telrara.example", Subject = "Linked", Body = "See the agenda.", AttachmentReference = item, SendAttachmentsAsLink = true, SendDateTime = DateTime.Now.AddMinutes(-1) }.Save();
+            EntityStore.Flush();
+
+            MailMessage.Flush();
+
+            Assert.Matches(@"agenda\.txt</a></td>\s*<td>[^<]*</td>\s*</tr>\s*</table>\s*</p>", Assert.Single(_sink.Received()).HtmlBody);
+        }
+
         public void Dispose()
         {
             EntityStore.Rollback();
+            _sink.Dispose();
         }
     }
 }

@@ -296,6 +296,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                         tableBuilder.AppendLine("</tr>");
                     }
 
+                    tableBuilder.AppendLine("</table>");
                     tableBuilder.AppendLine("</p>");
 
                     String attachmentsMessage;

@@ -357,10 +357,9 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
         {
             get
             {
-                return from i in EntityStore.Query<MailMessage>()
-                       from j in EntityStore.Query<Mailing>()
-                       where i.State == MailMessageState.Queued && j.MailingList == this && i.AttachmentReference == j
-                       select i;
+                // The store compares a message's AttachmentReference (mapped as <any>) with a given
+                // entity only, not with another query's: each mailing of the list gives its own.
+                return ProcessedMailings.ToList().SelectMany(j => j.Messages.Where(i => i.State == MailMessageState.Queued)).AsQueryable();
             }
         }
 
