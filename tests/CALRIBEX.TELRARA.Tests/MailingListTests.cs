@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
+using System.Threading;
 using CALRIBEX.TELRARA.API.Rest;
 using CALRIBEX.TELRARA.Example;
 using CALRIBEX.TELRARA.Model;
 using CALRIBEX.TELRARA.Model.CMS;
 using CALRIBEX.TELRARA.Model.Communication.Email;
+using CALRIBEX.TELRARA.Model.Communication.Email.Package;
 using CALRIBEX.TELRARA.Model.CRM;
 using CALRIBEX.TELRARA.Model.Sales;
 using CALRIBEX.TELRARA.Model.Scheduling;
@@ -14,7 +16,8 @@ namespace CALRIBEX.TELRARA.Tests
 {
     /// <summary>
     /// Mailing lists in the application as the site starts it: the example's Newsletter goes to the
-    /// stored customers, mail goes out to the SMTP sink.
+    /// stored customers, mail goes out to the SMTP sink, and the inbox that the test's App.config
+    /// names (Model.MailingList.*, as site/web.config) is a dovecot on 127.0.0.1:993 with TLS.
     /// </summary>
     [Collection("EntityStore")]
     public class MailingListTests : IClassFixture<SiteStoreFixture>, IDisposable
@@ -44,6 +47,37 @@ namespace CALRIBEX.TELRARA.Tests
             list.AuthorizedSenders = senders.Select(i => new AuthorizedSender { EmailAddress = i }).ToList();
             list.Save();
             return list;
+        }
+
+        [Fact]
+        public void AMailFromAnAuthorizedSenderGoesToTheCustomersAndAnUnauthorizedSenderIsRefused()
+        {
+            NewList("news", "jan@telrara.example");
+            EntityStore.Flush();
+            // The start runs the due processes at once in the background; the inbox is served only once
+            // that run has begun reading it, so the mails below are read here alone.
+            var read = Application.Current.Mapping.Processes.Single(i => i.Type == typeof(ReadMailingList));
+            for (int i = 0; i < 600 && read.LastRunDate == null; i++) Thread.Sleep(100);
+            using (var dovecot = new Dovecot(993))
+            {
+                dovecot.Deliver("1.mail", "From: Jan <jan@telrara.example>", "To: news@lists.telrara.example", "Subject: Agenda",
+                    "Message-ID: <agenda-1@telrara.example>", "", "See you on Monday.", "");
+                dovecot.Deliver("2.mail", "From: someone@telrara.example", "To: news@lists.telrara.example", "Subject: Offer", "", "Buy now.", "");
+                MailingList.CheckMessages();
+                EntityStore.Flush();
+            }
+            MailMessage.Flush();
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            var mailing = EntityStore.Query<Mailing>().Single(i => i.Subject == "Agenda");
+            Assert.Equal(MailingState.Processed, mailing.MailingState);
+            Assert.Equal("news", mailing.MailingList.Name);
+            Assert.Equal(new[] {
+                    "ada@telrara.example: Agenda", "grace@telrara.example: Agenda",
+                    "jan@telrara.example: Your message has been queued: Agenda",
+                    "someone@telrara.example: You may not send to mailing list news" },
+                _sink.Received().Select(i => i.To.Mailboxes.Single().Address + ": " + i.Subject).OrderBy(i => i));
         }
 
         [Fact]

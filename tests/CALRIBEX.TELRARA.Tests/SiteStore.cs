@@ -31,6 +31,9 @@ namespace CALRIBEX.TELRARA.Tests
             var configuration = ApplicationConfiguration.Load(System.IO.Path.Combine(SiteDirectory, TELRARAHandler.ConfigurationFileName));
             configuration.Environment.WorkingDirectoryPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrara-site-" + Guid.NewGuid());
             configuration.Socket = null;
+            // The mail templates, as site/start copies them into the working directory.
+            Directory.CreateDirectory(configuration.Environment.WorkingDirectoryPath);
+            System.Diagnostics.Process.Start("/bin/cp", "-r " + System.IO.Path.Combine(SiteDirectory, "Templates") + " " + configuration.Environment.WorkingDirectoryPath).WaitForExit();
             // The example application is one of the assemblies the start looks in for required modules.
             GC.KeepAlive(typeof(Example.ExampleModule));
             Application.Initialize(configuration, configuration.ListenPath);
