@@ -8,7 +8,7 @@ using Xunit;
 
 namespace CALRIBEX.TELRARA.Tests
 {
-    public class DiagnosticsTests
+    public class DiagnosticsTests : IDisposable
     {
         private readonly MemoryAppender appender = new MemoryAppender();
 
@@ -18,6 +18,15 @@ namespace CALRIBEX.TELRARA.Tests
             repository.ResetConfiguration();
             BasicConfigurator.Configure(repository, appender);
             Logging.Adapter = new Log4NetAdapter();
+        }
+
+        /// <summary>
+        /// The memory appender would keep every event logged after the test (NHibernate's debug
+        /// output of the store tests too) and fill the test process.
+        /// </summary>
+        public void Dispose()
+        {
+            LogManager.GetRepository(typeof(Log4NetAdapter).Assembly).ResetConfiguration();
         }
 
         [Fact]
