@@ -1,7 +1,8 @@
 // Stand-in for an online payment provider (an IPaymentProvider, Model/Sales/Payment/Provider, that
 // Order.DoPayment starts a payment with), which can't be had here. Like a provider it starts a
 // transaction and sends the customer back; its answer is "unpaid" unless the test's own call says
-// otherwise (Pay before StartPayment, or Pay(id) afterwards). Compiled into the tests.
+// otherwise (Pay before StartPayment, or Pay(id) afterwards). Compiled into the example application
+// (the site's bin), whose start stores its PaymentProvider record; the tests reach it there.
 using System;
 using System.Collections.Generic;
 using CALRIBEX.TELRARA.Model.Sales.Payment;

@@ -97,16 +97,23 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
-        public void APaymentThroughTheStoredProviderStartsAndIsAnsweredUnpaid()
+        public void ThePaymentStartsThroughTheProviderTheSiteLoadsAndTheOrderKeepsItsMethod()
         {
-            new Workflow.Builtin.Webshop.CreatePaymentPoviders().Apply();
+            // A store implemented before the provider was loaded gets its record at the next start.
+            EntityHelper.Delete(EntityStore.Query<PaymentProvider>().Single(p => p.Provider == typeof(Stubs.PaymentProvider)));
             EntityStore.Flush();
-            var order = new Order { PaymentMethod = EntityStore.Query<PaymentProvider>().Single(p => p.Provider == typeof(Stubs.PaymentProvider)) };
+            Boot.TELRARAHandler.Start(Application.Configuration);
+            var order = new Order { State = OrderState.New, Items = new List<OrderItem>(), PaymentMethod = EntityStore.Query<PaymentProvider>().Single(p => p.Provider == typeof(Stubs.PaymentProvider)) };
 
             var uri = order.DoPayment("http://127.0.0.1/notify", "http://127.0.0.1/paid", "http://127.0.0.1/cancelled");
+            EntityHelper.Save(order);
+            EntityStore.Flush();
+            EntityStore.Rollback();
 
-            Assert.Equal(OrderState.StartPayment, order.State);
-            Assert.Equal("unpaid", Stubs.PaymentProvider.GetStatus(order.TransactionID));
+            var stored = EntityStore.Load<Order>(order.ID);
+            Assert.Equal(OrderState.StartPayment, stored.State);
+            Assert.Equal(typeof(Stubs.PaymentProvider), stored.PaymentMethod.Provider);
+            Assert.Equal("unpaid", Stubs.PaymentProvider.GetStatus(stored.TransactionID));
             Assert.Equal("http://127.0.0.1/cancelled?transaction=" + order.TransactionID + "&status=unpaid", uri.ToString());
         }
     }

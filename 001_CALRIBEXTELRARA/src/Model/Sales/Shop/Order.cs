@@ -39,6 +39,7 @@ namespace CALRIBEX.TELRARA.Model.Sales.Shop
         }
 
         [DynamicEnumerator]
+        [PersistedState()]
         public virtual PaymentProvider PaymentMethod { get; set; }
 
         [DeniedPermissions(AuthorizationLevel.Insert)]

@@ -9,10 +9,18 @@ namespace CALRIBEX.TELRARA.Workflow.Builtin.Webshop
 {
     /// <summary>
     /// Implement script of the webshop: stores a PaymentProvider for every payment provider class
-    /// in the loaded assemblies that has none yet.
+    /// in the loaded assemblies that has none yet. Named as an initializer in the application
+    /// configuration it does so at every start, so a store implemented before gets them too.
     /// </summary>
-    public class CreatePaymentPoviders : IPackage
+    public class CreatePaymentPoviders : IPackage, IApplicationInitializer
     {
+        public void Initialize()
+        {
+            if (!Application.IsConfigured) return;
+            Apply();
+            EntityStore.Flush();
+        }
+
         public void Apply()
         {
             foreach (var type in GetProviderTypes())
