@@ -97,6 +97,23 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
+        public void ABasketLineShowsTheVatOfTheOrderLineMadeFromIt()
+        {
+            var member = new Customer { FirstName = "Ada", LastName = "Lovelace", Type = new CustomerType { Code = "M", Name = "Member", Discount = new Discount { Code = "M10", Name = "Member", Percentage = 10 } } };
+            EntityHelper.Save(member.Type.Discount);
+            EntityHelper.Save(member.Type);
+            EntityHelper.Save(member);
+            var basket = member.GetShoppingBasket();
+            basket.AddProductToBasket(NewProduct(100, 20), 2);
+            EntityStore.Flush();
+            var line = basket.Items.Single();
+
+            Assert.Equal(144m, line.Price);
+            Assert.Equal(30.24m, line.Vat);
+            Assert.Equal(line.Vat, basket.CreateOrderFromOrderQueue().Items.Single().Vat);
+        }
+
+        [Fact]
         public void ThePaymentStartsThroughTheProviderTheSiteLoadsAndTheOrderKeepsItsMethod()
         {
             // A store implemented before the provider was loaded gets its record at the next start.

@@ -20,11 +20,11 @@ namespace CALRIBEX.TELRARA.Model.Sales.Shop
         public virtual int Amount { get; set; }
 
         /// <summary>
-        /// VAT is taken on Amount times GetPrice, while Price uses GetFinalPrice; both need Product
-        /// and ShoppingBasket set, or they throw.
+        /// VAT is taken on the line's Price (Amount times GetFinalPrice), as on an order's line; both
+        /// need Product and ShoppingBasket set, or they throw.
         /// </summary>
         [FormatString("{0:C}")]
-        public virtual decimal Vat { get { return (Product.GetVat().Percentage / 100) * (Amount * Product.GetPrice(this.ShoppingBasket.Customer)); } }
+        public virtual decimal Vat { get { return (Product.GetVat().Percentage / 100) * (Amount * Product.GetFinalPrice(this.ShoppingBasket.Customer)); } }
         /// <summary>
         /// Uses the basket customer's final price, so the line price depends on that customer.
         /// </summary>
