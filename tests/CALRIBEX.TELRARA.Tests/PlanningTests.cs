@@ -71,5 +71,42 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Null(tour.Resource);
             Assert.Equal(resource.ID, tours.Single(i => i.Script.ID == script.ID).Resource.ID);
         }
+
+        [Fact]
+        public void CalendarPositionsOnAScriptsPlannerFollowTheScriptAndLeaveNoHoleWhenRemoved()
+        {
+            var staff = new TaskCategory { Code = "S", Name = "Staff" };
+            var tour = new TaskAlternate { Code = "T", Name = "Tour", Category = staff };
+            var bar = new TaskAlternate { Code = "B", Name = "Bar", Category = staff };
+            var crew = new[] { "Ann", "Bob", "Cas" }.Select(n => new Example.Appointment { Subject = n }).ToList();
+            var script = new Script { Schedule = new ScriptSchedule { Name = "Opening", StartDate = new DateTime(2026, 5, 4, 9, 0, 0) } };
+            script.Items = new List<ScriptItemLine> { new ScriptItemHeader { Script = script, Name = "Welcome", Duration = 30, Notes = new Dictionary<TaskCategory, string>() } };
+            foreach (var entity in new IEntity[] { staff, tour, bar, script }.Concat(crew)) EntityHelper.Save(entity);
+            var planner = TaskPlanner.GetPlanner(script);
+            planner.SetMaxAmount(bar.ID, 1);
+            planner.SetMaxAmount(tour.ID, 2);
+            crew.ForEach(c => planner.AddPosition(tour.ID, c.ID));
+            EntityHelper.Save(planner);
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            planner = TaskPlanner.GetPlanner(EntityStore.Load<Script>(script.ID));
+            Assert.Equal(new DateTime?(new DateTime(2026, 5, 4, 9, 30, 0)), planner.GetPlan()[0].EndDate);
+            Assert.True(planner.IsScheduled(tour.ID, crew[0].ID));
+            planner.RemovePosition(tour.ID, crew[0].ID);
+            planner.RemovePosition(planner.GetPlan().Single(p => p.EntityID == crew[1].ID).PositionID);
+            planner.SetMaxAmount(bar.ID, 0);
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            script = EntityStore.Load<Script>(script.ID);
+            planner = TaskPlanner.GetPlanner(script);
+            Assert.False(planner.IsScheduled(tour.ID, crew[0].ID));
+            Assert.Equal(new[] { crew[2].ID }, planner.GetPlan().Select(p => p.EntityID));
+            Assert.Equal(new[] { 2 }, planner.GetNeededPositions().Select(p => p.MaxAmount));
+            TaskPlanner.DeletePlanner(script);
+            EntityStore.Flush();
+            Assert.False(TaskPlanner.HasPlanner(script));
+        }
     }
 }

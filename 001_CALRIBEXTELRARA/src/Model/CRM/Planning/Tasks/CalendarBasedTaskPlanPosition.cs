@@ -18,9 +18,7 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 
 		/// <inheritdoc />
 		public virtual DateTime? EndDate {
-			// Reads the owner's StartDate, so a position on a calendar-based owner spans a single
-			// day as seen by GetPlan.
-			get { return (Schedule.Owner as IPeriodReadOnlyCalendarItem)?.StartDate; }
+			get { return (Schedule.Owner as IPeriodReadOnlyCalendarItem)?.EndDate; }
 		}
 	}
 }

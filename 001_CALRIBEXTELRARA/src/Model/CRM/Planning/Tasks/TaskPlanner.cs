@@ -99,8 +99,10 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 
 			TaskPlanSetting setting = EntityStore.Query<TaskPlanSetting>().Where(i => i.Schedule == this && i.Task.ID == taskID).FirstOrDefault();
 			if (maxAmount == 0) {
-				if (setting != null)
+				if (setting != null) {
+					Settings.Remove(setting);
 					EntityHelper.Delete(setting);
+				}
 			}
 			else {
 				if (setting == null) {
@@ -120,7 +122,8 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 
 		public virtual bool IsScheduled(Guid taskID, Guid entityID)
 		{
-			return EntityStore.Query<TaskPlanPosition>().Where(i => (i.Schedule == this) && (i.Task.ID == taskID) && (i.Resource.ID == entityID)).Count() > 0;
+			var resource = EntityStore.Load(entityID);
+			return EntityStore.Query<TaskPlanPosition>().Where(i => (i.Schedule == this) && (i.Task.ID == taskID) && (i.Resource == resource)).Count() > 0;
 		}
 
 		/// <summary>
@@ -132,6 +135,7 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 			if (Owner is IPeriodReadOnlyCalendarItem)
 			{
 				CalendarBasedTaskPlanPosition positions = new CalendarBasedTaskPlanPosition();
+				positions.Schedule = this;
 				positions.Task = EntityStore.Load<TaskAlternate>(taskID);
 				// Resource becomes null when the loaded entity is not IPlannable.
 				positions.Resource = EntityStore.Load(entityID) as IPlannable;
@@ -170,6 +174,7 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 			var position = EntityStore.Load<TaskPlanPosition>(positionID);
 
 			if (position != null) {
+				Positions.Remove(position);
 				EntityHelper.Delete(position);
 			}
 		}
@@ -192,9 +197,12 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 		/// </summary>
 		public virtual void RemovePosition(Guid taskID, Guid entityID)
 		{
-			TaskPlanPosition position = EntityStore.Query<TaskPlanPosition>().Where(i => (i.Schedule == this) && (i.Task.ID == taskID) && (i.Resource.ID == entityID)).FirstOrDefault();
-			if (position != null)
+			var resource = EntityStore.Load(entityID);
+			TaskPlanPosition position = EntityStore.Query<TaskPlanPosition>().Where(i => (i.Schedule == this) && (i.Task.ID == taskID) && (i.Resource == resource)).FirstOrDefault();
+			if (position != null) {
+				Positions.Remove(position);
 				EntityHelper.Delete(position);
+			}
 		}
 
 		/// <summary>
