@@ -133,6 +133,20 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
+        public void ASiteMessagesReplyOfSomeLinesOfHtmlIsStoredWhole()
+        {
+            var message = new SiteMessage { Subject = "Opening hours", Message = "<p>When are you open?</p>" };
+            EntityHelper.Save(message);
+            var reply = String.Concat(Enumerable.Repeat("<p>We are open from nine to five on weekdays and from ten to four on Saturdays.</p>\n", 5));
+
+            message.SendReply(reply);
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            Assert.Equal(reply, EntityStore.Load<SiteMessage>(message.ID).Reply);
+        }
+
+        [Fact]
         public void ACrmClientIsStoredBesideAnApiClientInATableOfItsOwn()
         {
             var apiClient = new Security.Client.ApiKeyClient { Name = "shop", Profile = "full", IsEnabled = true };

@@ -49,11 +49,11 @@ namespace CALRIBEX.TELRARA.Model.CMS
 		public virtual ISiteVisitor Sender { get; set; }
 
 		/// <summary>Gets or sets the message</summary>
-		[PersistedState, PropertyContext("HtmlBasic"), DeniedPermissions(AuthorizationLevel.Update)]
+		[PersistedProperty(Length = 8000), PropertyContext("HtmlBasic"), DeniedPermissions(AuthorizationLevel.Update)]
 		public virtual string Message { get; set; }
 
 		/// <summary>Gets or sets the reply to the message</summary>
-		[PersistedState, PropertyContext("HtmlBasic"), DeniedPermissions(AuthorizationLevel.Update)]
+		[PersistedProperty(Length = 8000), PropertyContext("HtmlBasic"), DeniedPermissions(AuthorizationLevel.Update)]
 		public virtual string Reply { get; set; }
 
 		/// <summary>Gets the string representation of the specified entity</summary>
