@@ -97,16 +97,40 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
-        public void APaymentThroughTheStoredProviderStartsAndIsAnsweredUnpaid()
+        public void ABasketLineShowsTheVatOfTheOrderLineMadeFromIt()
         {
-            new Workflow.Builtin.Webshop.CreatePaymentPoviders().Apply();
+            var member = new Customer { FirstName = "Ada", LastName = "Lovelace", Type = new CustomerType { Code = "M", Name = "Member", Discount = new Discount { Code = "M10", Name = "Member", Percentage = 10 } } };
+            EntityHelper.Save(member.Type.Discount);
+            EntityHelper.Save(member.Type);
+            EntityHelper.Save(member);
+            var basket = member.GetShoppingBasket();
+            basket.AddProductToBasket(NewProduct(100, 20), 2);
             EntityStore.Flush();
-            var order = new Order { PaymentMethod = EntityStore.Query<PaymentProvider>().Single(p => p.Provider == typeof(Stubs.PaymentProvider)) };
+            var line = basket.Items.Single();
+
+            Assert.Equal(144m, line.Price);
+            Assert.Equal(30.24m, line.Vat);
+            Assert.Equal(line.Vat, basket.CreateOrderFromOrderQueue().Items.Single().Vat);
+        }
+
+        [Fact]
+        public void ThePaymentStartsThroughTheProviderTheSiteLoadsAndTheOrderKeepsItsMethod()
+        {
+            // A store implemented before the provider was loaded gets its record at the next start.
+            EntityHelper.Delete(EntityStore.Query<PaymentProvider>().Single(p => p.Provider == typeof(Stubs.PaymentProvider)));
+            EntityStore.Flush();
+            Boot.TELRARAHandler.Start(Application.Configuration);
+            var order = new Order { State = OrderState.New, Items = new List<OrderItem>(), PaymentMethod = EntityStore.Query<PaymentProvider>().Single(p => p.Provider == typeof(Stubs.PaymentProvider)) };
 
             var uri = order.DoPayment("http://127.0.0.1/notify", "http://127.0.0.1/paid", "http://127.0.0.1/cancelled");
+            EntityHelper.Save(order);
+            EntityStore.Flush();
+            EntityStore.Rollback();
 
-            Assert.Equal(OrderState.StartPayment, order.State);
-            Assert.Equal("unpaid", Stubs.PaymentProvider.GetStatus(order.TransactionID));
+            var stored = EntityStore.Load<Order>(order.ID);
+            Assert.Equal(OrderState.StartPayment, stored.State);
+            Assert.Equal(typeof(Stubs.PaymentProvider), stored.PaymentMethod.Provider);
+            Assert.Equal("unpaid", Stubs.PaymentProvider.GetStatus(stored.TransactionID));
             Assert.Equal("http://127.0.0.1/cancelled?transaction=" + order.TransactionID + "&status=unpaid", uri.ToString());
         }
     }
