@@ -73,6 +73,28 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
+        public void AnAttachmentIsAddedToALoadedRunSheetItemWhoseResourceIsNotLoaded()
+        {
+            var resource = new Example.Appointment { Subject = "Crew" };
+            var script = new Script { Schedule = new ScriptSchedule { Name = "Opening", StartDate = new DateTime(2026, 5, 4, 9, 0, 0) } };
+            script.Items = new List<ScriptItemLine>
+            {
+                new ScriptItemHeader { Script = script, Name = "Welcome", Duration = 30, Notes = new Dictionary<TaskCategory, string>() },
+                new GeneralScriptItem { Script = script, Name = "Tour", Duration = 45, Resource = resource, Notes = new Dictionary<TaskCategory, string>() }
+            };
+            EntityHelper.Save(resource);
+            EntityHelper.Save(script);
+            EntityStore.Flush();
+
+            var item = EntityStore.Load<Script>(script.ID).Items[1];
+            EntityHelper.AddAttachment(item, "route.txt", "Attachments", new byte[] { 1, 2, 3 });
+            EntityStore.Flush();
+
+            Assert.Equal(new[] { "route.txt" }, EntityHelper.GetAllAttachmentInfo(item).Select(f => f.FileName));
+            Assert.NotEmpty(EntityHistory.GetChanges(item, "LastSavedDate"));
+        }
+
+        [Fact]
         public void CalendarPositionsOnAScriptsPlannerFollowTheScriptAndLeaveNoHoleWhenRemoved()
         {
             var staff = new TaskCategory { Code = "S", Name = "Staff" };

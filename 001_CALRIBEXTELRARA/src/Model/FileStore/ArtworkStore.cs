@@ -224,7 +224,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore
             MediaInformation item = EntityStore.Query<MediaInformation>().Where(i => i.Owner == entity.ID && i.MediaGroupName == groupName).FirstOrDefault();
             if (item == null)
             {
-                item = AddArtworkInternal(entity, groupName, fileName, file);
+                return AddArtworkInternal(entity, groupName, fileName, file);
             }
             else
             {
@@ -238,7 +238,8 @@ namespace CALRIBEX.TELRARA.Model.FileStore
         }
 
         /// <summary>
-        /// SaveEager runs before the write so Index is assigned before the folder path is built
+        /// The owner is touched first, so the eager save writes it in the unit of work it was loaded
+        /// in. SaveEager runs before the write so Index is assigned before the folder path is built
         /// from it.
         /// </summary>
         private MediaInformation AddArtworkInternal(IEntity entity, string groupName, string fileName, byte[] file)
@@ -248,9 +249,9 @@ namespace CALRIBEX.TELRARA.Model.FileStore
             item.Owner = entity.ID;
             item.FileName = System.IO.Path.GetFileName(fileName);
             item.MediaGroupName = groupName.ToLower();
+            EntityHelper.Touch(entity);
             EntityHelper.SaveEager(item);
             FileStore.Write(this.GetBaseLocation(item.Index) + item.FileName, file);
-            EntityHelper.Touch(entity);
             return item;
         }
 

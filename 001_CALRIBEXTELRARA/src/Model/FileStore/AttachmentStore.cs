@@ -286,15 +286,15 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
                 Owner = entity.ID
             };
 
-            // The record is saved before the file is written because the file location is built
-            // from the record index.
+            // The owner is touched first, so the eager save writes it in the unit of work it was
+            // loaded in. The record is saved before the file is written because the file location
+            // is built from the record index.
+            EntityHelper.Touch(entity);
             EntityHelper.SaveEager(info);
 
             // If the write fails, the saved record stays with no file; a cleanup pass removes such
             // records.
             FileStore.Write(info.FileLocation, data);
-
-            EntityHelper.Touch(entity);
 
             return info;
         }
@@ -307,7 +307,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
             FileInformation info = EntityStore.Query<FileInformation>().Where(i => i.Owner == entity.ID && i.MediaGroupName == mediaGroupName).FirstOrDefault();
 
             if(info == null) {
-                info = AddAttachmentInternal(entity, mediaGroupName, name, data);
+                return AddAttachmentInternal(entity, mediaGroupName, name, data);
             } else {
 
                 //delete the actual file that exists
@@ -320,7 +320,6 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
                 FileStore.Write(info.FileLocation, data);
             }
 
-            // When no record existed the owner is touched twice, once while adding and once here.
             EntityHelper.Touch(entity);
 
             return info;
