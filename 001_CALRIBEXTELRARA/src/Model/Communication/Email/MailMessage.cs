@@ -41,6 +41,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
         {
             Logging.TraceInformation(typeof(MailMessage), TraceMessage.SendingMessagesInOutbox);
             Int32 rowsAffected = 0;
+            Int32 sent = 0;
             // Counts how many messages each recipient domain has been sent in this run, so the
             // per-domain send limit is applied within a single flush.
             Dictionary<String, Int32> limitTracker = new Dictionary<String, Int32>();
@@ -83,6 +84,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                     message.Send();
                     rowsAffected++;
                 }
+                if (message.State == MailMessageState.Sent) sent++;
             }
             foreach (KeyValuePair<String, Int32> entry in limitTracker)
             {
@@ -104,7 +106,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
             }
             else
             {
-                Logging.TraceInformation(typeof(MailMessage), TraceMessage.SentAmountOfMessagesInOutbox, rowsAffected);
+                Logging.TraceInformation(typeof(MailMessage), TraceMessage.SentAmountOfMessagesInOutbox, sent, rowsAffected);
             }
             Logging.TraceInformation(typeof(MailMessage), TraceMessage.FinishedSendingOutbox);
         }

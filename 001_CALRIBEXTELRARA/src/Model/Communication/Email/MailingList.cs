@@ -232,7 +232,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                         {
                             if (QueueMessageToMailingList(email))
                             {
-                                typeof(CALRIBEX.TELRARA.Model.Communication.Email.MailingList).TraceInformation(TraceMessage.DeletingIMAPMessageFromServer);
+                                typeof(CALRIBEX.TELRARA.Model.Communication.Email.MailingList).TraceInformation(TraceMessage.DeletingIMAPMessageFromServer, email.Subject);
                                 email.Remove();
                                 typeof(CALRIBEX.TELRARA.Model.Communication.Email.MailingList).TraceInformation(TraceMessage.DeletedIMAPMessageFromServer);
                             }
