@@ -43,17 +43,26 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.Equal(new[] { "Away", "Here" }, all);
         }
 
-        [Fact]
-        public void ARunSheetClonedToANewDateKeepsItsItemsTimesWithoutResources()
+        /// <summary>
+        /// A run sheet from 2026-05-04 09:00: "Welcome" (30 minutes), then "Tour" (45) on the resource.
+        /// </summary>
+        private static Script RunSheet(Example.Appointment resource)
         {
-            var resource = new Example.Appointment { Subject = "Crew" };
-            EntityHelper.Save(resource);
             var script = new Script { Schedule = new ScriptSchedule { Name = "Opening", StartDate = new DateTime(2026, 5, 4, 9, 0, 0) } };
             script.Items = new List<ScriptItemLine>
             {
                 new ScriptItemHeader { Script = script, Name = "Welcome", Duration = 30, Notes = new Dictionary<TaskCategory, string>() },
                 new GeneralScriptItem { Script = script, Name = "Tour", Duration = 45, Resource = resource, Notes = new Dictionary<TaskCategory, string>() }
             };
+            return script;
+        }
+
+        [Fact]
+        public void ARunSheetClonedToANewDateKeepsItsItemsTimesWithoutResources()
+        {
+            var resource = new Example.Appointment { Subject = "Crew" };
+            EntityHelper.Save(resource);
+            var script = RunSheet(resource);
             EntityHelper.Save(script);
             EntityStore.Flush();
             EntityStore.Rollback();
@@ -76,12 +85,7 @@ namespace CALRIBEX.TELRARA.Tests
         public void AnAttachmentIsAddedToALoadedRunSheetItemWhoseResourceIsNotLoaded()
         {
             var resource = new Example.Appointment { Subject = "Crew" };
-            var script = new Script { Schedule = new ScriptSchedule { Name = "Opening", StartDate = new DateTime(2026, 5, 4, 9, 0, 0) } };
-            script.Items = new List<ScriptItemLine>
-            {
-                new ScriptItemHeader { Script = script, Name = "Welcome", Duration = 30, Notes = new Dictionary<TaskCategory, string>() },
-                new GeneralScriptItem { Script = script, Name = "Tour", Duration = 45, Resource = resource, Notes = new Dictionary<TaskCategory, string>() }
-            };
+            var script = RunSheet(resource);
             EntityHelper.Save(resource);
             EntityHelper.Save(script);
             EntityStore.Flush();
