@@ -92,9 +92,10 @@ namespace CALRIBEX.TELRARA.Tests
 
             var item = EntityStore.Load<Script>(script.ID).Items[1];
             EntityHelper.AddAttachment(item, "route.txt", "Attachments", new byte[] { 1, 2, 3 });
+            EntityHelper.AddAttachment(item, "crew.txt", "Attachments", new byte[] { 4 });
             EntityStore.Flush();
 
-            Assert.Equal(new[] { "route.txt" }, EntityHelper.GetAllAttachmentInfo(item).Select(f => f.FileName));
+            Assert.Equal(new[] { "crew.txt", "route.txt" }, EntityHelper.GetAllAttachmentInfo(item).Select(f => f.FileName).OrderBy(n => n));
             Assert.NotEmpty(EntityHistory.GetChanges(item, "LastSavedDate"));
         }
 

@@ -523,6 +523,12 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                 // ID is read from the entity after saving.
                 s.SaveOrUpdate( Object );
 
+                // A detached entity's unloaded proxies held in <any> references are not reattached by
+                // SaveOrUpdate; they are tied to this session so the flush (and history) can read them.
+                var session = s.GetSessionImplementation();
+                foreach ( var value in session.GetEntityPersister( null, Object ).GetPropertyValues( Object ).OfType<INHibernateProxy>() )
+                    session.PersistenceContext.ReassociateIfUninitializedProxy( value );
+
                 return Object.ID;
             }
             catch ( ADOException hex )
