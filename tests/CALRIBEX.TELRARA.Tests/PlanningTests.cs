@@ -90,12 +90,16 @@ namespace CALRIBEX.TELRARA.Tests
             EntityHelper.Save(script);
             EntityStore.Flush();
 
-            var item = EntityStore.Load<Script>(script.ID).Items[1];
+            var items = EntityStore.Load<Script>(script.ID).Items;
+            var item = items[1];
             EntityHelper.AddAttachment(item, "route.txt", "Attachments", new byte[] { 1, 2, 3 });
+            // Touching the detached header reattaches the item by cascade, with its Resource still unloaded.
+            EntityHelper.AddAttachment(items[0], "agenda.txt", "Attachments", new byte[] { 5 });
             EntityHelper.AddAttachment(item, "crew.txt", "Attachments", new byte[] { 4 });
             EntityStore.Flush();
 
             Assert.Equal(new[] { "crew.txt", "route.txt" }, EntityHelper.GetAllAttachmentInfo(item).Select(f => f.FileName).OrderBy(n => n));
+            Assert.Single(EntityHelper.GetAllAttachmentInfo(items[0]));
             Assert.NotEmpty(EntityHistory.GetChanges(item, "LastSavedDate"));
         }
 

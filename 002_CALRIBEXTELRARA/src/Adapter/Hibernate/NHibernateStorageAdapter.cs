@@ -17,6 +17,7 @@ using NHibernate.Collection;
 using NHibernate.Collection.Generic;
 using NHibernate.Connection;
 using NHibernate.Dialect;
+using NHibernate.Engine;
 using NHibernate.Linq;
 using NHibernate.Proxy;
 using NHibernate.Stat;
@@ -461,6 +462,14 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                 // One database transaction: a flush that fails leaves nothing of the unit of work.
                 using ( var transaction = session.BeginTransaction() )
                 {
+                    // Detached entities saved in this unit (directly or by cascade) have no loaded state;
+                    // NHibernate doesn't reattach the unloaded proxies in their <any> references, so they
+                    // are tied to this session here, where the flush (and history) reads them.
+                    var context = session.GetSessionImplementation().PersistenceContext;
+                    foreach ( DictionaryEntry entry in context.EntityEntries )
+                        if ( ( (EntityEntry) entry.Value ).LoadedState == null )
+                            foreach ( var value in ( (EntityEntry) entry.Value ).Persister.GetPropertyValues( entry.Key ).OfType<INHibernateProxy>() )
+                                context.ReassociateIfUninitializedProxy( value );
                     session.Flush();
                     transaction.Commit();
                 }
@@ -522,12 +531,6 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                 // SaveOrUpdate inserts transient entities and updates detached ones; the returned
                 // ID is read from the entity after saving.
                 s.SaveOrUpdate( Object );
-
-                // A detached entity's unloaded proxies held in <any> references are not reattached by
-                // SaveOrUpdate; they are tied to this session so the flush (and history) can read them.
-                var session = s.GetSessionImplementation();
-                foreach ( var value in session.GetEntityPersister( null, Object ).GetPropertyValues( Object ).OfType<INHibernateProxy>() )
-                    session.PersistenceContext.ReassociateIfUninitializedProxy( value );
 
                 return Object.ID;
             }
