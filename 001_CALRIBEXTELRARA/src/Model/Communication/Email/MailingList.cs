@@ -245,7 +245,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                 }
                 else
                 {
-                    typeof(CALRIBEX.TELRARA.Model.Communication.Email.MailingList).TraceError(TraceMessage.ConnectionToMailServerFailed);
+                    typeof(CALRIBEX.TELRARA.Model.Communication.Email.MailingList).TraceError(TraceMessage.ConnectionToMailServerFailed, host);
                 }
             }
             typeof(CALRIBEX.TELRARA.Model.Communication.Email.MailingList).TraceInformation(TraceMessage.IMAPMailboxCheckComplete);
