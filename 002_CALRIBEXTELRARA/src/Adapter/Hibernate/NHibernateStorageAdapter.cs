@@ -466,10 +466,13 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                     // NHibernate doesn't reattach the unloaded proxies in their <any> references, so they
                     // are tied to this session here, where the flush (and history) reads them.
                     var context = session.GetSessionImplementation().PersistenceContext;
-                    foreach ( DictionaryEntry entry in context.EntityEntries )
-                        if ( ( (EntityEntry) entry.Value ).LoadedState == null )
-                            foreach ( var value in ( (EntityEntry) entry.Value ).Persister.GetPropertyValues( entry.Key ).OfType<INHibernateProxy>() )
-                                context.ReassociateIfUninitializedProxy( value );
+                    foreach ( DictionaryEntry pair in context.EntityEntries )
+                    {
+                        var entry = (EntityEntry) pair.Value;
+                        if ( entry.LoadedState != null ) continue;
+                        foreach ( var proxy in entry.Persister.GetPropertyValues( pair.Key ).OfType<INHibernateProxy>() )
+                            context.ReassociateIfUninitializedProxy( proxy );
+                    }
                     session.Flush();
                     transaction.Commit();
                 }
