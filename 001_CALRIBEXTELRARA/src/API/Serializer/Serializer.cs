@@ -27,7 +27,7 @@ namespace CALRIBEX.TELRARA.API.Serializer
 
         public abstract object ReadDynamic(IAPIContext context, Stream stream);
 
-        private static Dictionary<string, ISerializer> _writers;
+        private static volatile Dictionary<string, ISerializer> _writers;
 
         /// <summary>
         /// Built once on first access with double-checked locking; the second null test stops two
@@ -43,9 +43,10 @@ namespace CALRIBEX.TELRARA.API.Serializer
                     {
                         if (_writers == null)
                         {
-                            _writers = new Dictionary<string, ISerializer>();
+                            Dictionary<string, ISerializer> writers = new Dictionary<string, ISerializer>();
                             foreach (NameTypeConfiguration config in Application.Configuration.API.Serializers)
-                                AddWriter(config.Type, config.Name);
+                                AddWriter(writers, config.Type, config.Name);
+                            _writers = writers;
                         }
                     }
                 }
@@ -58,10 +59,10 @@ namespace CALRIBEX.TELRARA.API.Serializer
         /// A configured type that does not implement ISerializer is stored as null; a duplicate
         /// content type name throws from Dictionary.Add.
         /// </summary>
-        private static void AddWriter(Type t, string contentType)
+        private static void AddWriter(Dictionary<string, ISerializer> writers, Type t, string contentType)
         {
             ISerializer writer = Activator.CreateInstance(t) as ISerializer;
-            _writers.Add(contentType, writer);
+            writers.Add(contentType, writer);
         }
 
         public static bool HasSerializer(string contentType)
