@@ -66,6 +66,8 @@ namespace CALRIBEX.TELRARA.Config
                     MetaInfoManipulator = Type.GetType(reader.Value, true);
                 }
             }
+            reader.MoveToElement();
+            reader.Skip();
         }
 
         public void WriteXml(System.Xml.XmlWriter writer)
