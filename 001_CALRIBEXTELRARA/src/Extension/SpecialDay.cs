@@ -47,7 +47,7 @@ namespace CALRIBEX.TELRARA.Extension {
             int epact = (((((goldenNumber * 11) + 20) + moonCorrection) - leapCorrection) % 30);
 
             // Epact correction: 25 with a golden number above 11 (and 24) is moved one day later.
-            if ((epact == 24 | epact == 25)) { if (goldenNumber > 11) { epact += 1; } }
+            if ((epact == 24 | (epact == 25 & goldenNumber > 11))) { epact += 1; }
             fullMoon = (44 - epact);
 
             // A paschal full moon before March 21 is moved to the next lunation.
@@ -75,10 +75,10 @@ namespace CALRIBEX.TELRARA.Extension {
             return new DateTime(year, month, day);
         }
         public static DateTime GoodFriday(int year) {
-            return AscensionDay(year).AddDays(1);
+            return EasterSunday(year).AddDays(-2);
         }
         public static DateTime GoodFridayEnd(int year) {
-            return AscensionDay(year).AddDays(2);
+            return EasterSunday(year).AddDays(-1);
         }
         public static DateTime LastDayOfYear(int year) {
             return new DateTime(year, 12, 31);
