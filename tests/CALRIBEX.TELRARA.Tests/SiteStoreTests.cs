@@ -222,6 +222,14 @@ namespace CALRIBEX.TELRARA.Tests
             Assert.True(EntityStore.Load<OutgoingInvoice>(invoice.ID).IsSent);
             Assert.Equal(new[] { 100m }, EntityStore.Query<InvoiceBookingLine>().Where(i => i.Description == "Advice").Select(i => i.Amount).ToList());
             Assert.Equal("invoice.pdf", FileStore.AttachmentStore.Get(invoice.ID, "Invoices").Single().FileName);
+
+            // A sales booking dated in another period books the debtor, revenue and VAT on that date.
+            var january = new DateTime(2026, 1, 31);
+            EntityStore.Query<SalesDaybook>().First().WriteDebit(EntityStore.Load<OutgoingInvoice>(invoice.ID).Debitor, january, 10, vat, "January");
+            EntityStore.Flush();
+            EntityStore.Rollback();
+
+            Assert.Equal(new[] { january, january, january }, EntityStore.Query<Model.Accounting.LedgerAccount.BookingLine.LedgerBookingLine>().Where(i => i.Description == "January").Select(i => i.BookingDate).ToList());
         }
 
         [Fact]

@@ -34,13 +34,9 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Daybook.BookingLine
         /// </summary>
         public override void Flush()
         {
-            // The debtor and VAT entries use this moment as their date, while the revenue entry
-            // uses BookingDate.
-            DateTime transactionDate = DateTime.Now;
-
-            this.Debitor.Administration.LedgerAccounts.Debitors.WriteDebit("", DateTime.Now, transactionDate, this.Description, Amount + Vat);
+            this.Debitor.Administration.LedgerAccounts.Debitors.WriteDebit("", DateTime.Now, this.BookingDate, this.Description, Amount + Vat);
             this.Daybook.LedgerAccount.WriteCredit("", DateTime.Now, this.BookingDate, this.Description, Amount);
-            this.Debitor.Administration.LedgerAccounts.VATIn.WriteCredit("", DateTime.Now, transactionDate, this.Description, Vat);
+            this.Debitor.Administration.LedgerAccounts.VATIn.WriteCredit("", DateTime.Now, this.BookingDate, this.Description, Vat);
 
             this.IsProcessed = true;
             EntityHelper.Save(this);
