@@ -44,13 +44,15 @@ namespace CALRIBEX.TELRARA.Model.Accounting
                     line.Price = item.Price;
                     line.VatTarrif = item.VatTarrif;
                     invoice.InvoiceLines.Add(line);
-                    // Items are flagged as processed and saved as each line is built, before the
-                    // invoice itself is saved; if the invoice save fails, the items stay flagged
-                    // but have no invoice.
+                }
+                EntityHelper.Save(invoice);
+                // Items are flagged as processed and saved only after the invoice itself is
+                // saved; if the invoice save fails, the items stay unprocessed.
+                foreach(var item in debitorgroup)
+                {
                     item.IsProcessed = true;
                     EntityHelper.Save(item);
                 }
-                EntityHelper.Save(invoice);
             }
         }
         /// <summary>
