@@ -16,7 +16,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Utillity.ClieOp
             var result = new System.Text.StringBuilder();
             // FormD splits accented letters into base letter plus mark, so "é" keeps "e" and the
             // mark is dropped by the allowed-character filter.
-            foreach (var c in str.Normalize(NormalizationForm.FormD).Where(ch => Array.IndexOf(AllowedCharacters, ch) >= 0))
+            foreach (var c in str.ToUpperInvariant().Normalize(NormalizationForm.FormD).Where(ch => Array.IndexOf(AllowedCharacters, ch) >= 0))
                 result.Append(c);
             return result.ToString();
         }
