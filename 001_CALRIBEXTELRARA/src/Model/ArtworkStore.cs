@@ -149,6 +149,8 @@ namespace CALRIBEX.TELRARA.Model
                     Logging.TraceDebug(typeof(ArtworkStore), "Creating targetimage", id);
                     CreateImage(optimized, file, destinationSize.Width, destinationSize.Height);
                 }
+                else
+                    FileStore.Write(optimized, file);
             }
             else
             {
@@ -174,6 +176,8 @@ namespace CALRIBEX.TELRARA.Model
                     Logging.TraceDebug(typeof(ArtworkStore), "Creating targetimage", id);
                     CreateImage(optimized, file, destinationSize.Width, destinationSize.Height);
                 }
+                else
+                    FileStore.Write(optimized, file);
             }
         }
 
@@ -198,7 +202,11 @@ namespace CALRIBEX.TELRARA.Model
                     return new ArtworkInfo();
 
                 // Only the first optimized JPEG is used as the default picture.
+                if (!Directory.Exists(rootFolderLocation + "optimized/"))
+                    return new ArtworkInfo();
                 string readFile = Directory.GetFiles(rootFolderLocation + "optimized/", "*.jpg").FirstOrDefault();
+                if (readFile == null)
+                    return new ArtworkInfo();
                 FileInfo file = new FileInfo(readFile);
 
                 string filename = entity.ToString();
@@ -208,7 +216,7 @@ namespace CALRIBEX.TELRARA.Model
                     filename = string.Format("{0}.jpg", filename);
                 
                 Guid guid = new Guid(file.Name.Replace(".jpg", ""));
-                return new ArtworkInfo(id, selectMediaLocation, baseUrl, file.Name, file.LastWriteTimeUtc);
+                return new ArtworkInfo(guid, selectMediaLocation, baseUrl, file.Name, file.LastWriteTimeUtc);
             }
 
             return new ArtworkInfo();
@@ -259,8 +267,8 @@ namespace CALRIBEX.TELRARA.Model
         }
 
         /// <summary>
-        /// If the id loads a record, the folder is keyed by the id. Otherwise, including when id is
-        /// null, the folder is keyed by type.FullName, which matches GetBaseLocation.
+        /// If an id is given, the folder is keyed by the id. Otherwise the folder is keyed by
+        /// type.FullName, which matches GetBaseLocation.
         /// </summary>
         public IEnumerable<ArtworkInfo> GetArtworkUrlInfo(Type type, Guid? id, string groupName, string baseUrl)
         {
@@ -274,7 +282,7 @@ namespace CALRIBEX.TELRARA.Model
 
             //This is for when this is an entity with artwork or an arbitraty type.
             string selectMediaLocation;
-            if (entity != null)
+            if (id != null)
                 selectMediaLocation = (ROOT_FOLDER + "/") + groupName + "/" + id.ToString() + "/";
             else
                 selectMediaLocation = (ROOT_FOLDER + "/") + groupName + "/" + type.FullName + "/";
