@@ -249,8 +249,8 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 						position.StartDate = calendarItem.StartDate;
 						position.EndDate = calendarItem.EndDate;
 					}
-					position.Label = item.Resource.ToString();
-					position.EntityID = item.Resource.ID;
+					position.Label = item.Resource != null ? item.Resource.ToString() : string.Empty;
+					position.EntityID = item.Resource != null ? item.Resource.ID : Guid.Empty;
 					position.PositionID = item.ID;
 					positions.Add(position);
 				}
