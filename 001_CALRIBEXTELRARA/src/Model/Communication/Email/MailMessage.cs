@@ -233,11 +233,12 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
         /// </summary>
         private void Send()
         {
+            System.Net.Mail.MailMessage smtpMessage = null;
             try
             {
                 this.TraceInformation(TraceMessage.SendingEmailTo, Subject, To);                
                 
-                System.Net.Mail.MailMessage smtpMessage = new System.Net.Mail.MailMessage();
+                smtpMessage = new System.Net.Mail.MailMessage();
                 
                 // The configured server address is the default sender, and a stored FromAddress
                 // overrides it.
@@ -353,6 +354,13 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                 State = MailMessageState.Failed;
                 StatusMessage = ex.Message;
                 this.Save();
+            }
+            finally
+            {
+                if (smtpMessage != null)
+                {
+                    smtpMessage.Dispose();
+                }
             }    
         }
 	
