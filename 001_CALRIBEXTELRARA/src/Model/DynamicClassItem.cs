@@ -30,12 +30,6 @@ namespace CALRIBEX.TELRARA.Model
         public DynamicClassFileItem()
             : base(DynamicClassItemType.File)
         { }
-
-        /// <summary>
-        /// Hides the inherited Required with a separate property, so a value set through a
-        /// DynamicClassItem reference is not seen through this type, and the reverse.
-        /// </summary>
-        public bool Required { get; set; }
     }
 
     /// <summary>
