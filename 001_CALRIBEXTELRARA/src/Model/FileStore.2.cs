@@ -14,10 +14,10 @@ namespace CALRIBEX.TELRARA.Model
     public static class FileStore
     {
         /// <summary>
-        /// The view link has no '?', so the name and tick parameters follow '&amp;' directly after
-        /// the path segment.
+        /// The view link carries the name and tick parameters in the query string after the path
+        /// segment.
         /// </summary>
-        private const string URL_FORMAT_STRING   = "filestore/file/{0}&n={1}&t={2}";
+        private const string URL_FORMAT_STRING   = "filestore/file/{0}?n={1}&t={2}";
         private const string URL_DOWNLOAD_FORMAT_STRING = "filestore/file/{0}?m=d&n={1}&t={2}";
 
         static ArtworkStore   _artworkStore   = new ArtworkStore();
