@@ -112,9 +112,10 @@ namespace CALRIBEX.TELRARA.Model.FileStore
             {
                 throw new Model.UnsavedEntityException(ExceptionMessage.FileStoreUnsavedEntity);
             }
-            // Group names are compared exactly here, while AddArtworkInternal stores them
-            // lower-cased. The owner is touched only if something was deleted.
-            IQueryable<MediaInformation> files = EntityStore.Query<MediaInformation>().Where(i => i.Owner == id && i.MediaGroupName == groupName);
+            // Group names are lower-cased here, matching how AddArtworkInternal stores them.
+            // The owner is touched only if something was deleted.
+            string storedGroupName = groupName.ToLower();
+            IQueryable<MediaInformation> files = EntityStore.Query<MediaInformation>().Where(i => i.Owner == id && i.MediaGroupName == storedGroupName);
             bool changed = false;
             foreach (MediaInformation i in files)
             {
@@ -221,7 +222,8 @@ namespace CALRIBEX.TELRARA.Model.FileStore
         private MediaInformation UpdateArtworkInternal(IEntity entity, string groupName, string fileName, byte[] file)
         {
             ValidateRes(entity, groupName, file);
-            MediaInformation item = EntityStore.Query<MediaInformation>().Where(i => i.Owner == entity.ID && i.MediaGroupName == groupName).FirstOrDefault();
+            string storedGroupName = groupName.ToLower();
+            MediaInformation item = EntityStore.Query<MediaInformation>().Where(i => i.Owner == entity.ID && i.MediaGroupName == storedGroupName).FirstOrDefault();
             if (item == null)
             {
                 return AddArtworkInternal(entity, groupName, fileName, file);
@@ -373,7 +375,8 @@ namespace CALRIBEX.TELRARA.Model.FileStore
                 throw new Model.UnsavedEntityException(ExceptionMessage.FileStoreUnsavedEntity);
             }
             // Unlike GetAllArtworkUrlInfo, this does not filter on HasImage.
-            return EntityStore.CachedQuery<MediaInformation>().Where(i => i.Owner == id && i.MediaGroupName == groupName);
+            string storedGroupName = groupName.ToLower();
+            return EntityStore.CachedQuery<MediaInformation>().Where(i => i.Owner == id && i.MediaGroupName == storedGroupName);
         }
 
         #endregion
