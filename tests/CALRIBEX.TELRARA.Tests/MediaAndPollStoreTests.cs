@@ -69,6 +69,10 @@ namespace CALRIBEX.TELRARA.Tests
 
             Assert.False(FileStore.Exists(note.FileLocation));
             Assert.Equal(new[] { "second.pdf" }, EntityStore.Query<FileInformation>().Where(i => i.Owner == owner.ID).Select(i => i.FileName));
+
+            // Removed by the group name it was added with.
+            FileStore.AttachmentStore.RemoveAttachment(owner.ID, "Contract", contract.ID);
+            Assert.Empty(EntityStore.Query<FileInformation>().Where(i => i.Owner == owner.ID));
         }
 
         [Fact]

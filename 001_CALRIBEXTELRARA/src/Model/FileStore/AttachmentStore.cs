@@ -39,6 +39,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
             // The record is loaded before any check, so a file id that does not exist fails here
             // even when the owner id is valid.
             FileInformation info = EntityStore.Load<FileInformation>(fileId);
+            if(!string.IsNullOrEmpty(mediaGroupName)) { mediaGroupName = mediaGroupName.ToLower(); }
             // Deletes only when both owner and media group match, so a file id belonging to
             // another record or group is silently ignored.
             if(info.Owner == id && info.MediaGroupName == mediaGroupName) {
@@ -71,6 +72,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
             }
 
             //collect the stuff to delete
+            if(!string.IsNullOrEmpty(mediaGroupName)) { mediaGroupName = mediaGroupName.ToLower(); }
             var items = EntityStore.Query<FileInformation>().Where(i => i.Owner == id && i.MediaGroupName == mediaGroupName);
 
             // Tracks whether anything was removed so the owner is touched only when its
@@ -136,6 +138,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
                 return false;
             }
 
+            if(!string.IsNullOrEmpty(mediaGroupName)) { mediaGroupName = mediaGroupName.ToLower(); }
             return EntityStore.Query<FileInformation>().Where(i => i.Owner == id && i.MediaGroupName == mediaGroupName).Count() > 0;
         }
 
@@ -193,6 +196,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
                 throw new UnsavedEntityException(Resources.ExceptionMessage.FileStoreUnsavedEntity);
             }
 
+            if(!string.IsNullOrEmpty(mediaGroupName)) { mediaGroupName = mediaGroupName.ToLower(); }
             return (from i in EntityStore.Query<FileInformation>()
                     where i.Owner == id && i.MediaGroupName == mediaGroupName
                     orderby i.LastSavedDate
