@@ -152,7 +152,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore
 			// Base URL and relative path are joined directly, so the base URL must end with a
 			// slash.
 			if (downloadUrl)
-				return retval + String.Format(URL_DOWNLOAD_FORMAT_STRING, relativePath, name, lastModified.Value.Ticks, contentType);
+				return retval + String.Format(URL_DOWNLOAD_FORMAT_STRING, relativePath, HttpUtility.UrlEncode(name), lastModified.Value.Ticks, HttpUtility.UrlEncode(contentType));
 			// The view format only uses the path; name and ticks are passed but ignored.
 			return retval + String.Format(URL_FORMAT_STRING, relativePath, name, lastModified.Value.Ticks);
 		}
@@ -365,7 +365,9 @@ namespace CALRIBEX.TELRARA.Model.FileStore
 		{
 			// The stream must support Length, and it is read from its current position.
 			var buf = new byte[stream.Length];
-			stream.Read(buf, 0, buf.Length);
+			int total = 0, count;
+			while (total < buf.Length && (count = stream.Read(buf, total, buf.Length - total)) > 0)
+				total += count;
 			return Drop(buf, name);
 		}
 
