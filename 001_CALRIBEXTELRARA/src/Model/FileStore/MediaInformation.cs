@@ -249,9 +249,9 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
         /// <returns>The url pointing to the image of the dimensions <paramref name="width"/>x and the ratio of the optimized size.</returns>
         public virtual string GetAlternateSizeByWidth(int width) {
             // Keeps the optimized aspect ratio: width 400 with an 800x600 optimized size gives 400
-            // / (800/600) = 300. When the optimized size is 0x0 the ratio is not a number and the
-            // conversion throws.
-            double height = width / ((double)this.OptimizedSize.Width / (double)this.OptimizedSize.Height);
+            // / (800/600) = 300. When the optimized size has a zero side no ratio is known, the
+            // height is 0 and no size is sent.
+            double height = (this.OptimizedSize.Width == 0 || this.OptimizedSize.Height == 0) ? 0 : width / ((double)this.OptimizedSize.Width / (double)this.OptimizedSize.Height);
             return this.GetAlternateSize(width, Convert.ToInt32(height));
         }
 
