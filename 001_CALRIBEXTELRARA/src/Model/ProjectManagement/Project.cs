@@ -26,6 +26,7 @@ namespace CALRIBEX.TELRARA.Model.ProjectManagement
         public virtual void SendInvoice(Project project)
         {
             Decimal percentage = default(Decimal);
+            if (this.InvoicePlan != null)
             switch (project.State)
             {
                 case ProjectState.Started: percentage = this.InvoicePlan.StartPercentage; break;
