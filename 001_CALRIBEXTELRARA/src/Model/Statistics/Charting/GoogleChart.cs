@@ -14,14 +14,14 @@ namespace CALRIBEX.TELRARA.Model.Statistics.Charting
             {
                 return String.Empty;
             }
-			// If the values sum to zero, the division below throws DivideByZeroException.
+			// If the values sum to zero, every slice is drawn at zero.
 			decimal sum = items.Sum((ChartItem i) => { return i.Value; });
 			string data = null;
 			string label = null;
 			foreach (ChartItem item in items)
 			{
 				// Each slice is a percentage of the total, e.g. values 1 and 3 give 25 and 75.
-				decimal val = item.Value / sum * 100;
+				decimal val = sum != 0 ? item.Value / sum * 100 : 0;
 				if (data == null)
 				{
 					// Invariant culture keeps "." as the decimal separator so a culture using ","
