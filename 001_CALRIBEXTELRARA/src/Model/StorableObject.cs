@@ -174,9 +174,9 @@ namespace CALRIBEX.TELRARA.Model {
         /// A hash value as an integer for this instance, calculated from this instance compound values.
         /// </returns>
         public override int GetHashCode() {
-            // The hash covers ID and both dates. NotifyUpdate resets LastSavedDate on every save,
-            // so the same instance hashes differently before and after a save.
-            string buffer = String.Format( "{0}${1}${2}", ID, CreatedDate, LastSavedDate );
+            // The hash covers ID and CreatedDate. LastSavedDate is left out because NotifyUpdate
+            // resets it on every save.
+            string buffer = String.Format( "{0}${1}", ID, CreatedDate );
             return buffer.GetHashCode();
         }
 
@@ -189,7 +189,7 @@ namespace CALRIBEX.TELRARA.Model {
         /// </returns>
         public override bool Equals( object obj ) {
             // Equality is decided only by the hashes of the formatted strings. Two instances with
-            // the same ID but different LastSavedDate values are therefore unequal.
+            // the same ID but different CreatedDate values are therefore unequal.
             StorableObject so = obj as StorableObject;
 
             if( so == null ) {
