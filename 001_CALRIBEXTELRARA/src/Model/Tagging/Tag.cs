@@ -158,12 +158,16 @@ namespace CALRIBEX.TELRARA.Model.Tagging
 		}
 
 		/// <summary>
-		/// After a move to a new parent the ID is recomputed, but only when it is still zero.
+		/// After a move to a new parent the ID is recomputed, unless a new one was set with the move.
 		/// </summary>
 		protected override void OnSaving(UpdateChangeContext context)
 		{
 			if(context.IsChanged<Tag>(i => i.Parent))
 			{
+				if (!context.IsChanged<Tag>(i => i.CategoryID))
+				{
+					CategoryID = default(int);
+				}
 				UpdateCategoryID();
 			}
 		}
