@@ -33,9 +33,9 @@ namespace CALRIBEX.TELRARA.Module
 			}
 			foreach (StatisticDataItem dataItem in query)
 			{
-				// Looks up by the exact stored DateTime, so an item whose Date carries a time of
-				// day has no matching key and throws KeyNotFoundException.
-				StatisticData data = dict[dataItem.Date];
+				// Looks up by the calendar day of the stored DateTime, so an item whose Date
+				// carries a time of day lands on its day's entry.
+				StatisticData data = dict[dataItem.Date.Date];
 				// Assigns rather than adds, so with several items on the same day the last one in
 				// date order wins.
 				data.Amount = dataItem.Amount;
