@@ -27,9 +27,9 @@ namespace CALRIBEX.TELRARA.Processing.Document
         {
             get
             {
-                // && binds tighter than ||, so this is Top.IsSet || (Left && Right && Bottom all
-                // set). A border with only its top set is treated as set.
-                return Top.IsSet || Left.IsSet && Right.IsSet && Bottom.IsSet;
+                // The border counts as set when any one of its four sides is set.
+                // A border with only one side set is treated as set.
+                return Top.IsSet || Left.IsSet || Right.IsSet || Bottom.IsSet;
             }
         }
 
