@@ -123,7 +123,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
                 }
                 else
                 {
-                    columnWidth = defaultColumnWidth / h.ColSpan;
+                    columnWidth = defaultColumnWidth;
                 }
 
                 for (var i = 0; i < h.ColSpan; i++)
