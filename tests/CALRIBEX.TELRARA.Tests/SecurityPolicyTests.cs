@@ -59,12 +59,12 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
-        public void PolicyDeniesBeforeItAllowsAndATypesEntryOverridesPolicyWideLevels()
+        public void PolicyDeniesBeforeItAllowsAndAPolicyWideDenyHoldsForATypeWithItsOwnEntry()
         {
             IAccessPolicy policy = new EditorPolicy();
 
             Assert.False(policy.IsAuthorized(typeof(Document), AuthorizationLevel.Update));
-            Assert.True(policy.IsAuthorized(typeof(Document), AuthorizationLevel.Delete));
+            Assert.False(policy.IsAuthorized(typeof(Document), AuthorizationLevel.Delete));
             Assert.False(policy.IsAuthorized(typeof(Invoice), AuthorizationLevel.Delete));
             Assert.True(policy.IsAuthorized(typeof(Invoice), AuthorizationLevel.Update));
         }

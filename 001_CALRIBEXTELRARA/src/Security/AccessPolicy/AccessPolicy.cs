@@ -290,15 +290,14 @@ namespace CALRIBEX.TELRARA.Security.AccessPolicy
         }
 
         /// <summary>
-        /// An entry for the type decides the answer on its own; the policy-wide deny levels are
-        /// consulted only when no entry exists.
+        /// A matching entry that does not deny still falls through to the policy-wide deny levels.
         /// </summary>
         public bool IsDenied(Type entityType, AuthorizationLevel level)
         {
             var e = GetPermissionSet(entityType);
 
-            if (e != null)
-                return e.IsDenied(level);
+            if (e != null && e.IsDenied(level))
+                return true;
 
             // HasFlag(level) is true only when all the flags in level are set. With a level of
             // zero it is always true.
@@ -306,7 +305,7 @@ namespace CALRIBEX.TELRARA.Security.AccessPolicy
         }
 
         /// <summary>
-        /// Unlike the type overload, a matching entry that does not deny still falls through to the
+        /// Like the type overload, a matching entry that does not deny still falls through to the
         /// policy-wide deny levels.
         /// </summary>
         public bool IsVirtualEnvironmentDenied(Path virtualEnvironment, AuthorizationLevel level)
