@@ -37,7 +37,7 @@ namespace CALRIBEX.TELRARA.Security.Principal
         {
             get
             {
-                return true;
+                return false;
             }
         }
     }
