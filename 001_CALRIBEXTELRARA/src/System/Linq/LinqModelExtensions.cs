@@ -175,17 +175,18 @@ namespace System.Linq
         }
         public static IQueryable QuickSearch(this IQueryable source, string path, string queryString, QuickSearchMode mode)
         {
-            string DLinqQuery = GetDLinqString(source.ElementType, path, queryString, mode);
+            string DLinqQuery = GetDLinqString(source.ElementType, null, queryString, mode);
 
-            if (string.IsNullOrEmpty(DLinqQuery))
-            {
-                return source;
-            }
             if (!string.IsNullOrEmpty(path))
             {
                 var destination = source.ElementType.GetMapping().NavigateTo(path);
                 if (destination is RelatedCollection)
                 {
+                    DLinqQuery = GetDLinqString(null, ((IRelatedMapping)destination).Mapping, queryString, mode, 0);
+                    if (string.IsNullOrEmpty(DLinqQuery))
+                    {
+                        return source;
+                    }
                     // Wraps the clauses in Any so a record matches when any element of the related
                     // collection matches.
                     return source.Where(string.Format("{0}.Any({1})", path, DLinqQuery), queryString);
@@ -197,6 +198,10 @@ namespace System.Linq
             }
             else
             {
+               if (string.IsNullOrEmpty(DLinqQuery))
+               {
+                   return source;
+               }
                return source.Where(DLinqQuery, queryString);
             }
         }
