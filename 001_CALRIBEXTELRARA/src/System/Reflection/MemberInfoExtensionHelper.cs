@@ -602,7 +602,7 @@ namespace System.Reflection
             // convert enumeration to int
             if (sender.PropertyType.IsEnum)
             {
-                return (int) value;
+                return Convert.ToInt32(value);
             }
 
             return value;
