@@ -46,7 +46,8 @@ namespace System.Web
 
                             if (listenPath != null)
                             {
-                                result = String.Format("/{0}/", listenPath.Value.Substring(0, listenPath.Value.LastIndexOf("/")));
+                                int slash = listenPath.Value.LastIndexOf("/");
+                                result = slash < 0 ? "/" : String.Format("/{0}/", listenPath.Value.Substring(0, slash));
 
                                 break;
                             }
