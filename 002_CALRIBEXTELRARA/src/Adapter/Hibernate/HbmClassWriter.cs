@@ -485,10 +485,9 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             Cascade mode = Cascade.SaveUpdate;
             if (relation.PropertyInfo.IsDefinedInChain<CascadeSettingsAttribute>())
             {
-                // The presence check searches the inheritance chain, but the read is on this
-                // property only (inherit false). A property whose attribute exists only on a base
-                // declaration would therefore throw NullReferenceException here.
-                var s = relation.PropertyInfo.GetCustomAttribute<CascadeSettingsAttribute>(false);
+                // The presence check and the read both search the inheritance chain, so an
+                // attribute that exists only on a base declaration is found as well.
+                var s = relation.PropertyInfo.GetCustomAttributeInChain<CascadeSettingsAttribute>();
                 mode =  s.Mode;
             }
             else if (relation is RelatedCollection)
