@@ -16,7 +16,7 @@ namespace CALRIBEX.TELRARA.Model.Statistics
 		private IRangeSelector _rangeSelector;
 		public IRangeSelector GetRangeSelector()
 		{
-			return (IRangeSelector)_rangeSelector;
+			return _rangeSelector;
 		}
 
 		private List<DataBlock> _data = new List<DataBlock>();
@@ -252,7 +252,7 @@ namespace CALRIBEX.TELRARA.Model.Statistics
 		}
 		#endregion
 
-		#region Binähr		
+		#region Properties
 
 		/// <summary>
 		/// Series are exposed in the order they were added, which is also the order they are
@@ -286,18 +286,17 @@ namespace CALRIBEX.TELRARA.Model.Statistics
 		}
 		#endregion
 
-		#region OHCL chart
+		#region OHLC chart
 
 		/// <summary>
-		/// Uses ChartType.Ohlc although the method name spells OHCL; the point order is still open,
-		/// high, low, close.
+		/// Uses ChartType.Ohlc; the point order is open, high, low, close.
 		/// </summary>
-		public XYFinancialDataBlock<XType, YType> AddOHCL(string name)
+		public XYFinancialDataBlock<XType, YType> AddOHLC(string name)
 		{
 			return AddFinancialDataSet(ChartType.Ohlc, name, null);
 		}
 
-		public XYFinancialDataBlock<XType, YType> AddOHCL(string name, Color color)
+		public XYFinancialDataBlock<XType, YType> AddOHLC(string name, Color color)
 		{
 			return AddFinancialDataSet(ChartType.Ohlc, name, color);
 		}

@@ -168,14 +168,14 @@ namespace CALRIBEX.TELRARA.Model.Statistics
             // Only counters owned by a tracked item are counted here. The group-wide statistic,
             // whose EntityID is null, is excluded. The set of ids covers every stored instance of
             // T.
-            var sv = stats.Where(i => ids.Contains(i.Owner.EntityID.Value)).Select(i => i.Value);
+            var counterValues = stats.Where(i => ids.Contains(i.Owner.EntityID.Value)).Select(i => i.Value);
             // An empty selection returns 0 directly, so the Sum below only runs when there is at
             // least one value.
-            if (sv.Count() == 0)
+            if (counterValues.Count() == 0)
             {
                 return 0;
             }
-            return sv.Sum();
+            return counterValues.Sum();
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace CALRIBEX.TELRARA.Model.Statistics
             var paths = GetPathList(type);
 
             //Roll up stats on a day level.
-            var derp = EntityStore.Query<StatisticCounter>().Where(i => i.Owner.Group == this && paths.Contains(i.Owner.EntityPath) && i.Start >= start && i.End <= end)
+            var rolledUp = EntityStore.Query<StatisticCounter>().Where(i => i.Owner.Group == this && paths.Contains(i.Owner.EntityPath) && i.Start >= start && i.End <= end)
                                 .GroupBy(i => i.Start)
                                     .Select(i => new CalculatedStatistic() { Start = i.Key, Value = i.Sum(j => j.Value) })
                                     .OrderBy(i => i.Start);
@@ -229,7 +229,7 @@ namespace CALRIBEX.TELRARA.Model.Statistics
 
             // Days with no counters are supplied by FillGaps for the whole start to end range, so
             // callers get a continuous series.
-            return StatisticOrganiser.FillGaps(derp, SummaryZoomLevel.Daily, start, end);
+            return StatisticOrganiser.FillGaps(rolledUp, SummaryZoomLevel.Daily, start, end);
 
         }
 
@@ -240,14 +240,14 @@ namespace CALRIBEX.TELRARA.Model.Statistics
             var paths = GetPathList(type);
 
             //Roll up stats on a day level.
-            var derp = EntityStore.CachedQuery<StatisticCounter>().Where(i => i.Owner.Group == this && paths.Contains(i.Owner.EntityPath) && i.Start >= start && i.End <= end)
+            var rolledUp = EntityStore.CachedQuery<StatisticCounter>().Where(i => i.Owner.Group == this && paths.Contains(i.Owner.EntityPath) && i.Start >= start && i.End <= end)
                                 .GroupBy(i => i.Start)
                                     .Select(i => new CalculatedStatistic() { Start = i.Key, Value = i.Sum(j => j.Value) })
                                     .OrderBy(i => i.Start);
 
             // Grouping is by exact counter Start, and FillGaps is given the weekly level for the
             // range.
-            return StatisticOrganiser.FillGaps(derp, SummaryZoomLevel.Weekly, start, end);
+            return StatisticOrganiser.FillGaps(rolledUp, SummaryZoomLevel.Weekly, start, end);
 
         }
 
@@ -257,11 +257,11 @@ namespace CALRIBEX.TELRARA.Model.Statistics
 
             var paths = GetPathList(type);
             //Roll up stats on a month level.
-            var derp = EntityStore.CachedQuery<StatisticCounter>().Where(i => i.Owner.Group == this && paths.Contains(i.Owner.EntityPath) && i.Start >= start && i.End <= end)
+            var rolledUp = EntityStore.CachedQuery<StatisticCounter>().Where(i => i.Owner.Group == this && paths.Contains(i.Owner.EntityPath) && i.Start >= start && i.End <= end)
                                 .GroupBy(i => new { Year = i.Start.Year, Month = i.Start.Month })
                                     .Select(i => new CalculatedStatistic() { Start = new DateTime(i.Key.Year, i.Key.Month, 1), Value = i.Sum(j => j.Value) });
 
-            return StatisticOrganiser.FillGaps(derp, SummaryZoomLevel.Monthly, start, end);
+            return StatisticOrganiser.FillGaps(rolledUp, SummaryZoomLevel.Monthly, start, end);
 
         }
 
@@ -271,11 +271,11 @@ namespace CALRIBEX.TELRARA.Model.Statistics
 
             var paths = GetPathList(type);
             //Roll up stats on a year level.
-            var derp = EntityStore.CachedQuery<StatisticCounter>().Where(i => i.Owner.Group == this && paths.Contains(i.Owner.EntityPath) && i.Start >= start && i.End <= end)
+            var rolledUp = EntityStore.CachedQuery<StatisticCounter>().Where(i => i.Owner.Group == this && paths.Contains(i.Owner.EntityPath) && i.Start >= start && i.End <= end)
                                 .GroupBy(i => i.Start.Year)
                                     .Select(i => new CalculatedStatistic() { Start = new DateTime(i.Key, 1, 1), Value = i.Sum(j => j.Value) });
 
-            return StatisticOrganiser.FillGaps(derp, SummaryZoomLevel.Yearly, start, end);
+            return StatisticOrganiser.FillGaps(rolledUp, SummaryZoomLevel.Yearly, start, end);
 
         }
 
@@ -303,47 +303,47 @@ namespace CALRIBEX.TELRARA.Model.Statistics
         private IEnumerable<CalculatedStatistic> GetStatisticsDaily(DateTime start, DateTime end)
         {
             //Roll up stats on a day level.
-            var derp = EntityStore.Query<StatisticCounter>().Where(i => i.Owner.Group == this && i.Start >= start && i.End <= end)
+            var rolledUp = EntityStore.Query<StatisticCounter>().Where(i => i.Owner.Group == this && i.Start >= start && i.End <= end)
                                 .GroupBy(i => i.Start)
                                     .Select(i => new CalculatedStatistic() { Start = i.Key, Value = i.Sum(j => j.Value) });
 
 
-            return StatisticOrganiser.FillGaps(derp, SummaryZoomLevel.Daily, start, end);
+            return StatisticOrganiser.FillGaps(rolledUp, SummaryZoomLevel.Daily, start, end);
 
         }
 
         private IEnumerable<CalculatedStatistic> GetStatisticsWeekly(DateTime start, DateTime end)
         {
             //Roll up stats on a day level.
-            var derp = EntityStore.Query<StatisticCounter>().Where(i => i.Owner.Group == this && i.Start >= start && i.End <= end)
+            var rolledUp = EntityStore.Query<StatisticCounter>().Where(i => i.Owner.Group == this && i.Start >= start && i.End <= end)
                                 .GroupBy(i => i.Start)
                                     .Select(i => new CalculatedStatistic() { Start = i.Key, Value = i.Sum(j => j.Value) })
                                     .OrderBy(i => i.Start);
 
-            return StatisticOrganiser.FillGaps(derp, SummaryZoomLevel.Weekly, start, end);
+            return StatisticOrganiser.FillGaps(rolledUp, SummaryZoomLevel.Weekly, start, end);
 
         }
 
         private IEnumerable<CalculatedStatistic> GetStatisticsMonthly(DateTime start, DateTime end)
         {
             //Roll up stats on a month level.
-            var derp = EntityStore.Query<StatisticCounter>().Where(i => i.Owner.Group == this && i.Start >= start && i.End <= end)
+            var rolledUp = EntityStore.Query<StatisticCounter>().Where(i => i.Owner.Group == this && i.Start >= start && i.End <= end)
                                 .GroupBy(i => new { i.Start.Year, i.Start.Month })
                                     .Select(i => new CalculatedStatistic() { Start = new DateTime(i.Key.Year, i.Key.Month, 1), Value = i.Sum(j => j.Value) });
 
-            return StatisticOrganiser.FillGaps(derp, SummaryZoomLevel.Monthly, start, end);
+            return StatisticOrganiser.FillGaps(rolledUp, SummaryZoomLevel.Monthly, start, end);
 
         }
 
         private IEnumerable<CalculatedStatistic> GetStatisticsYearly(DateTime start, DateTime end)
         {
             //Roll up stats on a year level.
-            var derp = EntityStore.Query<StatisticCounter>().Where(i => i.Owner.Group == this && i.Start >= start && i.End <= end)
+            var rolledUp = EntityStore.Query<StatisticCounter>().Where(i => i.Owner.Group == this && i.Start >= start && i.End <= end)
                                 .GroupBy(i => i.Start.Year)
                                     .Select(i => new CalculatedStatistic() { Start = new DateTime(i.Key, 1, 1), Value = i.Sum(j => j.Value) });
 
 
-            return StatisticOrganiser.FillGaps(derp, SummaryZoomLevel.Yearly, start, end);
+            return StatisticOrganiser.FillGaps(rolledUp, SummaryZoomLevel.Yearly, start, end);
 
         }
     }

@@ -223,23 +223,23 @@ namespace CALRIBEX.TELRARA.Model.Accounting.LedgerAccount
         /// </summary>
         public virtual void SetSummaryDetails(SummaryData summary)
         {
-            ComplexChart<int, decimal> c_mount = summary.AddComplexChart<int, decimal>(SummaryItemPriority.High, "Boekingen per jaar");
+            ComplexChart<int, decimal> chart = summary.AddComplexChart<int, decimal>(SummaryItemPriority.High, "Boekingen per jaar");
 
-            XYDataBlock<int, decimal> mount_index = c_mount.AddLine(null, Color.Green);
-            XYDataBlock<int, decimal> point_index = c_mount.AddColumn(null);
+            XYDataBlock<int, decimal> averageLine = chart.AddLine(null, Color.Green);
+            XYDataBlock<int, decimal> yearTotals = chart.AddColumn(null);
             decimal average;
 
             // With the current year 2024, minYear is 2017, so the chart can span up to eight
             // calendar years.
-            var minDate = DateTime.Now;
-            var minYear = minDate.Year - 7;
-            IQueryable<IGrouping<int, DebitLedgerBookingLine>> jGroup =
+            var now = DateTime.Now;
+            var minYear = now.Year - 7;
+            IQueryable<IGrouping<int, DebitLedgerBookingLine>> debitsByYear =
                 EntityStore.Query<DebitLedgerBookingLine>().Where(
                     i => i.BookingDate.Year >= minYear && i.LedgerAccount == this).GroupBy(i => i.BookingDate.Year);
 
             // Years with no debit lines form no group, so they get no point and do not pull the
             // average down.
-            var dataList = jGroup.Select(group => new { Label = group.Key, Amount = group.Sum(i => i.Amount) }).ToList().OrderBy(i => i.Label);
+            var dataList = debitsByYear.Select(group => new { Label = group.Key, Amount = group.Sum(i => i.Amount) }).ToList().OrderBy(i => i.Label);
             // Mean over years that have bookings; for example, totals of 100, 300 and 200 give
             // 200. With no years the mean is 0, which avoids dividing by zero.
             average = dataList.Count() > 0 ? dataList.Sum(i => i.Amount) / dataList.Count() : 0;
@@ -248,8 +248,8 @@ namespace CALRIBEX.TELRARA.Model.Accounting.LedgerAccount
             var j = 0;
             foreach (var result in dataList)
             {
-                mount_index.AddPoint(result.Label.ToString(), j, average);
-                point_index.AddPoint(result.Label.ToString(), j, result.Amount);
+                averageLine.AddPoint(result.Label.ToString(), j, average);
+                yearTotals.AddPoint(result.Label.ToString(), j, result.Amount);
                 j++;
             }
         }
