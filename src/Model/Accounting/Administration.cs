@@ -81,8 +81,8 @@ namespace CALRIBEX.TELRARA.Model.Accounting {
 
             // This client becomes the VatCreditor below, so it has to exist before the
             // administration is saved.
-            var cl = new Client { Naam = "Belastingdienst", CreditorNumber = "1235"};
-            EntityHelper.Save(cl);
+            var vatCreditor = new Client { Naam = "Belastingdienst", CreditorNumber = "1235"};
+            EntityHelper.Save(vatCreditor);
             
             // The ledger accounts and organisation info are built as one object graph and saved
             // together by the single Save call below.
@@ -107,7 +107,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting {
             // balances into.
             administration.LedgerAccounts.VATRC = new TussenRekening { Name = "BTW R/C" };
 
-            administration.VatCreditor = cl;
+            administration.VatCreditor = vatCreditor;
 
             administration.Organisation = new OrganisationInformation();
             administration.Organisation.Name = "Voorbeeld Organisatie";
@@ -117,8 +117,8 @@ namespace CALRIBEX.TELRARA.Model.Accounting {
             administration.Organisation.AddressLine2 = "1000 AA  Voorbeeldstad";
             // The administration is saved before the sample debitors because both reference it.
             EntityHelper.Save(administration);
-            cl.Administration = administration;
-            EntityHelper.Save(cl);
+            vatCreditor.Administration = administration;
+            EntityHelper.Save(vatCreditor);
 
             // Sample debitors are given a fixed placeholder address.
             var debitor1 = new Client();
@@ -149,17 +149,17 @@ namespace CALRIBEX.TELRARA.Model.Accounting {
 
             // The same steps as CreateBankAccount, except that a new Bank is created here instead
             // of being passed in.
-            var bankaccount = new BankDaybook();
-            bankaccount.Bankaccount = new BankAccount();
-            bankaccount.Bankaccount.Bank = new Bank() { Name = "Permata", Code = "Permata" };
-            bankaccount.Bankaccount.Number = accountNumber;
+            var bankDaybook = new BankDaybook();
+            bankDaybook.Bankaccount = new BankAccount();
+            bankDaybook.Bankaccount.Bank = new Bank() { Name = "Permata", Code = "Permata" };
+            bankDaybook.Bankaccount.Number = accountNumber;
             // The daybook and its ledger account share the name, for example "Bank account: 123"
             // when accountNumber is 123.
-            bankaccount.Name = string.Format("Bank account: {0}", accountNumber);
-            bankaccount.Code = accountNumber;
-            bankaccount.LedgerAccount = new BalanceSheetAccount();
-            bankaccount.LedgerAccount.Name = string.Format("Bank account: {0}", accountNumber);
-            EntityHelper.Save(bankaccount);
+            bankDaybook.Name = string.Format("Bank account: {0}", accountNumber);
+            bankDaybook.Code = accountNumber;
+            bankDaybook.LedgerAccount = new BalanceSheetAccount();
+            bankDaybook.LedgerAccount.Name = string.Format("Bank account: {0}", accountNumber);
+            EntityHelper.Save(bankDaybook);
 		}
 
 
@@ -172,15 +172,15 @@ namespace CALRIBEX.TELRARA.Model.Accounting {
         {
             // The bank is passed in and not created, so it must already exist; a null bank is not
             // rejected here.
-            var bankaccount = new BankDaybook();
-            bankaccount.Bankaccount = new BankAccount();
-            bankaccount.Bankaccount.Bank = bank;
-            bankaccount.Bankaccount.Number = accountnumber;
-            bankaccount.Name = string.Format("Bank account: {0}", accountnumber);
-            bankaccount.Code = accountnumber;
-            bankaccount.LedgerAccount = new BalanceSheetAccount();
-            bankaccount.LedgerAccount.Name = string.Format("Bank account: {0}", accountnumber);
-            EntityHelper.Save(bankaccount);
+            var bankDaybook = new BankDaybook();
+            bankDaybook.Bankaccount = new BankAccount();
+            bankDaybook.Bankaccount.Bank = bank;
+            bankDaybook.Bankaccount.Number = accountnumber;
+            bankDaybook.Name = string.Format("Bank account: {0}", accountnumber);
+            bankDaybook.Code = accountnumber;
+            bankDaybook.LedgerAccount = new BalanceSheetAccount();
+            bankDaybook.LedgerAccount.Name = string.Format("Bank account: {0}", accountnumber);
+            EntityHelper.Save(bankDaybook);
         }
 
         /// <summary>

@@ -22,11 +22,11 @@ namespace CALRIBEX.TELRARA.Model.Accounting
         {
             // Groups the unprocessed items by debitor, so each debitor gets exactly one invoice
             // per run; debitors with no unprocessed items get none.
-            var debitors = EntityStore
+            var itemsByDebitor = EntityStore
                 .Query<PaymentItem>().Where(i => i.IsProcessed == false)
                 .GroupBy(i => i.Debitor);
 
-            foreach(var debitorgroup in debitors)
+            foreach(var debitorgroup in itemsByDebitor)
             {
                 // The billing date is the current local time at the moment of the run.
                 OutgoingInvoice invoice = new OutgoingInvoice();

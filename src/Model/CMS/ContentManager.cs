@@ -118,12 +118,12 @@ namespace CALRIBEX.TELRARA.Model.CMS
 			// Structural menu items come first, ordered by Code, so their entries precede the
 			// published content in the result.
 			var menuItems = EntityStore.Query<MenuItem>().OrderBy(i => i.Code);
-			var menuDictionary = new List<System.Guid>();
+			var addedIds = new List<System.Guid>();
 			foreach (var i in menuItems)
 			{
 				// A linear list of IDs serves as the seen-set; each ID is added at most once, so
 				// duplicates from either source are skipped.
-				if (menuDictionary.Contains(i.ID) == false)
+				if (addedIds.Contains(i.ID) == false)
 				{
 					if (i.Parent != null)
 					{
@@ -133,7 +133,7 @@ namespace CALRIBEX.TELRARA.Model.CMS
 					{
 						menuContent.Add(new MenuItemContent(i.ID, i.Name, i.Url, i.GetType()));
 					}
-					menuDictionary.Add(i.ID);
+					addedIds.Add(i.ID);
 				}
 			}
 
@@ -142,7 +142,7 @@ namespace CALRIBEX.TELRARA.Model.CMS
 			{
 				// Published content whose ID is already present as a structural menu item is
 				// dropped, so structural items win on an ID clash.
-				if (menuDictionary.Contains(i.ID) == false)
+				if (addedIds.Contains(i.ID) == false)
 				{
 					if (i.PublishSettings.Menu.MenuItem != null)
 					{
@@ -154,7 +154,7 @@ namespace CALRIBEX.TELRARA.Model.CMS
 					{
 						menuContent.Add(new MenuItemContent(i.ID, i.ToString(), i.PublishSettings.GetUrl(), i.GetType()));
 					}
-					menuDictionary.Add(i.ID);
+					addedIds.Add(i.ID);
 				}
 			}
 			return menuContent;

@@ -162,9 +162,9 @@ namespace CALRIBEX.TELRARA.Model.FileStore
         /// </summary>
         public void RemoveArtwork(MediaInformation item)
         {
-            string hash = System.IO.Path.GetFileNameWithoutExtension(item.FileName);
+            string baseName = System.IO.Path.GetFileNameWithoutExtension(item.FileName);
 
-            FileStore.DeleteFilesFromDirectory(item.BaseLocation + "crops/", hash + "*");
+            FileStore.DeleteFilesFromDirectory(item.BaseLocation + "crops/", baseName + "*");
 
             FileStore.Delete(item.FileLocation);
         }

@@ -287,24 +287,24 @@ namespace CALRIBEX.TELRARA.Model.Statistics
         {
             // Finds the counter whose [Start, End) contains date: a hit at midnight counts in the
             // day that starts then.
-            var statistic = EntityStore.Query<StatisticCounter>()
+            var counter = EntityStore.Query<StatisticCounter>()
                 .Where(i => i.Owner == this && i.Start <= date && i.End > date)
                 .FirstOrDefault();
 
-            if (statistic == null)
+            if (counter == null)
             {
                 // A new counter covers one calendar day: date 5 Mar 14:30 gives Start 5 Mar 00:00
                 // and End 6 Mar 00:00.
-                statistic = new StatisticCounter();
-                statistic.Start = date.Date;
-                statistic.End = date.Date.AddDays(1.0);
-                statistic.Owner = this;
+                counter = new StatisticCounter();
+                counter.Start = date.Date;
+                counter.End = date.Date.AddDays(1.0);
+                counter.Owner = this;
             }
 
             // amount is added as given, so a negative amount lowers the count. The counter is
             // saved whether it is new or existing.
-            statistic.Value += amount;
-            EntityHelper.Save(statistic);
+            counter.Value += amount;
+            EntityHelper.Save(counter);
         }
 
         #endregion

@@ -12,7 +12,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
     {
         public static FileStoreMailTemplate Load(string name)
         {
-            FileStoreMailTemplate fsmt = new FileStoreMailTemplate();
+            FileStoreMailTemplate template = new FileStoreMailTemplate();
             // Path is WorkingDirectory\Templates\E-Mail\<name>.htm, so the file must be
             // well-formed XML.
             string filePath =
@@ -26,10 +26,10 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
             // leaves titleNode null and the next lines throw NullReferenceException.
             XmlNode titleNode = doc.SelectSingleNode("html/head/title");
 
-            fsmt.Body = doc.OuterXml;
-            fsmt.Subject = titleNode.InnerText;
-            fsmt.Name = name;
-            return fsmt;
+            template.Body = doc.OuterXml;
+            template.Subject = titleNode.InnerText;
+            template.Name = name;
+            return template;
         }
         public virtual string Name
         {

@@ -40,7 +40,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
         public static void Flush()
         {
             Logging.TraceInformation(typeof(MailMessage), TraceMessage.SendingMessagesInOutbox);
-            Int32 rowsAffected = 0;
+            Int32 sendAttempts = 0;
             Int32 sent = 0;
             // Counts how many messages each recipient domain has been sent in this run, so the
             // per-domain send limit is applied within a single flush.
@@ -74,7 +74,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                         if (limit <= 0 || (limitTracker[domain] < limit))
                         {
                             message.Send();
-                            rowsAffected++;
+                            sendAttempts++;
                             limitTracker[domain]++;
                         }                            
                     }            
@@ -82,7 +82,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                 else
                 {
                     message.Send();
-                    rowsAffected++;
+                    sendAttempts++;
                 }
                 if (message.State == MailMessageState.Sent) sent++;
             }
@@ -100,13 +100,13 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
 
             // This counts every Send call, including attempts that ended in the Failed state,
             // because Send records failures and returns without throwing.
-            if (rowsAffected == 0)
+            if (sendAttempts == 0)
             {
                 Logging.TraceInformation(typeof(MailMessage), TraceMessage.NoNewMessagesInOutbox);
             }
             else
             {
-                Logging.TraceInformation(typeof(MailMessage), TraceMessage.SentAmountOfMessagesInOutbox, sent, rowsAffected);
+                Logging.TraceInformation(typeof(MailMessage), TraceMessage.SentAmountOfMessagesInOutbox, sent, sendAttempts);
             }
             Logging.TraceInformation(typeof(MailMessage), TraceMessage.FinishedSendingOutbox);
         }

@@ -310,7 +310,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
 
             IEnumerable<IMailable> mailables = MailingList.GetReceipients();
 
-            List<String> toList = new List<String>();
+            List<String> queuedAddresses = new List<String>();
 
             foreach (IMailable recipient in mailables)
             {
@@ -333,7 +333,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                             // Duplicates are detected by upper-cased address across the whole
                             // mailing. If two recipients share an address, only the first one gets
                             // a message, with that recipient's personalised text.
-                            if (address != null && !String.IsNullOrEmpty(address.Address) && !toList.Contains(address.Address.ToUpper()))
+                            if (address != null && !String.IsNullOrEmpty(address.Address) && !queuedAddresses.Contains(address.Address.ToUpper()))
                             {
                                 MailMessage message = new MailMessage();
                                 message.SendAttachmentsAsLink = this.SendAttachmentsAsLink;
@@ -356,7 +356,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
                                 // through, the messages already queued stay queued and the mailing
                                 // is not marked Processed.
                                 message.Save();
-                                toList.Add(address.Address.ToUpper());
+                                queuedAddresses.Add(address.Address.ToUpper());
 
                                 EntityHistory.LogCustom(recipient, String.Format(Message.LogQueuedMessageFromMailing, subject));
                             }

@@ -117,10 +117,10 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
             bool messageForMailingList = false;
             foreach (var recipient in email.To)
             {
-                var mailingDomainParams = recipient.Address.Split('@');
+                var addressParts = recipient.Address.Split('@');
 
-                string mailingListName = mailingDomainParams[0];
-                string maillingDomain = mailingDomainParams[1];
+                string mailingListName = addressParts[0];
+                string maillingDomain = addressParts[1];
 
                 if (string.Equals(maillingDomain, DomainName, StringComparison.OrdinalIgnoreCase))
                 {

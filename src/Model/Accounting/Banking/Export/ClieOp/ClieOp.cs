@@ -109,7 +109,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Banking.Export.ClieOp
             }
 
             // Codes 0000 and 0003 mark a transaction that carries a name, and 0005 and 0008 one
-            // that does not. TransactionIsImpure relies on these exact strings to decide whether a
+            // that does not. HasNameRecord relies on these exact strings to decide whether a
             // name record follows.
             if (PostPaymentType == PaymentType.CreditorBusinessPayment)
                 _transactiontype = string.IsNullOrEmpty(_beneficiary) ? "0005" : "0000";
@@ -149,7 +149,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Banking.Export.ClieOp
             strbld.Append(t.ToString());
             // The name record goes right after the transaction record and before the reference
             // record, so the order of the appends below must stay as it is.
-            if (TransactionIsImpure)
+            if (HasNameRecord)
             {
                 //Only transaction 0000, 0003 and 1002 can have the From or ClientName record
                 strbld.Append(
@@ -217,7 +217,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Banking.Export.ClieOp
         /// <summary>
         /// True only for the codes that carry a name record.
         /// </summary>
-        private bool TransactionIsImpure
+        private bool HasNameRecord
         {
             get
             {
