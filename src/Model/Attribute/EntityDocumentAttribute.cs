@@ -17,12 +17,12 @@ namespace CALRIBEX.TELRARA.Model.Attribute
 
         public Type RendererType { get; private set; }
 
-        public EntityDocumentAttribute(int index, string groupName, string filename, Type rendererTypes)
+        public EntityDocumentAttribute(int index, string groupName, string filename, Type rendererType)
         {
             Index = index;
             GroupName = groupName;
             FileName = filename;
-            RendererType = rendererTypes;
+            RendererType = rendererType;
         }
     }
 }

@@ -16,11 +16,11 @@ namespace CALRIBEX.TELRARA.Model.Document
         }
 
         /// <summary>
-        /// Casts through Object, so an entity of the wrong type throws InvalidCastException.
+        /// An entity of the wrong type throws InvalidCastException.
         /// </summary>
         void IEntityDocumentRenderer.Render(IEntity entity, Stream stream)
         {
-            this.Render((T)(Object)entity, stream);
+            this.Render((T)entity, stream);
         }
 
         protected abstract void Render(T entity, Stream stream);
@@ -38,12 +38,12 @@ namespace CALRIBEX.TELRARA.Model.Document
         /// The sequence itself is cast, so it must already be an IEnumerable&lt;T&gt;; the items
         /// are not converted one by one.
         /// </summary>
-        void IMultipleEntityDocumentRenderer.Render(IEnumerable<IEntity> entity, Stream stream)
+        void IMultipleEntityDocumentRenderer.Render(IEnumerable<IEntity> entities, Stream stream)
         {
-            this.Render((IEnumerable<T>)(Object)entity, stream);        
+            this.Render((IEnumerable<T>)entities, stream);        
         }
 
-        protected abstract void Render(IEnumerable<T> entity, Stream stream);
+        protected abstract void Render(IEnumerable<T> entities, Stream stream);
         
     }
 }

@@ -24,30 +24,30 @@ namespace CALRIBEX.TELRARA.Model.GIS
         /// Arithmetic mean of the radian values, not a spherical centroid. Near the ±180 meridian,
         /// points at 179 and -179 degrees average to 0.
         /// </summary>
-        public static Coordinate GetCenter(System.Collections.Generic.IEnumerable<Coordinate> sender)
+        public static Coordinate GetCenter(System.Collections.Generic.IEnumerable<Coordinate> coordinates)
         {
-            if (sender == null)
+            if (coordinates == null)
             {
                 return Empty;
             }
 
-            int nr = 0;
+            int count = 0;
 
             double latitude = 0;
             double longitude = 0;
-            foreach (Coordinate c in sender)
+            foreach (Coordinate c in coordinates)
             {
                 latitude += c.LatitudeRadiant;
                 longitude += c.LongitudeRadiant;
-                nr++;
+                count++;
             }
             // Avoids dividing by zero when the sequence is empty.
-            if (nr == 0)
+            if (count == 0)
             {
                 return Empty;
             }
-            latitude /= nr;
-            longitude /= nr;
+            latitude /= count;
+            longitude /= count;
             return new Coordinate(CoordinateFormat.Radiant, latitude, longitude);
         }
 
@@ -181,13 +181,13 @@ namespace CALRIBEX.TELRARA.Model.GIS
 
             double dLon = lon2 - lon1;
 
-            double dist = Math.Sin(dLon) * Math.Cos(lat2);
-            double dist2 = (Math.Cos(Coordinate.Degree2Radiant(this.Latitude))
+            double y = Math.Sin(dLon) * Math.Cos(lat2);
+            double x = (Math.Cos(Coordinate.Degree2Radiant(this.Latitude))
                 * Math.Sin(Coordinate.Degree2Radiant(coordinate.Latitude)))
                 - (Math.Sin(Coordinate.Degree2Radiant(this.Latitude))
                 * (Math.Cos(Coordinate.Degree2Radiant(coordinate.Latitude)) * Math.Cos(dLon)));
 
-            double result = Math.Round(Coordinate.Radiant2Degree(Math.Atan2(dist, dist2)), 0);
+            double result = Math.Round(Coordinate.Radiant2Degree(Math.Atan2(y, x)), 0);
             if (result < 0d)
             {
                 result += 360d;
@@ -201,15 +201,13 @@ namespace CALRIBEX.TELRARA.Model.GIS
         /// </summary>
         public virtual double GetDistance(Coordinate other)
         {
-            double R = EARTH_RADIUS;
             double dLat = other.LatitudeRadiant - this.LatitudeRadiant;
             double dLon = other.LongitudeRadiant - this.LongitudeRadiant;
             double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) +
                        Math.Cos(this.LatitudeRadiant) * Math.Cos(other.LatitudeRadiant) *
                        Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
             double b = 2 * Math.Asin(Math.Min(1.0, Math.Sqrt(a)));
-            double d = R * b;
-            return d;
+            return EARTH_RADIUS * b;
         }
 
         /// <summary>
@@ -271,10 +269,10 @@ namespace CALRIBEX.TELRARA.Model.GIS
             double b = Radiant2Degree(Math.Acos(a));
             // Degrees of arc × 60 gives nautical miles. × 1.1515 converts to statute miles, and ×
             // 1.609344 converts to km.
-            double c = b * 60 * 1.1515;
-            double newspeed = c * 1.609344;//KM
-            double seconds = newspeed / Math.Abs(secsDiff);
-            double calcKilometerPerHour = seconds * 60 * 60;
+            double statuteMiles = b * 60 * 1.1515;
+            double kilometres = statuteMiles * 1.609344;//KM
+            double kilometresPerSecond = kilometres / Math.Abs(secsDiff);
+            double calcKilometerPerHour = kilometresPerSecond * 60 * 60;
             return Math.Abs(Math.Round(calcKilometerPerHour, 0));
         }
 

@@ -33,12 +33,12 @@ namespace CALRIBEX.TELRARA.Model.GIS
             }
             if (!String.IsNullOrEmpty(query))
             {
-                Coordinate correctCoordinate = Nominatim.Geocode(query);
+                Coordinate geocodedCoordinate = Nominatim.Geocode(query);
                 // This compares references, so only the shared Empty instance is excluded, not
                 // every 0,0 result.
-                if (correctCoordinate != null && correctCoordinate != Coordinate.Empty)
+                if (geocodedCoordinate != null && geocodedCoordinate != Coordinate.Empty)
                 {
-                    entity.Location = correctCoordinate;
+                    entity.Location = geocodedCoordinate;
                 }
             }
         }

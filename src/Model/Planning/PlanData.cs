@@ -44,17 +44,17 @@ namespace CALRIBEX.TELRARA.Model.Planning
 
         [InsertPath]
         [VirtualRelatedItem]
-        public static PlanData GetPlan(this IPlannable debitor)
+        public static PlanData GetPlan(this IPlannable plannable)
         {
             // Lookup-or-create: the first call for a plannable saves a new plan, so later calls
             // return the same persisted plan.
-            PlanData result = EntityStore.Query<PlanData>().Where(i => i.Entity == debitor).FirstOrDefault();
+            PlanData result = EntityStore.Query<PlanData>().Where(i => i.Entity == plannable).FirstOrDefault();
             if (result == null)
             {
                 result = new PlanData();
                 // Starts with an empty list so callers can add dates without a null check.
                 result.NotAvailableDates = new List<DateTime>();
-                result.Entity = debitor;
+                result.Entity = plannable;
                 result.Save();
             }
             return result;

@@ -114,7 +114,7 @@ namespace CALRIBEX.TELRARA.Model.Scheduling
                         time = DateTime.Today.AddDays(1);
                 }
 
-                for (int i3 = 0; i3 < 7; i3++)
+                for (int dayOffset = 0; dayOffset < 7; dayOffset++)
                 {
                     if (this.IsSet(time.DayOfWeek))
                         break;
@@ -124,9 +124,9 @@ namespace CALRIBEX.TELRARA.Model.Scheduling
 
                 // Takes the earliest slot on the chosen day that is neither before StartDate nor
                 // past. If none fits, time stays at midnight.
-                foreach (var day in periodlist.OrderBy(t => t.Ticks))
+                foreach (var slot in periodlist.OrderBy(t => t.Ticks))
                 {
-                    DateTime date = time.AddTicks(day.Ticks);
+                    DateTime date = time.AddTicks(slot.Ticks);
 
                     if (date >= StartDate && date >= DateTime.Now)
                     {

@@ -39,8 +39,8 @@ namespace CALRIBEX.TELRARA.Model.Summary
 		public YDataBlock<float> AddPieChart(SummaryItemPriority priority, string title)
 		{
 			YDataBlock<float> data = new YDataBlock<float>(ChartType.Pie, title);
-			SimpleChart data2 = new SimpleChart(data);
-			SummaryDataItem item = new SummaryDataItem(priority, "Chart", title, data2);
+			SimpleChart chart = new SimpleChart(data);
+			SummaryDataItem item = new SummaryDataItem(priority, "Chart", title, chart);
 			Items.Add(item);
 			// The caller gets the inner data block, not the SimpleChart that wraps it.
 			return data;
@@ -49,8 +49,8 @@ namespace CALRIBEX.TELRARA.Model.Summary
 		public YDataBlock<float> AddDoughnutChart(SummaryItemPriority priority, string title)
 		{
 			YDataBlock<float> data = new YDataBlock<float>(ChartType.Doughnut, title);
-			SimpleChart data2 = new SimpleChart(data);
-			SummaryDataItem item = new SummaryDataItem(priority, "Chart", title, data2);
+			SimpleChart chart = new SimpleChart(data);
+			SummaryDataItem item = new SummaryDataItem(priority, "Chart", title, chart);
 			Items.Add(item);
 			return data;
 		}

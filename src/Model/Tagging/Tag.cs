@@ -104,16 +104,16 @@ namespace CALRIBEX.TELRARA.Model.Tagging
         /// </summary>
         public static Tag GetByPath(params string[] pathItems)
         {
-            var indexStack = new Stack<string> { };
-            foreach (var pathIndex in pathItems)
+            var nameStack = new Stack<string> { };
+            foreach (var pathItem in pathItems)
             {
-                indexStack.Push(pathIndex);
+                nameStack.Push(pathItem);
             }
 
             var query = EntityStore.Query<Tag>().Select(i => i);
 
             string propName = "Name";
-            foreach (var item in indexStack)
+            foreach (var item in nameStack)
             {
                 query = query.Where(string.Format("{0} == @0", propName), item);
                 propName = string.Format("Parent.{0}", propName);

@@ -30,13 +30,13 @@ namespace CALRIBEX.TELRARA.Model.WarehouseManagement
         {
             // The StockItem is made when the warehouse item is inserted; if none exists an
             // exception is thrown and nothing is logged.
-            var warehouse = EntityStore.Query<StockItem>().Where(i => i.Owner == item).FirstOrDefault();
-            if (warehouse == null)
+            var stockItem = EntityStore.Query<StockItem>().Where(i => i.Owner == item).FirstOrDefault();
+            if (stockItem == null)
             {
-                throw new ModelException("Product niet beschikbaar in warehouse.");
+                throw new ModelException("Product niet beschikbaar in stockItem.");
             }
            
-            warehouse.LogAdd(amount);
+            stockItem.LogAdd(amount);
         }
     }
 }

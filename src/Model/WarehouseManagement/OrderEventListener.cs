@@ -16,8 +16,8 @@ namespace CALRIBEX.TELRARA.Model.WarehouseManagement
             {
                 // Takes the first StockItem whose Owner is the line's product, the one made when
                 // that product was inserted.
-                var warehouse = EntityStore.Query<StockItem>().Where(i => i.Owner == item.Product).FirstOrDefault();
-                warehouse.LogRemove((decimal)item.Amount);
+                var stockItem = EntityStore.Query<StockItem>().Where(i => i.Owner == item.Product).FirstOrDefault();
+                stockItem.LogRemove((decimal)item.Amount);
             }            
         }
     }

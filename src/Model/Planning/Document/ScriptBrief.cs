@@ -29,18 +29,18 @@ namespace CALRIBEX.TELRARA.Model.Planning.Document
             ZipFile zip = new ZipFile();
             Byte[] data = null;
             
-            using(MemoryStream it = new MemoryStream())
+            using(MemoryStream buffer = new MemoryStream())
             {
-                this.RenderScript(entity, it);
-                data = it.ToArray();
+                this.RenderScript(entity, buffer);
+                data = buffer.ToArray();
             }
 
             zip.AddEntry("draaiboek.pdf", data);
 
-            using (MemoryStream it = new MemoryStream())
+            using (MemoryStream buffer = new MemoryStream())
             {
-                this.RenderNotes(entity, it);
-                data = it.ToArray();
+                this.RenderNotes(entity, buffer);
+                data = buffer.ToArray();
             }
 
             zip.AddEntry("notities.pdf", data);
@@ -60,40 +60,40 @@ namespace CALRIBEX.TELRARA.Model.Planning.Document
             ZipFile zip = new ZipFile();
             Byte[] data = null;
 
-            using (MemoryStream it = new MemoryStream())
+            using (MemoryStream buffer = new MemoryStream())
             {
-                this.RenderScript(entity, it);
-                data = it.ToArray();
+                this.RenderScript(entity, buffer);
+                data = buffer.ToArray();
             }
 
             zip.AddEntry("draaiboek.pdf", data);
 
-            using (MemoryStream it = new MemoryStream())
+            using (MemoryStream buffer = new MemoryStream())
             {
-                this.RenderNotes(entity, it);
-                data = it.ToArray();
+                this.RenderNotes(entity, buffer);
+                data = buffer.ToArray();
             }
 
             zip.AddEntry("notities.pdf", data);
 
-            foreach(FileInformation it in EntityHelper.GetAllAttachmentInfo(entity))
+            foreach(FileInformation file in EntityHelper.GetAllAttachmentInfo(entity))
             {
-                Byte[] attachment = it.GetData();
-                zip.AddEntry(it.FileName, attachment);
+                Byte[] attachment = file.GetData();
+                zip.AddEntry(file.FileName, attachment);
             }
 
             foreach(ScriptItemLine item in entity.Items )
             {
                 if (item != null){
-                    foreach(FileInformation it in item.GetFiles())
+                    foreach(FileInformation file in item.GetFiles())
                     {
-                        Byte[] attachment = it.GetData();
+                        Byte[] attachment = file.GetData();
                         // Folder name is the item's time slot and name, e.g. "0900-0930 Opening";
                         // two items with the same slot and name share a folder.
                         String path = String.Format("{0:HHmm}-{1:HHmm} {2}", item.StartDate, item.EndDate, item.Name);
                         // A backslash separates the folder from the file name within the entry
                         // name.
-                        zip.AddEntry(path + @"\" + it.FileName, attachment);
+                        zip.AddEntry(path + @"\" + file.FileName, attachment);
                     }
                 }
             }

@@ -19,8 +19,8 @@ namespace CALRIBEX.TELRARA.Model.Sales.Shop
         /// </summary>
         protected override void Set(IContentPointer pointer, EnvironmentPermissionConfigurator<Order> profile)
         {
-            var e = EntityStore.Load<Order>(pointer.Identifier);
-            if (e.State == OrderState.Payed)
+            var order = EntityStore.Load<Order>(pointer.Identifier);
+            if (order.State == OrderState.Payed)
                 profile.AllowMethod(i => i.SetAsProcessed());
             else
                 profile.DenyMethod(i => i.SetAsProcessed());

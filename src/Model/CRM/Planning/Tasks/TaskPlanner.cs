@@ -37,7 +37,7 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 
 			// With exactly one derived type the query targets that concrete type; otherwise it
 			// falls back to the interface.
-			var plannables = types.Count() == 1 ? types.First() : typeof(IPlannable);
+			var plannableType = types.Count() == 1 ? types.First() : typeof(IPlannable);
 
 
 			if (date.HasValue && ModelStore.IsTypeLoaded<PlanData>()) {
@@ -56,10 +56,10 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 
 				// Dynamic LINQ expression; @0 is the exclusion list and it is the queried
 				// entity.
-				return EntityStore.Query(plannables).Where("!@0.Contains(it.ID)", exceptionIDs);
+				return EntityStore.Query(plannableType).Where("!@0.Contains(it.ID)", exceptionIDs);
 			}
 
-			return EntityStore.Query(plannables);
+			return EntityStore.Query(plannableType);
 		}
 
 		/// <summary>
@@ -106,12 +106,12 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 			}
 			else {
 				if (setting == null) {
-					var planSettings = new TaskPlanSetting();
-					planSettings.Task = EntityStore.Load<TaskAlternate>(taskID);
-					planSettings.MaxAmount = maxAmount;
+					var newSetting = new TaskPlanSetting();
+					newSetting.Task = EntityStore.Load<TaskAlternate>(taskID);
+					newSetting.MaxAmount = maxAmount;
 					// A new setting is stored through the Settings relation rather than saved on
 					// its own.
-					Settings.Add(planSettings);
+					Settings.Add(newSetting);
 				}
 				else {
 					setting.MaxAmount = maxAmount;
@@ -134,18 +134,18 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 		{
 			if (Owner is IPeriodReadOnlyCalendarItem)
 			{
-				CalendarBasedTaskPlanPosition positions = new CalendarBasedTaskPlanPosition();
-				positions.Schedule = this;
-				positions.Task = EntityStore.Load<TaskAlternate>(taskID);
+				CalendarBasedTaskPlanPosition position = new CalendarBasedTaskPlanPosition();
+				position.Schedule = this;
+				position.Task = EntityStore.Load<TaskAlternate>(taskID);
 				// Resource becomes null when the loaded entity is not IPlannable.
-				positions.Resource = EntityStore.Load(entityID) as IPlannable;
-				Positions.Add(positions);
+				position.Resource = EntityStore.Load(entityID) as IPlannable;
+				Positions.Add(position);
 			}
 			else {
-				TaskPlanPosition positions = new TaskPlanPosition();
-				positions.Task = EntityStore.Load<TaskAlternate>(taskID);
-				positions.Resource = EntityStore.Load(entityID) as IPlannable;
-				Positions.Add(positions);
+				TaskPlanPosition position = new TaskPlanPosition();
+				position.Task = EntityStore.Load<TaskAlternate>(taskID);
+				position.Resource = EntityStore.Load(entityID) as IPlannable;
+				Positions.Add(position);
 			}
 		}
 
@@ -154,20 +154,20 @@ namespace CALRIBEX.TELRARA.Model.CRM.Planning.Tasks {
 		/// local time, and a null end date leaves the period open.
 		/// </summary>
 		public virtual void AddPosition(Guid taskID, Guid entityID, DateTime? startDate, DateTime? enddate) {
-			var positions = new PeriodBasedTaskPlanPosition();
-			positions.Task = EntityStore.Load<TaskAlternate>(taskID);
-			positions.Resource = EntityStore.Load(entityID) as IPlannable;
+			var position = new PeriodBasedTaskPlanPosition();
+			position.Task = EntityStore.Load<TaskAlternate>(taskID);
+			position.Resource = EntityStore.Load(entityID) as IPlannable;
 
 			if (!startDate.HasValue) {
-				positions.StartDate = DateTime.Now;
+				position.StartDate = DateTime.Now;
 			}
 			else {
-				positions.StartDate = startDate.Value;
+				position.StartDate = startDate.Value;
 			}
 
-			positions.EndDate = enddate;
+			position.EndDate = enddate;
 
-			Positions.Add(positions);
+			Positions.Add(position);
 		}
 
 		public virtual void RemovePosition(Guid positionID) {
