@@ -74,10 +74,10 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             }
             if (t != null)
             {
-                var extendsType = t.GetCustomAttribute<PersistedEntityAttribute>(false);
-                if (extendsType != null)
+                var entityAttribute = t.GetCustomAttribute<PersistedEntityAttribute>(false);
+                if (entityAttribute != null)
                 {
-                    AddType(t, extendsType);
+                    AddType(t, entityAttribute);
                 }
             }
         }
@@ -86,7 +86,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         /// Maps one attributed type. Types already known to the configuration or to this writer are
         /// skipped, so repeated or recursive calls for the same type add it only once.
         /// </summary>
-        private void AddType(Type t, PersistedEntityAttribute extendsType)
+        private void AddType(Type t, PersistedEntityAttribute entityAttribute)
         {
             if (IsPersistent(t))
                 return;
@@ -97,9 +97,9 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             Type extends = null;
             // An explicit attribute names its parent directly. Otherwise the nearest attributed
             // base type is searched for, which may turn out to be typeof(IEntity).
-            if (extendsType.IsExplicit)
+            if (entityAttribute.IsExplicit)
             {
-                extends = extendsType.Extends;
+                extends = entityAttribute.Extends;
             }
             else
             {
@@ -110,7 +110,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             }
             // A type is a root class when it has no parent or asks for PersistMode.SuperClass. Any
             // other type becomes a joined subclass of its parent.
-            if (extends == null || extendsType.PersistMode == PersistMode.SuperClass)
+            if (extends == null || entityAttribute.PersistMode == PersistMode.SuperClass)
             {
                 GetClassMapping(mapping, pattern);
             }
@@ -151,14 +151,13 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                         // Each item is resolved through the leaf mapping by name, so the ValueItem
                         // returned belongs to the leaf mapping rather than to the base level where
                         // it was found.
-                        ValueItem child = mapping.Navigate(item.Name) as ValueItem;
+                        ValueItem child = mapping.Navigate(item.Name);
                         result.Add(child);
                     }
                 }
                 m = m.BaseMapping;
             }
-            IEnumerable<ValueItem> x =  result;
-            return x;
+            return result;
         }
 
         /// <summary>
@@ -327,7 +326,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             _classes.Add(entity.ContentType, mapping);
             mapping.name = GetClassString(entity.Type);
 
-            SetRoot(entity, mapping);
+            SetTableName(entity, mapping);
 
             SetPrimaryKey(entity, mapping);
 
@@ -399,7 +398,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             mapping.key.foreignkey = GetConstraintName(String.Format("FK_JoinedSubclass_{0}_{1}", refColumnName, columnName));
             _classes.Add(entity.ContentType, mapping);
             mapping.name = GetClassString(entity.ContentType);
-            SetRoot(entity, mapping);
+            SetTableName(entity, mapping);
             Type t = entity.ContentType;
             Class m = t.GetMapping();
             Class baseType = extends.Type.GetMapping();
@@ -706,13 +705,13 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
 
         #endregion
 
-        #region SetRoot
+        #region SetTableName
 
         /// <summary>
         /// The table name is the persisted name if one is given, otherwise the mapping name, always
         /// back-quoted so the dialect quotes it.
         /// </summary>
-        private void SetRoot(Mapping.Class entityType, IHibernateTableMapping hbmFile)
+        private void SetTableName(Mapping.Class entityType, IHibernateTableMapping classElement)
         {
 
             if (entityType.IsPersistent)
@@ -720,25 +719,25 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                 PersistedStateAttribute s = entityType.PersistInformation;
                 if (!String.IsNullOrEmpty(s.Name))
                 {
-                    hbmFile.table = GetColumnName(s.Name);
+                    classElement.table = GetColumnName(s.Name);
                 }
             }
-            if (String.IsNullOrEmpty(hbmFile.table))
+            if (String.IsNullOrEmpty(classElement.table))
             {
-                hbmFile.table = GetColumnName(GetStoreName(entityType));
+                classElement.table = GetColumnName(GetStoreName(entityType));
             }
         }
 
         /// <summary>
         /// Only root classes carry the id. Throws when there is no [Identifier] property.
         /// </summary>
-        private void SetPrimaryKey(Mapping.Class entityType, IHibernateMappingElement hbmFile)
+        private void SetPrimaryKey(Mapping.Class entityType, IHibernateMappingElement classElement)
         {
             if (!entityType.HasIdentifier)
             {
                 throw new Exception(String.Format("Mapping has no identifier. Cannot create storable type. Please add the attribute [Identifier] to the identifying property of the class '{0}' ", entityType));
             }
-            SetPrimaryKey(hbmFile as @class, entityType.Identifier);
+            SetPrimaryKey(classElement as @class, entityType.Identifier);
         }
 
         #endregion
@@ -892,19 +891,19 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                 // this column is cleared to avoid a duplicate.
                 hbm.index = null;
                 databaseobject sql = new databaseobject();
-                String strDt = "INT";
+                String sqlDataType = "INT";
                 if (item.ContentType == typeof(Int64))
-                    strDt = "BIGINT";
+                    sqlDataType = "BIGINT";
                 if (IsMySqlDialect)
                 {
-                    AddMySqlIdentity(sql, GetTableName(item.Parent), columnName, strDt, start, GetIndexKeyName(prefix, rootEntity, item, null));
+                    AddMySqlIdentity(sql, GetTableName(item.Parent), columnName, sqlDataType, start, GetIndexKeyName(prefix, rootEntity, item, null));
                 }
                 else
                 {
                     sql.create.AddCommand(string.Format("ALTER TABLE [{0}] DROP COLUMN [{1}]", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName)));
                     // For example, start 1, seed 1 on an Int64 column gives ADD [Col] BIGINT IDENTITY
                     // (1, 1).
-                    sql.create.AddCommand(string.Format("ALTER TABLE [{0}] ADD [{1}] {4} IDENTITY ({2}, {3})", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName), start, seed, strDt));
+                    sql.create.AddCommand(string.Format("ALTER TABLE [{0}] ADD [{1}] {4} IDENTITY ({2}, {3})", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName), start, seed, sqlDataType));
                     if (s.Clustered)
                     {
                         sql.create.AddCommand(string.Format("CREATE UNIQUE CLUSTERED INDEX [{2}] ON [{0}]([{1}]);", EscapeSqlName(GetTableName(item.Parent)), EscapeSqlName(columnName), EscapeSqlName(GetIndexKeyName(prefix, rootEntity, item, null))));
@@ -1230,34 +1229,34 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         /// </summary>
         string GetIndexKeyName(string prefix, Mapping.Class rootClass, ValueItem item, ValueItem other)
         {
-            string name2;
-            string postfix;
+            string itemPart;
+            string namePrefix;
             if (!String.IsNullOrEmpty(prefix))
             {
-                postfix = String.Format("IDX_{0}", prefix);
+                namePrefix = String.Format("IDX_{0}", prefix);
             }
             else
             {
-                postfix = "IDX";
+                namePrefix = "IDX";
             }
 
             if (rootClass != item.Parent)
             {
-                postfix = String.Format("{0}_{1}", postfix, GetTableName(rootClass));
+                namePrefix = String.Format("{0}_{1}", namePrefix, GetTableName(rootClass));
             }
 
-            string name1 = GetTableName(item.Parent);
+            string itemTable = GetTableName(item.Parent);
             if (other != null)
             {
-                string name3 = GetTableName(other.Parent);
+                string otherTable = GetTableName(other.Parent);
 
-                name2 = String.Format("{0}#{1}_{2}#{3}", name1, item.Name, name3, other.Name);
+                itemPart = String.Format("{0}#{1}_{2}#{3}", itemTable, item.Name, otherTable, other.Name);
             }
             else
             {
-                name2 = String.Format("{0}#{1}", name1, item.Name);
+                itemPart = String.Format("{0}#{1}", itemTable, item.Name);
             }
-            return GetConstraintName(String.Format("{0}_{1}", postfix, name2));
+            return GetConstraintName(String.Format("{0}_{1}", namePrefix, itemPart));
         }
 
         /// <summary>
@@ -1266,34 +1265,34 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         /// </summary>
         string GetForeignKeyName(string prefix, Mapping.Class rootClass, ValueItem item, ValueItem other)
         {
-            string name2;
-            string postfix;
+            string itemPart;
+            string namePrefix;
             if (!String.IsNullOrEmpty(prefix))
             {
-                postfix = String.Format("FK_{0}", prefix);
+                namePrefix = String.Format("FK_{0}", prefix);
             }
             else
             {
-                postfix = "FK";
+                namePrefix = "FK";
             }
 
             if (rootClass != item.Parent)
             {
-                postfix = String.Format("{0}_{1}", postfix, GetTableName(rootClass));
+                namePrefix = String.Format("{0}_{1}", namePrefix, GetTableName(rootClass));
             }
 
-            string name1 = GetTableName(item.Parent);
+            string itemTable = GetTableName(item.Parent);
             if (other != null)
             {
-                string name3 = GetTableName(other.Parent);
+                string otherTable = GetTableName(other.Parent);
 
-                name2 = String.Format("{0}#{1}_{2}#{3}", name1, item.Name, name3, other.Name);
+                itemPart = String.Format("{0}#{1}_{2}#{3}", itemTable, item.Name, otherTable, other.Name);
             }
             else
             {
-                name2 = String.Format("{0}#{1}", name1, item.Name);
+                itemPart = String.Format("{0}#{1}", itemTable, item.Name);
             }
-            return GetConstraintName(String.Format("{0}_{1}", postfix, name2));
+            return GetConstraintName(String.Format("{0}_{1}", namePrefix, itemPart));
         }
 
         /// <summary>
@@ -1916,7 +1915,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         /// The id is a guid generated by the mapper. The column name is the persisted name if there
         /// is one, then the identifier attribute's name, then the parent's name.
         /// </summary>
-        private void SetPrimaryKey(@class hbmFile, Mapping.IdentifierProperty identifier)
+        private void SetPrimaryKey(@class classElement, Mapping.IdentifierProperty identifier)
         {
             CALRIBEX.TELRARA.Model.Attribute.IdentifierAttribute s = identifier.PropertyInfo.GetCustomAttributeInChain<CALRIBEX.TELRARA.Model.Attribute.IdentifierAttribute>();
             id p = new id();
@@ -1950,7 +1949,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             {
                 c.name = GetColumnName(identifier.Parent.Name);
             }
-            hbmFile.Item1 = p;
+            classElement.Item1 = p;
         }
     }
 }

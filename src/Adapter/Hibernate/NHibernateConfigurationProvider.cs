@@ -29,8 +29,8 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
 
             if ( cfg == null ) return null;
 
-            //Appends mapping files from working directory as configured
-            AppendWorkingDir( cfg, configuration );
+            //Appends the mapping files embedded in the mapping store's assemblies
+            AppendAssemblyMappings( cfg, configuration );
 
             //Appends mapping files from assemblies declared as persistent
             AppendDeclarativeConfiguration( cfg, configuration );
@@ -49,8 +49,8 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
 
             if (cfg == null) return null;
 
-            //Appends mapping files from working directory as configured
-            AppendWorkingDir( cfg, configuration );
+            //Appends the mapping files embedded in the mapping store's assemblies
+            AppendAssemblyMappings( cfg, configuration );
 
             //Appends mapping files from assemblies declared as persistent
             AppendDeclarativeConfiguration( cfg, configuration );
@@ -146,8 +146,8 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         private static void AppendDeclarativeConfiguration(Configuration hibernateConfiguration,
                                                                Config.ApplicationConfiguration configuration)
         {
-            IPersistentPattern persistentAttribute = GetPersistPattern();
-            var cw = new HbmClassWriter( hibernateConfiguration, persistentAttribute );
+            IPersistentPattern persistentPattern = GetPersistPattern();
+            var cw = new HbmClassWriter( hibernateConfiguration, persistentPattern );
             cw.AddMappingStore();
             cw.Write();
         }
@@ -157,7 +157,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         /// </summary>
         /// <param name="hibernateConfiguration"></param>
         /// <param name="configuration"></param>
-        private static void AppendWorkingDir(Configuration hibernateConfiguration, Config.ApplicationConfiguration configuration)
+        private static void AppendAssemblyMappings(Configuration hibernateConfiguration, Config.ApplicationConfiguration configuration)
         {
             // Adds the mappings embedded in every assembly registered with the mapping store, and
             // in the adapter's own, which holds the IEntity root that every entity extends.

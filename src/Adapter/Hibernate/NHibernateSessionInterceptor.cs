@@ -182,10 +182,10 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
 
             // The entities are copied first so that notification handlers cannot change the
             // collection while it is being iterated.
-            ArrayList il_Entities = new ArrayList( entities );
+            ArrayList entitiesCopy = new ArrayList( entities );
 
             //Perform CRUD Notification and on Commited for custom handling of instance
-            foreach ( object current in il_Entities )
+            foreach ( object current in entitiesCopy )
             {
                 //Notification on commit
                 if ( current is ICRUDOperationsNotify )

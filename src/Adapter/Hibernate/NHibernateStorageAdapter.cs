@@ -412,7 +412,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         /// </returns>
         public Type GetStoreType(Type entityType)
         {
-            if ( entityType == null ) throw new ArgumentNullException( "entity" );
+            if ( entityType == null ) throw new ArgumentNullException( "entityType" );
 
             // Query results enumerated lazily by NHibernate are reported as plain IEnumerable
             // instead of their internal type.
@@ -495,7 +495,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
         {
             // Converts plain collections on a new entity into PersistentGenericList bound to this
             // session; inverse and non-persistent relations are skipped.
-            var katalysatorSession = GetSession().GetSessionImplementation();
+            var sessionImplementor = GetSession().GetSessionImplementation();
             var mapping = item.GetType().GetMapping();
             foreach ( Relation r in mapping.Relations )
             {
@@ -506,7 +506,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
                     {
                         var listtype =
                             typeof( PersistentGenericList<> ).MakeGenericType( r.ContentType );
-                        var persistentList = Activator.CreateInstance( listtype, katalysatorSession ) as IList;
+                        var persistentList = Activator.CreateInstance( listtype, sessionImplementor ) as IList;
 
                         // Items are copied in their original order; a null collection would throw
                         // here.
@@ -566,7 +566,7 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             {
                 // Save always schedules an insert, unlike SaveOrUpdate; the entity's ID is
                 // returned rather than the identifier NHibernate hands back.
-                object identifier = s.Save( Object );
+                s.Save( Object );
                 return Object.ID;
             }
             catch ( ADOException hex )
@@ -611,7 +611,6 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
             ISession session = GetSession();
             try
             {
-                session = GetSession();
                 session.Delete( entity );
                 // Always reports one affected row because the delete is only scheduled here; it
                 // reaches the database when the session is flushed.

@@ -182,7 +182,7 @@ namespace CALRIBEX.TELRARA.Processing.Document
         internal void AddSpacerCell(pdf.PdfPTable table)
         {
             PdfPCell spacerCell     = new PdfPCell();
-            spacerCell.Border       = 0;
+            spacerCell.Border       = PdfPCell.NO_BORDER;
             table.AddCell(spacerCell);
         }
 

@@ -272,32 +272,31 @@ namespace CALRIBEX.TELRARA.Processing.Document
         /// <summary>
         /// Sets the control height in millimeter.
         /// </summary>
-        /// <param name="width"></param>
+        /// <param name="height"></param>
         /// <returns></returns>
-        public ElementStyle SetHeightFromMillimeter(float width)
+        public ElementStyle SetHeightFromMillimeter(float height)
         {
-            // The parameter is named width but sets the height.
-            return SetHeight(width, SizeType.Millimeter);
+            return SetHeight(height, SizeType.Millimeter);
         }
 
         /// <summary>
         /// Sets the control height in inch.
         /// </summary>
-        /// <param name="width"></param>
+        /// <param name="height"></param>
         /// <returns></returns>
-        public ElementStyle SetHeightFromInch(float width)
+        public ElementStyle SetHeightFromInch(float height)
         {
-            return SetHeight(width, SizeType.Inch);
+            return SetHeight(height, SizeType.Inch);
         }
 
         /// <summary>
         /// Sets the control height in points.
         /// </summary>
-        /// <param name="width"></param>
+        /// <param name="height"></param>
         /// <returns></returns>
-        public ElementStyle SetHeightFromPoints(float width)
+        public ElementStyle SetHeightFromPoints(float height)
         {
-            return SetHeight(width, SizeType.Points);
+            return SetHeight(height, SizeType.Points);
         }       
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace CALRIBEX.TELRARA.Adapter.NHibernate.Linq
             var lon = Expression.Property(property, "LongitudeRadiant");
             // Earth radius in kilometres; scaling the angle by it gives the arc length, e.g. an
             // angle of 0.01 rad yields 63.71.
-            var R = Expression.Constant(6371d, typeof (double));
+            var R = Expression.Constant(Coordinate.EARTH_RADIUS, typeof (double));
             // Rounding to 15 decimals keeps floating error from pushing the cosine sum just above
             // 1, where acos would be undefined for identical points.
             var decimalPrecision = Expression.Constant(15);
@@ -91,9 +91,7 @@ namespace CALRIBEX.TELRARA.Adapter.NHibernate.Linq
             var call = Expression.Call(arcosMethod, Expression.Call(roundMethod, expr, decimalPrecision));
 
             //acos(sin(lat1) * sin(lat2) + cos(lat1) * cos(lat2) * cos (lon2 - lon1)) * R
-            var exp = Expression.Multiply(R, call);
-            
-            return exp;
+            return Expression.Multiply(R, call);
         }
 
         /// <summary>
@@ -106,7 +104,7 @@ namespace CALRIBEX.TELRARA.Adapter.NHibernate.Linq
 
             var lat = Expression.Property(property, "LatitudeRadiant");
             var lon = Expression.Property(property, "LongitudeRadiant");
-            var R = Expression.Constant(6371d, typeof (double));
+            var R = Expression.Constant(Coordinate.EARTH_RADIUS, typeof (double));
             var decimalPrecision = Expression.Constant(15);
             var constant = Expression.Constant(Math.PI);
 
@@ -131,9 +129,7 @@ namespace CALRIBEX.TELRARA.Adapter.NHibernate.Linq
             var call = Expression.Call(arcosMethod, Expression.Call(roundMethod, expr, decimalPrecision));
 
             //acos(sin(lat1) * sin(lat2) + cos(lat1) * cos(lat2) * cos (lon2 - lon1)) * R
-            var exp = Expression.Multiply(R, call);
-
-            return exp;
+            return Expression.Multiply(R, call);
         }
     }
 }

@@ -98,12 +98,12 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
 
         public IEnumerator<Control> GetEnumerator()
         {
-            return (IEnumerator<Control>)_controls.GetEnumerator();
+            return _controls.GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (System.Collections.IEnumerator)_controls.GetEnumerator();
+            return _controls.GetEnumerator();
         }
 
         #endregion

@@ -56,7 +56,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
 
             PdfPCell title = new PdfPCell(keyChunk);
             title.Padding = 0;
-            title.Border = 0;
+            title.Border = PdfPCell.NO_BORDER;
 
             // value
             Phrase valueChunk = new Phrase(row.Value);
@@ -64,7 +64,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
 
             PdfPCell value = new PdfPCell(valueChunk);
             value.Padding = 0;
-            value.Border = 0;
+            value.Border = PdfPCell.NO_BORDER;
             
             table.AddCell(title);
             table.AddCell(value);

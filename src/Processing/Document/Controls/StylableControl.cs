@@ -70,7 +70,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
         {
             _style                  = new ElementStyle(this);
 
-            _cell.Border            = 0;
+            _cell.Border            = PdfPCell.NO_BORDER;
             _cell.Padding           = 0;
         }
 
@@ -78,7 +78,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
         {
             _style                  = new ElementStyle(this, parentStyle, templateStyle);
 
-            _cell.Border            = 0;
+            _cell.Border            = PdfPCell.NO_BORDER;
             _cell.Padding           = 0;
         }
 
@@ -220,10 +220,10 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
             // ränder simulieren, falls in iTextSharp benötigt 
             if (useRightMargin)
             {
-                PdfPCell ext_left                   = new PdfPCell();
-                ext_left.Padding                    = 0;
-                ext_left.Border                     = PdfPCell.NO_BORDER;
-                table.AddCell(ext_left);
+                PdfPCell ext_right                   = new PdfPCell();
+                ext_right.Padding                    = 0;
+                ext_right.Border                     = PdfPCell.NO_BORDER;
+                table.AddCell(ext_right);
             }
 
             // unterer Rand

@@ -204,9 +204,9 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
             var table = new iTextSharp.pdf.PdfPTable(tableColumnSizes);
             table.TotalWidth = ContentWidth;
             // With LockedWidth, TotalWidth is an absolute size in points rather than a percentage.
-            // HorizontalAlignment 0 places the table at the left.
+            // ALIGN_LEFT places the table at the left.
             table.LockedWidth = true;
-            table.HorizontalAlignment = 0;
+            table.HorizontalAlignment = Element.ALIGN_LEFT;
 
             
             if (ShowHeader)
@@ -277,11 +277,11 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
             
             // Max throws on an empty sequence, hence the guard.
             if (Rows.Count > 0)
-                maxColumns = (from i in Rows select i).Max(i => i.CellCount);
+                maxColumns = (from i in Rows select i).Max(i => i.ColumnCount);
 
             
-            if (Header.CellCount > maxColumns)
-                return Header.CellCount;
+            if (Header.ColumnCount > maxColumns)
+                return Header.ColumnCount;
 
             return maxColumns;
         }
@@ -339,7 +339,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
             cell.Padding = 0;
             cell.PaddingTop = -2;
             cell.PaddingBottom = 2; 
-            cell.Border = 0;
+            cell.Border = PdfPCell.NO_BORDER;
 
             cell.PaddingTop += padding.Top.Points;
             cell.PaddingBottom += padding.Bottom.Points;

@@ -46,7 +46,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
         /// <summary>
         /// Counts spanned columns, not cells. Spans 1 and 2 give 3.
         /// </summary>
-        internal int CellCount
+        internal int ColumnCount
         {
             get
             {

@@ -35,7 +35,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
         {
             get
             {
-                return CellCount >= Table.Header.CellCount;
+                return ColumnCount >= Table.Header.ColumnCount;
             }
         }
 
@@ -66,7 +66,7 @@ namespace CALRIBEX.TELRARA.Processing.Document.Controls
             }
         }
 
-        internal int CellCount
+        internal int ColumnCount
         {
             get
             {
