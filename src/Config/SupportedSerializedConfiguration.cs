@@ -74,17 +74,17 @@ namespace CALRIBEX.TELRARA.Config
         /// <summary>
         /// Shared serializer with the root element name "item", created once per AppDomain.
         /// </summary>
-        static XmlSerializer _initializerSerializer = new XmlSerializer(typeof(SupportedSerializedConfiguration),
+        static XmlSerializer _itemSerializer = new XmlSerializer(typeof(SupportedSerializedConfiguration),
                                                   new XmlRootAttribute("item"));
 
         internal void Serialize(XmlWriter writer)
         {
-            _initializerSerializer.Serialize(writer, this);
+            _itemSerializer.Serialize(writer, this);
         }
 
         internal static SupportedSerializedConfiguration DeSerialize(XmlReader reader)
         {
-            return (SupportedSerializedConfiguration)_initializerSerializer.Deserialize(reader);
+            return (SupportedSerializedConfiguration)_itemSerializer.Deserialize(reader);
         }
 
 

@@ -27,7 +27,7 @@ namespace CALRIBEX.TELRARA.Mapping
         IEnumerable<Type> GetDerivedTypes(Type type);
         MappingType GetMappingType(Type t, Path path);
         IEnumerable<string> GetEntityStoreFormatHandlers();
-        IContentPointer GetPointer(string path, AuthorizationLevel method);
+        IContentPointer GetPointer(string path, AuthorizationLevel level);
         void RemoveAssociations(IEntity instance);
         object ToSerializationValue(object value);
         IContentPointer CreatePointer(string path, AuthorizationLevel level);

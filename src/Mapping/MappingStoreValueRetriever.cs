@@ -190,9 +190,9 @@ namespace CALRIBEX.TELRARA.Mapping
         /// The pointer for the path; throws NotAuthorizedException when the current security
         /// context does not allow the level on it. Level None (OPTIONS) needs no authorization.
         /// </summary>
-        public IContentPointer GetPointer(string path, AuthorizationLevel method)
+        public IContentPointer GetPointer(string path, AuthorizationLevel level)
         {
-            return Authorize(ContentPointer.Parse(path), method);
+            return Authorize(ContentPointer.Parse(path), level);
         }
 
         /// <summary>

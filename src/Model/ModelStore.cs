@@ -175,9 +175,9 @@ namespace CALRIBEX.TELRARA.Model
             return Adapter.GetEntityStoreFormatHandlers();
         }
 
-        public static IContentPointer GetPointer(string path, AuthorizationLevel method)
+        public static IContentPointer GetPointer(string path, AuthorizationLevel level)
         {
-            return Adapter.GetPointer(path, method);
+            return Adapter.GetPointer(path, level);
         }
 
         public static void RemoveAssociations(IEntity instance)

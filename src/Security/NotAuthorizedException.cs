@@ -5,11 +5,11 @@ namespace CALRIBEX.TELRARA.Security
 {
     public class NotAuthorizedException : SecurityException
     {
-        public NotAuthorizedException(string messsage) : base(messsage)
+        public NotAuthorizedException(string message) : base(message)
         {
            
         }
-        public NotAuthorizedException(string messsage,Exception innerException) : base(messsage, innerException)
+        public NotAuthorizedException(string message,Exception innerException) : base(message, innerException)
         {
            
         }

@@ -49,7 +49,7 @@ namespace CALRIBEX.TELRARA.API.Socket
             {
                 var guid = Guid.NewGuid();
                 var req = new RpcRequest();
-                req.Jsonrpc = "2.0";
+                req.Jsonrpc = JsonRpc.VERSION;
                 req.Method = method;
                 req.Params = new List<object>();
                 req.Params.AddRange(values);
@@ -112,9 +112,9 @@ namespace CALRIBEX.TELRARA.API.Socket
                     catch(Exception ex)
                     {
                         var errorResponse = new ErrorResponse();
-                        errorResponse.Jsonrpc = "2.0";
+                        errorResponse.Jsonrpc = JsonRpc.VERSION;
                         errorResponse.ID = response.ID;
-                        errorResponse.Error.Code = -32603;
+                        errorResponse.Error.Code = (int)ExceptionStatus.InternalError;
                         errorResponse.Error.Message = ex.Message;
                         Send(sender, errorResponse);
                     }
@@ -125,11 +125,11 @@ namespace CALRIBEX.TELRARA.API.Socket
         private ExceptionStatus GetRpcErrorStatus(Exception ex)
         {
             // Let's see if there is a more specific API error to rely to
-            if (ex is ForeignKeyContraintException fex)
+            if (ex is ForeignKeyContraintException)
             {
                 return ExceptionStatus.ObjectInUse;
             }
-            if (ex is DataStoreOutdatedException dex)
+            if (ex is DataStoreOutdatedException)
             {
                 return ExceptionStatus.StoreOutdated;
             }
@@ -175,7 +175,7 @@ namespace CALRIBEX.TELRARA.API.Socket
                     throw new RpcException("Jsonrpc ID is not specified.", ExceptionStatus.InvalidRequest);
                 }
 
-                if (jsonrpc.Value<string>() != "2.0")
+                if (jsonrpc.Value<string>() != JsonRpc.VERSION)
                 {
                     throw new RpcException("This server only supports jsonrpc 2.0", ExceptionStatus.InvalidRequest);
                 }
@@ -273,7 +273,7 @@ namespace CALRIBEX.TELRARA.API.Socket
                     }
                 }
                 var response = new SuccessResponse();
-                response.Jsonrpc = "2.0";
+                response.Jsonrpc = JsonRpc.VERSION;
                 response.ID = guid.ToString();
                 try
                 {
@@ -293,7 +293,7 @@ namespace CALRIBEX.TELRARA.API.Socket
             {
                 var response = new ErrorResponse
                 {
-                    Jsonrpc = "2.0",
+                    Jsonrpc = JsonRpc.VERSION,
                     ID = guid.ToString(),
                     Error =
                     {

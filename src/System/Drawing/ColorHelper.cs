@@ -60,18 +60,18 @@ namespace System.Drawing
 
             // The sextant picks the channel order; a hue of exactly 360 gives 6 and falls to the
             // default red-major case, like 0.
-            var iSextant = (int)Math.Floor((float)hue / (float)60);
+            var iSextant = (int)Math.Floor(hue / 60);
 
-            if ((float)300 <= hue)
+            if (300 <= hue)
             {
 
-                hue -= (float)360;
+                hue -= 360;
 
             }
 
 
 
-            hue /= (float)60;
+            hue /= 60;
 
             // hue is reduced to the offset within the sextant pair so that fMid rises or falls
             // linearly across each 60-degree span.

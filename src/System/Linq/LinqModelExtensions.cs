@@ -22,7 +22,7 @@ namespace System.Linq
         /// levels yield null. Returns null when no searchable member gives a clause. Clauses are
         /// joined with " || ", so a record matches if any one field matches.
         /// </summary>
-        private static string GetDLinqString(string basePath, Class mapping, string searchString, QuickSearchMode mode, int depth)
+        private static string GetDynamicLinqString(string basePath, Class mapping, string searchString, QuickSearchMode mode, int depth)
         {
             if (depth > 1)
             {
@@ -37,19 +37,19 @@ namespace System.Linq
                 //If it's a RelatedMapping, do a recursive search
                 if(item is IRelatedMapping)
                 {
-                    var ligma = item as IRelatedMapping;                    
+                    var relatedMapping = item as IRelatedMapping;                    
                     // The related member's name becomes the base path, so its fields are addressed
                     // as e.g. "Customer.Name".
-                    string Query = GetDLinqString(item.Name, ligma.Mapping, searchString, mode, depth + 1);
-                    if (!string.IsNullOrEmpty(Query))
+                    string relatedQuery = GetDynamicLinqString(item.Name, relatedMapping.Mapping, searchString, mode, depth + 1);
+                    if (!string.IsNullOrEmpty(relatedQuery))
                     {
                         if(string.IsNullOrEmpty(where))
                         {
-                            where = Query;
+                            where = relatedQuery;
                         }
                         else
                         {
-                            where = string.Format("{0} || {1}", where, Query);
+                            where = string.Format("{0} || {1}", where, relatedQuery);
                         }
                     }
                 }
@@ -58,7 +58,7 @@ namespace System.Linq
                     // A null part means the search text does not fit this field, such as
                     // non-numeric text for an int field. The field is then left out rather than
                     // failing the whole search.
-                    string query_part = GetDLinqFormat(item, searchString, mode);
+                    string query_part = GetDynamicLinqFormat(item, searchString, mode);
                     if (!string.IsNullOrEmpty(query_part))
                     {
                         if (string.IsNullOrEmpty(where))
@@ -101,38 +101,38 @@ namespace System.Linq
         /// <param name="path">The base path of the searched members</param>
         /// <param name="searchString">The text to search for</param>
         /// <param name="mode">The quick search mode</param>
-        private static string GetDLinqString(Type t, string path, string searchString, QuickSearchMode mode)
+        private static string GetDynamicLinqString(Type t, string path, string searchString, QuickSearchMode mode)
         {
             var mapping = t.GetMapping();
-            return GetDLinqString(path, mapping, searchString, mode, 0);
+            return GetDynamicLinqString(path, mapping, searchString, mode, 0);
         }
         /// <summary>
         /// Retrieves the DynamicLinq string queryfor a ValueItem
         /// </summary>
-        private static string GetDLinqFormat(ValueItem item, string searchString, QuickSearchMode mode)
+        private static string GetDynamicLinqFormat(ValueItem item, string searchString, QuickSearchMode mode)
         {
             // Only int is treated as numeric; every other content type, including other numbers,
             // gets a string comparison.
             if (item.ContentType == typeof(int))
             {
-                return GetDLinqFormatForNumeric(item, searchString);
+                return GetDynamicLinqFormatForNumeric(item, searchString);
             }
-            return GetDLinqFormatForString(item, searchString, mode);            
+            return GetDynamicLinqFormatForString(item, searchString, mode);            
         }
-        private static string GetDLinqFormatForNumeric(ValueItem item, string searchString)
+        private static string GetDynamicLinqFormatForNumeric(ValueItem item, string searchString)
         {
             try
             {
                 // Any conversion failure (e.g. "abc" or null) is caught and returns null, which
                 // drops the field. For "42" the result is "{0} == 42", with the number inlined
                 // instead of bound to @0.
-                var test = Convert.ChangeType(searchString, item.ContentType);
-                return "{0} == " + test.ToString();
+                var number = Convert.ChangeType(searchString, item.ContentType);
+                return "{0} == " + number.ToString();
             }
             catch { return null; }            
         }
 
-        private static string GetDLinqFormatForString(ValueItem item, string searchString, QuickSearchMode mode)
+        private static string GetDynamicLinqFormatForString(ValueItem item, string searchString, QuickSearchMode mode)
         {
             string format = null;
             switch (mode)
@@ -162,34 +162,34 @@ namespace System.Linq
         }
         public static IQueryable<TSource> QuickSearch<TSource>(this IQueryable<TSource> source, string queryString, QuickSearchMode mode)
         {
-            string DLinqQuery = GetDLinqString(source.ElementType, null, queryString, mode);
+            string dynamicLinqQuery = GetDynamicLinqString(source.ElementType, null, queryString, mode);
            
             // Nothing searchable, or no field accepted the text, so the source is returned
             // unfiltered.
-            if (string.IsNullOrEmpty(DLinqQuery))
+            if (string.IsNullOrEmpty(dynamicLinqQuery))
             {
                 return source;
             }
-            return source.Where(DLinqQuery, queryString);
+            return source.Where(dynamicLinqQuery, queryString);
 
         }
         public static IQueryable QuickSearch(this IQueryable source, string path, string queryString, QuickSearchMode mode)
         {
-            string DLinqQuery = GetDLinqString(source.ElementType, null, queryString, mode);
+            string dynamicLinqQuery = GetDynamicLinqString(source.ElementType, null, queryString, mode);
 
             if (!string.IsNullOrEmpty(path))
             {
                 var destination = source.ElementType.GetMapping().NavigateTo(path);
                 if (destination is RelatedCollection)
                 {
-                    DLinqQuery = GetDLinqString(null, ((IRelatedMapping)destination).Mapping, queryString, mode, 0);
-                    if (string.IsNullOrEmpty(DLinqQuery))
+                    dynamicLinqQuery = GetDynamicLinqString(null, ((IRelatedMapping)destination).Mapping, queryString, mode, 0);
+                    if (string.IsNullOrEmpty(dynamicLinqQuery))
                     {
                         return source;
                     }
                     // Wraps the clauses in Any so a record matches when any element of the related
                     // collection matches.
-                    return source.Where(string.Format("{0}.Any({1})", path, DLinqQuery), queryString);
+                    return source.Where(string.Format("{0}.Any({1})", path, dynamicLinqQuery), queryString);
                 }
                 else
                 {
@@ -198,11 +198,11 @@ namespace System.Linq
             }
             else
             {
-               if (string.IsNullOrEmpty(DLinqQuery))
+               if (string.IsNullOrEmpty(dynamicLinqQuery))
                {
                    return source;
                }
-               return source.Where(DLinqQuery, queryString);
+               return source.Where(dynamicLinqQuery, queryString);
             }
         }
         public static IQueryable QuickSearch(this IQueryable source, string queryString, QuickSearchMode mode)

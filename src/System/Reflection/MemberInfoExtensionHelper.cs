@@ -452,7 +452,7 @@ namespace System.Reflection
             catch (AmbiguousMatchException)
             {
                 foreach (PropertyInfo item in
-                    ((Type) sender).GetProperties(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public))
+                    sender.GetProperties(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public))
                 {
                     if (item.Name == propertyName)
                     {

@@ -14,11 +14,11 @@ namespace CALRIBEX.TELRARA.Security.Claim.BuiltIn
         {
             if ( pointer.IsStored )
             {
-                var ap = pointer.GetWorkingObject() as Client.Client;
+                var client = pointer.GetWorkingObject() as Client.Client;
 
-                if ( ap != null )
+                if ( client != null )
                 {
-                    return ap.Name == Application.Configuration.ApplicationName;
+                    return client.Name == Application.Configuration.ApplicationName;
                 }
             }
 

@@ -12,11 +12,11 @@ namespace CALRIBEX.TELRARA.Security.Claim.BuiltIn
         {
             if ( pointer.IsStored )
             {
-                var ap = pointer.GetWorkingObject() as User;
+                var user = pointer.GetWorkingObject() as User;
 
-                if ( ap != null )
+                if ( user != null )
                 {
-                    return !ap.IsApproved;
+                    return !user.IsApproved;
                 }
             }
 

@@ -50,8 +50,8 @@ namespace System.Linq.Expressions
                 // For "x.GetName()" this takes the text between the first dot and the first
                 // parenthesis, giving "GetName".
                 int dot = elem.IndexOf('.')+1;
-                int parra = elem.IndexOf('(');                
-                return elem.Substring(dot, parra-dot);
+                int openParenthesis = elem.IndexOf('(');                
+                return elem.Substring(dot, openParenthesis-dot);
             }
 
             if (expr is LambdaExpression)
