@@ -13,7 +13,7 @@ namespace CALRIBEX.TELRARA.Model.Scheduling
         /// Built once when the type loads, so its StartDate is the time of first use, not of each
         /// read.
         /// </summary>
-        public static readonly ScheduleSettings Default = new ScheduleSettings(DaysOfWeek.All, DateTime.Now, null, 0);
+        public static readonly ScheduleSettings Default = new ScheduleSettings(DaysOfWeek.All, DateTime.Now, null, (int)ScheduleInterval.Immediately);
 
         public ScheduleSettings() { }
 
@@ -85,7 +85,7 @@ namespace CALRIBEX.TELRARA.Model.Scheduling
                 var periodlist = new List<TimeSpan>();
                 // Slots repeat the start time's clock every Interval minutes for one day, e.g.
                 // start 08:30 with 60 gives 08:30, 09:30 … 07:30: 24 times.
-                while(i < 1440)
+                while(i < (int)ScheduleInterval.OncePerDay)
                 {
                     periodlist.Add(StartDate.AddMinutes(i).TimeOfDay);
                     i += (int)Interval;

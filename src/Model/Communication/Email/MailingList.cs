@@ -258,7 +258,7 @@ namespace CALRIBEX.TELRARA.Model.Communication.Email
             this.IsEnabled = true;
             this.Permissions = new PermissionSettings();
             this.Permissions.RequireAuthorizedSenders = true;
-            this.Settings = new ScheduleSettings(DaysOfWeek.All, DateTime.Today, null, 0);
+            this.Settings = new ScheduleSettings(DaysOfWeek.All, DateTime.Today, null, (int)ScheduleInterval.Immediately);
         }
 
         [ModelMethod(MaxPermissions = AuthorizationLevel.None), AvailablePermission(AuthorizationLevel.None)]

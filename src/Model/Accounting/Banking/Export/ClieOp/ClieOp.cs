@@ -49,7 +49,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Banking.Export.ClieOp
             {
                 _nameofclient = nameofclient;
             }
-            else if (Utility.IsValidBankAccount(BankAccountOfClient) != 0)
+            else if (Utility.IsValidBankAccount(BankAccountOfClient) != BankAccountCheckStatus.Valid)
             {
                 throw new ArgumentOutOfRangeException("rekeningnummerbetaler",
                                                       string.Format(Ci, ClieOp_Resource.InvalidAccountNumber0,BankAccountOfClient));
@@ -101,7 +101,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.Banking.Export.ClieOp
             {
                 _beneficiary = nameto;
             }
-            else if (Utility.IsValidBankAccount(BankAccountTo) != 0)
+            else if (Utility.IsValidBankAccount(BankAccountTo) != BankAccountCheckStatus.Valid)
             {
                 throw new ArgumentOutOfRangeException("bankaccountto",
                                                       string.Format(Ci, ClieOp_Resource.InvalidAccountNumber0, BankAccountTo)
