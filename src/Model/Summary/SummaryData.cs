@@ -1,7 +1,5 @@
 using System;
 using CALRIBEX.TELRARA.Model.Statistics;
-using DT = System.DateTime;
-using FT = System.Single;
 using System.Collections.Generic;
 
 namespace CALRIBEX.TELRARA.Model.Summary
@@ -64,10 +62,9 @@ namespace CALRIBEX.TELRARA.Model.Summary
 			return data;
 		}
 
-		public ComplexChart<DT, FT> AddDateChart(SummaryItemPriority priority, string title)
+		public ComplexChart<DateTime, float> AddDateChart(SummaryItemPriority priority, string title)
 		{
-			var chart = AddComplexChart<DT, FT>(priority, title);
-			return chart;
+			return AddComplexChart<DateTime, float>(priority, title);
 		}
 
 		public List<SummaryDataItem> Items { get; set; }
