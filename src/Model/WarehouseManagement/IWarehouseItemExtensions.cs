@@ -33,7 +33,7 @@ namespace CALRIBEX.TELRARA.Model.WarehouseManagement
             var stockItem = EntityStore.Query<StockItem>().Where(i => i.Owner == item).FirstOrDefault();
             if (stockItem == null)
             {
-                throw new ModelException("Product niet beschikbaar in stockItem.");
+                throw new ModelException("Product niet beschikbaar in warehouse.");
             }
            
             stockItem.LogAdd(amount);
