@@ -175,14 +175,13 @@ namespace System.Linq
         }
         public static IQueryable QuickSearch(this IQueryable source, string path, string queryString, QuickSearchMode mode)
         {
-            string dynamicLinqQuery = GetDynamicLinqString(source.ElementType, null, queryString, mode);
-
             if (!string.IsNullOrEmpty(path))
             {
                 var destination = source.ElementType.GetMapping().NavigateTo(path);
                 if (destination is RelatedCollection)
                 {
-                    dynamicLinqQuery = GetDynamicLinqString(null, ((IRelatedMapping)destination).Mapping, queryString, mode, 0);
+                    // The clauses name the members of the collection's elements.
+                    string dynamicLinqQuery = GetDynamicLinqString(null, ((IRelatedMapping)destination).Mapping, queryString, mode, 0);
                     if (string.IsNullOrEmpty(dynamicLinqQuery))
                     {
                         return source;
@@ -198,6 +197,7 @@ namespace System.Linq
             }
             else
             {
+               string dynamicLinqQuery = GetDynamicLinqString(source.ElementType, null, queryString, mode);
                if (string.IsNullOrEmpty(dynamicLinqQuery))
                {
                    return source;
