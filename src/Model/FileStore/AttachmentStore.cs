@@ -39,7 +39,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
             // The record is loaded before any check, so a file id that does not exist fails here
             // even when the owner id is valid.
             FileInformation info = EntityStore.Load<FileInformation>(fileId);
-            if(!string.IsNullOrEmpty(mediaGroupName)) { mediaGroupName = mediaGroupName.ToLower(); }
+            mediaGroupName = GetStoredGroupName(mediaGroupName);
             // Deletes only when both owner and media group match, so a file id belonging to
             // another record or group is silently ignored.
             if(info.Owner == id && info.MediaGroupName == mediaGroupName) {
@@ -72,7 +72,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
             }
 
             //collect the stuff to delete
-            if(!string.IsNullOrEmpty(mediaGroupName)) { mediaGroupName = mediaGroupName.ToLower(); }
+            mediaGroupName = GetStoredGroupName(mediaGroupName);
             var items = EntityStore.Query<FileInformation>().Where(i => i.Owner == id && i.MediaGroupName == mediaGroupName);
 
             // Tracks whether anything was removed so the owner is touched only when its
@@ -138,7 +138,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
                 return false;
             }
 
-            if(!string.IsNullOrEmpty(mediaGroupName)) { mediaGroupName = mediaGroupName.ToLower(); }
+            mediaGroupName = GetStoredGroupName(mediaGroupName);
             return EntityStore.Query<FileInformation>().Where(i => i.Owner == id && i.MediaGroupName == mediaGroupName).Count() > 0;
         }
 
@@ -196,7 +196,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
                 throw new UnsavedEntityException(Resources.ExceptionMessage.FileStoreUnsavedEntity);
             }
 
-            if(!string.IsNullOrEmpty(mediaGroupName)) { mediaGroupName = mediaGroupName.ToLower(); }
+            mediaGroupName = GetStoredGroupName(mediaGroupName);
             return (from i in EntityStore.Query<FileInformation>()
                     where i.Owner == id && i.MediaGroupName == mediaGroupName
                     orderby i.LastSavedDate
@@ -252,7 +252,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
 
             // Group names are stored in lower case, so "Photos" and "photos" name the same group;
             // a null or empty name is kept as is.
-            if(!string.IsNullOrEmpty(mediaGroupName)) { mediaGroupName = mediaGroupName.ToLower(); }
+            mediaGroupName = GetStoredGroupName(mediaGroupName);
 
             // Only the last path segment of the supplied name is kept, so a name such as
             // "../x.txt" becomes "x.txt" and cannot point outside the record's folder.
@@ -268,6 +268,13 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
             return AddAttachmentInternal(entity, mediaGroupName, name, data);
         }
 
+        /// <summary>
+        /// The group name as it is stored: lower case, or a null or empty name as is.
+        /// </summary>
+        private static string GetStoredGroupName(string mediaGroupName) {
+            return string.IsNullOrEmpty(mediaGroupName) ? mediaGroupName : mediaGroupName.ToLower();
+        }
+
         private static string GetAttachmentFileName(string name) {
             string fileName = System.IO.Path.GetFileName(name);
             // Names that are empty or refer to a directory are refused, since they would not give
@@ -280,7 +287,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
 
         private FileInformation AddAttachmentInternal(IEntity entity, string mediaGroupName, string name, byte[] data) {
 
-            if(!string.IsNullOrEmpty(mediaGroupName)) { mediaGroupName = mediaGroupName.ToLower(); }
+            mediaGroupName = GetStoredGroupName(mediaGroupName);
 
             Diagnostics.Logging.TraceInformation(typeof(AttachmentStore), Resources.TraceMessage.AddingAttachment, name, entity.ID);
 
@@ -305,7 +312,7 @@ namespace CALRIBEX.TELRARA.Model.FileStore {
 
         private FileInformation UpdateAttachmentInternal(IEntity entity, string mediaGroupName, string name, byte[] data) {
 
-            if(!string.IsNullOrEmpty(mediaGroupName)) { mediaGroupName = mediaGroupName.ToLower(); }
+            mediaGroupName = GetStoredGroupName(mediaGroupName);
 
             // Takes the first match only; with a single-item group there should be at most one.
             FileInformation info = EntityStore.Query<FileInformation>().Where(i => i.Owner == entity.ID && i.MediaGroupName == mediaGroupName).FirstOrDefault();
