@@ -231,8 +231,7 @@ namespace CALRIBEX.TELRARA.Model.Accounting.LedgerAccount
 
             // With the current year 2024, minYear is 2017, so the chart can span up to eight
             // calendar years.
-            var now = DateTime.Now;
-            var minYear = now.Year - 7;
+            var minYear = DateTime.Now.Year - 7;
             IQueryable<IGrouping<int, DebitLedgerBookingLine>> debitsByYear =
                 EntityStore.Query<DebitLedgerBookingLine>().Where(
                     i => i.BookingDate.Year >= minYear && i.LedgerAccount == this).GroupBy(i => i.BookingDate.Year);
