@@ -258,6 +258,14 @@ namespace CALRIBEX.TELRARA.Tests
             EntityStore.Flush();
             Assert.Equal(new[] { "insert Jansen" }, StoreCustomerListener.Events);
 
+            // A second flush of an adapter whose unit of work has ended has nothing to write.
+            using (var adapter = new NHibernateStorageAdapter())
+            {
+                adapter.Save(new StoreGroup { Name = "Wholesale" });
+                adapter.Flush();
+                adapter.Flush();
+            }
+
             // A new unit of work: nothing comes from the one that saved.
             var loaded = EntityStore.Load<StoreCustomer>(customer.ID);
             Assert.NotSame(customer, loaded);

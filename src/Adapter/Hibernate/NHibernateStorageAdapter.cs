@@ -452,11 +452,12 @@ namespace CALRIBEX.TELRARA.Adapter.Hibernate
 
         /// <summary>
         /// Ends the unit of work: writes pending changes, then closes the session so the next
-        /// GetSession opens a fresh one.
+        /// GetSession opens a fresh one. A session already closed (by a Flush, Rollback or Dispose)
+        /// has nothing left to write.
         /// </summary>
         private void Flush( ISession session )
         {
-            if ( session == null ) return;
+            if ( session == null || ! session.IsOpen ) return;
             try
             {
                 // One database transaction: a flush that fails leaves nothing of the unit of work.
