@@ -80,12 +80,16 @@ namespace CALRIBEX.TELRARA.Tests
         }
 
         [Fact]
-        public void ABearingIsMeasuredClockwiseFromNorth()
+        public void ABearingIsMeasuredClockwiseFromNorthAndADeviceStandingStillHasNoSpeed()
         {
             var dam = new Coordinate(CoordinateFormat.Degree, 52, 4);
 
             Assert.Equal(90, dam.GetDirection(new Coordinate(CoordinateFormat.Degree, 52, 5)));
             Assert.Equal(270, dam.GetDirection(new Coordinate(CoordinateFormat.Degree, 52, 3)));
+
+            var now = new DateTime(2026, 12, 17, 12, 0, 0);
+            var position = new Coordinate(CoordinateFormat.Degree, 12, 4.9);
+            Assert.Equal(0, position.GetSpeed(new Coordinate(CoordinateFormat.Degree, 12, 4.9), now, now.AddMinutes(-1)));
         }
     }
 }

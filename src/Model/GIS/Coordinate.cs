@@ -254,7 +254,8 @@ namespace CALRIBEX.TELRARA.Model.GIS
 
         /// <summary>
         /// Speed in km/h, rounded. Swapping the two times gives the same result because of
-        /// Math.Abs.
+        /// Math.Abs. Math.Min clamps rounding overshoot above 1 (two equal positions), which would
+        /// make Acos return NaN.
         /// </summary>
         public virtual double GetSpeed(Coordinate coordinate, DateTime CurTime, DateTime PrevTime)
         {
@@ -266,7 +267,7 @@ namespace CALRIBEX.TELRARA.Model.GIS
                 + (Math.Cos(Coordinate.Degree2Radiant(Latitude))
                 * Math.Cos(Coordinate.Degree2Radiant(coordinate.Latitude))
                 * Math.Cos(Coordinate.Degree2Radiant(longDist)));
-            double b = Radiant2Degree(Math.Acos(a));
+            double b = Radiant2Degree(Math.Acos(Math.Min(1.0, a)));
             // Degrees of arc × 60 gives nautical miles. × 1.1515 converts to statute miles, and ×
             // 1.609344 converts to km.
             double statuteMiles = b * 60 * 1.1515;
