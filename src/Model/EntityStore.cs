@@ -200,8 +200,7 @@ namespace CALRIBEX.TELRARA.Model
         /// </summary>
         public static void Flush()
         {
-            var adapter = Adapter;
-            if (adapter.IsActive) adapter.Flush();
+            Adapter.Flush();
         }
 
         /// <summary>
